@@ -1,0 +1,12 @@
+using Android.OS;
+using Android.Runtime;
+
+namespace Frontend.Fragments
+{
+    public interface IUserProfilePhoto
+    {
+        void TakePhoto();
+
+        void DeletePhoto();
+    }
+}

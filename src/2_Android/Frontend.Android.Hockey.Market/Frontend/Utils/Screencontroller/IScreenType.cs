@@ -1,0 +1,11 @@
+using BackendLibrary;
+using BackendLibrary.Backend.BlackboxFolder;
+using Frontend.Activities;
+
+namespace Frontend.Utils.Screencontroller
+{
+    public interface IScreenType
+    {
+        ApplicationScreenType ScreenType { get; }
+    }
+}

@@ -1,0 +1,13 @@
+using TorriDor;
+
+namespace Modules.PaymentProcessing
+{
+    public interface IViewCheckout
+    {
+        void UpdateCheckoutFieldValue(CheckoutField field);
+
+        void SelectPaymentMethod();
+
+        void UpdatePaymentButtonText();
+    }
+}

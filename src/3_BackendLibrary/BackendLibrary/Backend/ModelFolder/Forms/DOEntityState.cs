@@ -1,0 +1,8 @@
+namespace TorriDor
+{
+    public enum DOEntityState
+    {
+        Active,
+        Deleted
+    }
+}

@@ -1,0 +1,10 @@
+namespace TorriDor.Utils
+{
+    public enum LpPermission
+    {
+        PhoneState,
+        Location,
+        Accounts,
+        ReadStorage
+    }
+}

@@ -1,0 +1,8 @@
+namespace TorriDor
+{
+    public interface ILpSelectable
+    {
+        int GetId();
+        string GetTitle();
+    }
+}

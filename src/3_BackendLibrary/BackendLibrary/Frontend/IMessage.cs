@@ -1,0 +1,11 @@
+namespace TorriDor
+{
+    public interface IMessage
+	{
+        void Show();
+
+        void Dismiss();
+
+        bool ReadyToBeShown();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TorriDor
+{
+    public interface IMessageSelectAnswer : IMessage
+	{
+        string GetSelectorAnswer();
+    }
+}

@@ -1,0 +1,9 @@
+namespace TorriDor
+{
+    public interface IMessageWithStarsAndTextField : IMessageWithTextField
+    {
+        int GetRatingNumber();
+
+        int GetSelectedOutletId();
+    }
+}

@@ -1,0 +1,7 @@
+namespace TorriDor
+{
+    public interface IMessageWithTextField : IMessage
+	{
+        string GetTextFieldAnswer();
+	}
+}

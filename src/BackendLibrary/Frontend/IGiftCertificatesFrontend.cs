@@ -1,0 +1,13 @@
+namespace TorriDor
+{
+    public interface IGiftCertificatesFrontend
+    {
+        void ShowGiftCertificatesListScreen();
+
+        void ShowGiftCertificatesListScreenProfile();
+
+        void ShowAddGiftCertificateScreen();
+
+        void UpdateGiftCertificatesList();
+    }
+}

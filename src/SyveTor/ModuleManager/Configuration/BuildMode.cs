@@ -1,0 +1,8 @@
+namespace TorriDor.Configuration
+{
+    public enum BuildMode
+    {
+        Test,
+        Release,
+    }
+}

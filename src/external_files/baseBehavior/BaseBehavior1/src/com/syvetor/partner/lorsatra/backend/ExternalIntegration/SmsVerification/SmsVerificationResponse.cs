@@ -1,0 +1,23 @@
+using System;
+using BackendLibrary.Backend.Network.ResponseParser;
+using BackendLibrary.Backend.Network.Responses;
+
+namespace BackendLibrary.Backend.ExternalIntegration.SmsVerification
+{
+    public class SmsVerificationResponse : Response
+    {
+        public bool Accepted { get; set; }
+
+        public string Message { get; set; }
+
+        public SmsVerificationResponse(string responseString) : base(responseString)
+        {
+        }
+
+        public override void Parse()
+        {
+            Accepted = Convert.ToBoolean(RootElement.GetAttributeValueTag("accepted"));
+            Message = RootElement.Contains("message") ? RootElement.GetCData("message") : "";
+        }
+    }
+}

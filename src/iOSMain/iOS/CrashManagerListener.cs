@@ -1,0 +1,7 @@
+namespace TorriDor.iOS.Utils
+{
+    public interface ICrashManagerListener
+    {
+        string PublicUserId { get; set; }
+    }
+}

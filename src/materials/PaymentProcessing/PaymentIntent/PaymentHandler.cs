@@ -1,0 +1,6 @@
+namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
+{
+	public abstract class PaymentHandler
+	{
+	}
+}
