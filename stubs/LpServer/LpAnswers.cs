@@ -1,0 +1,241 @@
+// Stand-in LP server: the main server's XML request types (register, texts, cities, languages, partner info,
+// sync, promo codes, user data, forms, bills, ...), answered from the data and each client's state.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace LpServer
+{
+    public class LpAnswers
+    {
+        private readonly State _state;
+        private XElement _request;
+        private Client _client;
+
+        public LpAnswers(State state)
+        {
+            _state = state;
+        }
+
+        public string Answer(string type, string body)
+        {
+            _request = string.IsNullOrWhiteSpace(body) ? new XElement("request") : XElement.Parse(body);
+            _client = _state.Find(Value("client-id"));
+            if (type == "log")
+            {
+                _state.Logs.Add(body);
+                return "OK";
+            }
+            if (type != "register" && _client == null)
+                return Error("not-registered").ToString(SaveOptions.DisableFormatting);
+            XElement answer = Build(type);
+            if (answer == null)
+                return null;
+            if (answer.Name != "error")
+                answer.SetAttributeValue("type", type);
+            return answer.ToString(SaveOptions.DisableFormatting);
+        }
+
+        private XElement Build(string type)
+        {
+            switch (type)
+            {
+                case "register": return Register();
+                case "get-i18n": return Texts();
+                case "get-languages": return Languages();
+                case "change-language":
+                    _client.LanguageId = Convert.ToInt32(Value("language-id") ?? "0");
+                    return Response();
+                case "get-cities": return Cities();
+                case "change-city": return ChangeCity();
+                case "get-partner-info": return PartnerInfo();
+                case "sync": return new SyncAnswer(_state, _client, _request).Build();
+                case "check-promo-code": return CheckPromoCode();
+                case "generate-invite-friend-promo-code": return InvitePromoCode();
+                case "restore-account": return RestoreAccount();
+                case "send-user-data":
+                    SyncAnswer.ReadAnswers(_client, _request);
+                    return Response(new XAttribute("accepted", "true"));
+                case "add-delivery-order": return AddDeliveryOrder();
+                case "get-personal-url-token":
+                    string token = Guid.NewGuid().ToString("N");
+                    return Response(new XAttribute("token", token), new XElement("token", new XCData(token)),
+                                    new XElement("url", new XCData(_state.Url + "/techsupport?token=" + token)));
+                case "get-best2pay-token":
+                    return Response(new XElement("token", new XCData(_client.ClientId + "-" + State.Now)));
+                case "get-digital-code-for-qrcode": return DigitalCode();
+                case "get-form": return Form();
+                case "submit-form": return SubmitForm();
+                case "get-bills": return Bills();
+                case "sync-gift-certificates": return Response(Copy("gift-certificates"));
+                case "sync-geofences": return Response(Copy("geofences"), new XElement("version", new XAttribute("value", "1"), "1"));
+                case "geofence-triggered": return Response();
+                case "sync-menu": return Response(Copy("menu"));
+                default: return null;
+            }
+        }
+
+        private XElement Register()
+        {
+            _client = _state.Register();
+            int languages = _state.Languages.Count, cities = _state.Cities.Count;
+            return Response(
+                new XAttribute("accepted", "true"),
+                new XAttribute("client-id", _client.ClientId),
+                new XAttribute("public-id", _client.PublicId),
+                new XAttribute("current-server-timestamp", State.Now),
+                new XAttribute("first-install", "true"),
+                new XAttribute("first-install-timestamp", State.Now),
+                new XAttribute("multi-language", languages > 1 ? "true" : "false"),
+                new XAttribute("selected-language-id", _client.LanguageId),
+                new XAttribute("multi-city", cities > 1 ? "true" : "false"),
+                new XAttribute("selected-city-id", _client.CityId));
+        }
+
+        private XElement Texts()
+        {
+            XElement texts = _state.Data.Element("texts");
+            return Response(new XAttribute("version", (string)texts.Attribute("version")),
+                            texts.Elements("text").Select(t => new XElement("text", new XAttribute("id", (string)t.Attribute("id")), new XCData(t.Value))));
+        }
+
+        private XElement Languages()
+        {
+            XElement languages = _state.Data.Element("languages");
+            return Response(new XElement("text-to-ask-language", new XCData((string)languages.Attribute("text-to-ask") ?? "")),
+                            new XElement("languages", languages.Elements("language")));
+        }
+
+        private XElement Cities()
+        {
+            XElement cities = _state.Data.Element("cities");
+            return Response(new XElement("text-to-ask-city", new XCData((string)cities.Attribute("text-to-ask") ?? "")),
+                            new XElement("cities", cities.Elements("city")),
+                            new XElement("districts", _state.Data.Element("districts")?.Elements("district")));
+        }
+
+        private XElement ChangeCity()
+        {
+            int cityId = Convert.ToInt32(Value("city-id") ?? "0");
+            if (_state.Cities.All(c => State.Id(c) != cityId))
+                return Error("bad-request");
+            _client.CityId = cityId;
+            return Response(new XAttribute("client-id", _client.ClientId), new XAttribute("public-id", _client.PublicId));
+        }
+
+        private XElement PartnerInfo()
+        {
+            var info = new XElement(_state.Data.Element("partner-info"));
+            XElement integration = info.Element("external-integration");
+            if (integration != null)
+                integration.SetAttributeValue("server-url", _state.Url + "/ei");
+            return Response(info.Attributes(), info.Elements());
+        }
+
+        private XElement CheckPromoCode()
+        {
+            string code = Value("promo-code") ?? Value("code");
+            XElement promo = _state.Data.Element("promo-codes")?.Elements("promo-code").FirstOrDefault(p => (string)p.Attribute("code") == code);
+            string result, text;
+            if (promo == null)
+            {
+                result = "retry";
+                text = "Promo code " + code + " is not known";
+            }
+            else if (_client.UsedPromoCodes.Contains(code))
+            {
+                result = "rejected";
+                text = "Promo code " + code + " was already used";
+            }
+            else
+            {
+                int points = (int)promo.Attribute("points");
+                _client.UsedPromoCodes.Add(code);
+                _client.Points += points;
+                result = "accepted";
+                text = "You got " + points + " points";
+                _client.Messages.Add("Promo code " + code + ": +" + points);
+            }
+            return Response(new XAttribute("result", result), new XElement("result", new XAttribute("value", result), result),
+                            new XElement("result-text", new XCData(text)));
+        }
+
+        private XElement InvitePromoCode()
+        {
+            if (_client.InviteCodeExpiration < State.Now)
+            {
+                _client.InviteCode = 100000 + _client.PublicId * 7 % 900000;
+                _client.InviteCodeExpiration = State.Now + 30L * 24 * 3600 * 1000;
+            }
+            return Response(new XAttribute("code", _client.InviteCode), new XAttribute("expiration-timestamp", _client.InviteCodeExpiration),
+                            new XElement("invite-friend-promo-code", new XAttribute("code", _client.InviteCode),
+                                         new XAttribute("expiration-timestamp", _client.InviteCodeExpiration)));
+        }
+
+        private XElement RestoreAccount()
+        {
+            string email = Value("email"), phone = Value("phone");
+            Client found = _state.Clients.Values.FirstOrDefault(c => c != _client &&
+                c.Answers.Values.Any(a => (!string.IsNullOrEmpty(email) && a == email) || (!string.IsNullOrEmpty(phone) && a == phone)));
+            if (found == null)
+                return Response(new XAttribute("success", "false"), "No account with these data");
+            _client.Points += found.Points;
+            found.Points = 0;
+            return Response(new XAttribute("success", "true"), "Your points were restored: " + _client.Points);
+        }
+
+        private XElement AddDeliveryOrder()
+        {
+            var order = new Order { Id = _state.NextId(), ClientId = _client.ClientId, ProcessType = "DELIVERY" };
+            _state.Orders[order.Id] = order;
+            return Response(new XAttribute("accepted", "true"), new XAttribute("order-id", order.Id),
+                            new XElement("result-text", new XCData("Order " + order.Id + " accepted")));
+        }
+
+        private XElement DigitalCode()
+        {
+            string qr = Value("qr-string") ?? Value("qrcode") ?? _request.Value;
+            int code = Math.Abs((qr ?? "").Aggregate(17, (h, c) => unchecked(h * 31 + c))) % 1000000;
+            return Response(new XAttribute("code", code.ToString("D6")), new XElement("code", new XAttribute("value", code.ToString("D6")), code.ToString("D6")));
+        }
+
+        private XElement Form()
+        {
+            string id = Value("form-id");
+            XElement form = _state.Data.Element("forms")?.Elements("form").FirstOrDefault(f => (string)f.Attribute("id") == id);
+            return form == null ? Error("bad-request") : Response(new XElement(form));
+        }
+
+        private XElement SubmitForm()
+        {
+            SyncAnswer.ReadAnswers(_client, _request);
+            return Response(new XAttribute("success", "true"), new XAttribute("filled-form-id", _state.NextId()), "Thank you, the form is sent");
+        }
+
+        private XElement Bills()
+        {
+            var bills = new XElement(_state.Data.Element("billing"));
+            bills.Elements("bill").Where(b => _client.PaidBills.Contains(State.Id(b))).Remove();
+            return Response(bills);
+        }
+
+        private string Value(string name)
+        {
+            XAttribute attribute = _request.DescendantsAndSelf().Attributes(name).FirstOrDefault();
+            if (attribute != null)
+                return attribute.Value;
+            XElement element = _request.Descendants(name).FirstOrDefault();
+            return element == null ? null : (string)element.Attribute("value") ?? element.Value;
+        }
+
+        private XElement Copy(string name) => new XElement(_state.Data.Element(name) ?? new XElement(name));
+
+        private static XElement Response(params object[] content) => new XElement("response", content);
+
+        private static XElement Error(string errorType) => new XElement("error", new XAttribute("error-type", errorType));
+
+        public static string Decimal(decimal value) => value.ToString("0.00", CultureInfo.InvariantCulture);
+    }
+}

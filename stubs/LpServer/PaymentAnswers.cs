@@ -1,0 +1,80 @@
+// Stand-in LP server: the payment-processing server. Gateways are billing: every payment stays unpaid
+// unless a test's own call sets State.PaymentsSucceed.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace LpServer
+{
+    public class PaymentAnswers
+    {
+        private readonly State _state;
+
+        public PaymentAnswers(State state)
+        {
+            _state = state;
+        }
+
+        public string Answer(string type, string body)
+        {
+            switch (type)
+            {
+                case "payment-intent": return Intent(XElement.Parse(body));
+                case "get-payment-status": return Status(XElement.Parse(body));
+                case "add-bank-card":
+                    JObject card = JObject.Parse(body);
+                    int id = _state.NextId();
+                    _state.BankCards[id] = (string)card["bankCard"]?["mask"];
+                    return new JObject { ["id"] = id }.ToString();
+                default: return null;
+            }
+        }
+
+        private string Intent(XElement request)
+        {
+            decimal amount = decimal.Parse(request.Descendants("purchase-amount").FirstOrDefault()?.Value ?? "0", CultureInfo.InvariantCulture);
+            var payment = new Payment
+            {
+                Id = _state.NextId(), ClientId = (string)request.Attribute("client-login"), Amount = amount,
+                Handler = request.Element("handler-type")?.Value,
+                OrderId = int.TryParse(request.Descendants("order-id").FirstOrDefault()?.Value, out int order) ? order : 0,
+            };
+            if (request.Descendants("public-utilities").Any())
+                payment.BillId = int.TryParse(request.Descendants("tech-name").FirstOrDefault()?.Value, out int bill) ? bill : -1;
+            _state.Payments[payment.Id] = payment;
+            string status = amount <= 0 ? "ERROR" : _state.PaymentsSucceed ? "SUCCEEDED" : "REQUIRES_CONFIRMATION";
+            return new XElement("payment-intent-result", new XAttribute("status", status), new XAttribute("order-id", payment.OrderId),
+                new XAttribute("payment-id", payment.Id), new XElement("payment-info")).ToString(SaveOptions.DisableFormatting);
+        }
+
+        private string Status(XElement request)
+        {
+            int.TryParse(request.Element("payment-id")?.Value, out int id);
+            string status;
+            string message;
+            if (!_state.Payments.TryGetValue(id, out Payment payment))
+            {
+                status = "ERROR";
+                message = "Unknown payment";
+            }
+            else if (!_state.PaymentsSucceed)
+            {
+                status = "NOT_ALLOWED";
+                message = "The payment was not made";
+            }
+            else
+            {
+                status = "SUCCEEDED";
+                message = "Paid " + LpAnswers.Decimal(payment.Amount);
+                if (_state.Orders.TryGetValue(payment.OrderId, out Order order))
+                    order.Paid = true;
+                if (payment.BillId >= 0 && _state.Find(payment.ClientId) is Client client)
+                    client.PaidBills.Add(payment.BillId);
+            }
+            return new XElement("get-payment-status-result", new XAttribute("status", status), new XAttribute("order-id", payment?.OrderId ?? 0),
+                new XElement("order-id", payment?.OrderId ?? 0), new XElement("message", new XCData(message))).ToString(SaveOptions.DisableFormatting);
+        }
+    }
+}

@@ -1,0 +1,113 @@
+// Stand-in LP server: its data (lp-data.xml) and its in-memory state (clients, points, promo codes, orders, bills).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace LpServer
+{
+    public class Client
+    {
+        public string ClientId;
+        public int PublicId;
+        public int Points;
+        public int CityId;
+        public int LanguageId;
+        public string Phone;
+        public bool Authorized;
+        public string SmsCode;
+        public int InviteCode;
+        public long InviteCodeExpiration;
+        public long UserDataTimestamp;
+        public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
+        public readonly HashSet<int> UsedPresents = new HashSet<int>();
+        public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();
+        public readonly HashSet<int> PaidBills = new HashSet<int>();
+        public readonly List<string> Messages = new List<string>();
+        public int NextValidationId = 1;
+        public readonly Dictionary<int, long> KnownCards = new Dictionary<int, long>();
+        public readonly HashSet<int> HiddenCards = new HashSet<int>();
+        public readonly Dictionary<int, long> KnownSections = new Dictionary<int, long>();
+    }
+
+    public class Order
+    {
+        public int Id;
+        public int Version = 1;
+        public string ClientId;
+        public string Status = "ACCEPTED";
+        public string ProcessType;
+        public decimal Total;
+        public bool Paid;
+        public Newtonsoft.Json.Linq.JArray Items;
+    }
+
+    public class Payment
+    {
+        public int Id;
+        public string ClientId;
+        public decimal Amount;
+        public int OrderId;
+        public string Handler;
+        public int BillId = -1;
+    }
+
+    public class State
+    {
+        public readonly XElement Data;
+        public readonly string Url;
+        public readonly Dictionary<string, Client> Clients = new Dictionary<string, Client>();
+        public readonly Dictionary<int, Order> Orders = new Dictionary<int, Order>();
+        public readonly Dictionary<int, Payment> Payments = new Dictionary<int, Payment>();
+        public readonly Dictionary<int, string> BankCards = new Dictionary<int, string>();
+        public readonly List<string> Logs = new List<string>();
+        /// <summary>Payment gateway answers are billing: unpaid unless a test's own call sets this.</summary>
+        public bool PaymentsSucceed;
+        private int _nextId = 1;
+
+        public State(XElement data, string url)
+        {
+            Data = data;
+            Url = url;
+        }
+
+        public int NextId() => _nextId++;
+
+        public static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+
+        public Client Register()
+        {
+            int n = NextId();
+            var client = new Client
+            {
+                ClientId = "c" + n + "-" + Guid.NewGuid().ToString("N").Substring(0, 8),
+                PublicId = 1000 + n,
+                Points = (int?)Data.Element("points")?.Attribute("start") ?? 0,
+                CityId = Cities.Count == 1 ? Id(Cities[0]) : 0,
+                LanguageId = Languages.Count == 1 ? Id(Languages[0]) : 0,
+            };
+            Clients[client.ClientId] = client;
+            return client;
+        }
+
+        public Client Find(string clientId)
+        {
+            return clientId != null && Clients.TryGetValue(clientId, out var client) ? client : null;
+        }
+
+        public List<XElement> Cities => Data.Element("cities")?.Elements("city").ToList() ?? new List<XElement>();
+        public List<XElement> Languages => Data.Element("languages")?.Elements("language").ToList() ?? new List<XElement>();
+        public IEnumerable<XElement> Cards => Data.Element("cards").Elements("coupon");
+        public XElement Card(int id) => Cards.FirstOrDefault(c => Id(c, "card-id") == id);
+
+        public static int Id(XElement element, string name = "id") => (int?)element.Attribute(name) ?? 0;
+        public static string Attr(XElement element, string name) => (string)element?.Attribute(name);
+    }
+
+    static class Images
+    {
+        // a blank 1x1 PNG for every image key
+        public static byte[] Png(string key) =>
+            Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNk+M9QDwADhgGAWjR9awAAAABJRU5ErkJggg==");
+    }
+}

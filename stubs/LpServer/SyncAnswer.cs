@@ -1,0 +1,224 @@
+// Stand-in LP server: the sync answer (points, pendings, sections and cards as deltas against what the
+// client knows, loyalty cards with fresh validation codes, personal info, messages).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml.Linq;
+
+namespace LpServer
+{
+    public class SyncAnswer
+    {
+        private readonly State _state;
+        private readonly Client _client;
+        private readonly XElement _request;
+
+        public SyncAnswer(State state, Client client, XElement request)
+        {
+            _state = state;
+            _client = client;
+            _request = request;
+        }
+
+        public XElement Build()
+        {
+            ReadAnswers(_client, _request);
+            XElement uses = ApplyPendings();
+            XElement data = _state.Data;
+            var answer = new XElement("response",
+                new XAttribute("protocol-version", "9"),
+                new XAttribute("current-server-timestamp", State.Now),
+                new XElement("points", new XAttribute("amount", _client.Points)),
+                new XElement("start-present", new XAttribute("start-present-id", 0), new XAttribute("can-use-now", "true")),
+                new XElement("features", data.Element("features")?.Elements("feature")),
+                new XElement("subscription-to-push", new XAttribute("value", "true"), "true"),
+                PromoCode(),
+                PersonalInfo(),
+                uses);
+            foreach (XElement card in data.Element("loyalty-cards")?.Elements() ?? Enumerable.Empty<XElement>())
+                answer.Add(LoyaltyCard(card));
+            answer.Add(Sections(), Coupons(),
+                new XElement("log-server", new XAttribute("url", _state.Url)),
+                new XElement("image-servers", new XElement("image-server", new XAttribute("url", _state.Url + "/img"), new XAttribute("priority", 1))),
+                new XElement("payment-processing-server", new XAttribute("url", _state.Url + "/pp/"), new XAttribute("payment-gate-min-amount", "1.00")),
+                new XElement("time-zone-info", new XAttribute("offset", (string)data.Attribute("time-zone") ?? "UTC+03:00")),
+                Messages());
+            return answer;
+        }
+
+        public static void ReadAnswers(Client client, XElement request)
+        {
+            foreach (XElement entered in request.Descendants("entered-answer"))
+            {
+                client.Answers[(int)entered.Attribute("question-id")] = entered.Element("answer")?.Value ?? entered.Value;
+                client.UserDataTimestamp = State.Now;
+            }
+        }
+
+        private XElement ApplyPendings()
+        {
+            var uses = new XElement("uses");
+            foreach (XElement pending in _request.Descendants("pending"))
+            {
+                string type = (string)pending.Attribute("type");
+                int cardId = (int?)pending.Attribute("card-id") ?? 0;
+                string error = null;
+                switch (type)
+                {
+                    case "bonuscard":
+                        XElement bonus = _state.Data.Element("loyalty-cards")?.Element("bonuscard");
+                        decimal amount = Decimal(pending, "amount");
+                        _client.Points += (int)(amount * ((int?)bonus?.Element("multiplier")?.Attribute("value") ?? 0) / 100);
+                        break;
+                    case "present":
+                        XElement present = _state.Card(cardId);
+                        int price = (int?)present?.Element("coupon-price")?.Attribute("value") ?? int.MaxValue;
+                        if (present == null || _client.UsedPresents.Contains(cardId))
+                            error = "The present is not available";
+                        else if (price > _client.Points)
+                            error = "Not enough points";
+                        else
+                        {
+                            _client.Points -= price;
+                            if ((string)present.Element("move-to-hidden-after-use")?.Attribute("value") != "false")
+                                _client.UsedPresents.Add(cardId);
+                        }
+                        break;
+                    case "pay-with-points-card":
+                        int spent = (int)Decimal(pending, "points-spent");
+                        if (spent > _client.Points)
+                            error = "Not enough points";
+                        else
+                            _client.Points -= spent;
+                        break;
+                    case "discountcard":
+                        break;
+                    default:
+                        continue;
+                }
+                uses.Add(new XElement("use", new XAttribute("type", type), new XAttribute("card-id", cardId),
+                    new XAttribute("accepted", error == null ? "true" : "false"),
+                    new XAttribute("client-timestamp", (string)pending.Attribute("use-timestamp") ?? (string)pending.Attribute("client-timestamp") ?? "0"),
+                    error == null ? null : new XElement("error-cause", new XCData(error))));
+            }
+            return uses;
+        }
+
+        private static decimal Decimal(XElement element, string name) =>
+            decimal.TryParse(((string)element.Attribute(name) ?? "0").Replace(',', '.'), NumberStyles.Any, CultureInfo.InvariantCulture, out decimal value) ? value : 0;
+
+        private XElement PromoCode()
+        {
+            XElement promoCodes = _state.Data.Element("promo-codes");
+            bool enabled = promoCodes != null && _client.UsedPromoCodes.Count == 0;
+            return new XElement("enter-promo-code", new XAttribute("enabled", enabled ? "true" : "false"),
+                new XElement("text-to-ask-promo-code", new XCData((string)promoCodes?.Attribute("text-to-ask") ?? "")),
+                new XElement("text-do-you-have-promo-code", new XCData((string)promoCodes?.Attribute("text-do-you-have") ?? "")));
+        }
+
+        private XElement PersonalInfo()
+        {
+            var questions = _state.Data.Element("partner-info")?.Descendants("question").ToDictionary(q => State.Id(q), q => (string)q.Attribute("type"))
+                            ?? new Dictionary<int, string>();
+            return new XElement("current-personal-info", new XAttribute("last-edit-timestamp", _client.UserDataTimestamp),
+                _client.Answers.Where(a => questions.ContainsKey(a.Key)).Select(a =>
+                    new XElement("entered-answer", new XAttribute("question-id", a.Key), new XAttribute("type", questions[a.Key]),
+                        new XElement("answer", new XCData(a.Value)))));
+        }
+
+        private XElement LoyaltyCard(XElement template)
+        {
+            var card = new XElement(template);
+            var codes = new XElement("validation-codes");
+            for (int i = 0; i < 3; i++)
+                codes.Add(new XElement("validation", new XAttribute("client-coupon-id", _client.NextValidationId++),
+                    new XAttribute("generation-timestamp", State.Now), new XAttribute("server-id", _state.NextId())));
+            card.Element("validation-codes")?.Remove();
+            card.Add(codes);
+            return card;
+        }
+
+        private XElement Sections()
+        {
+            XElement sections = _state.Data.Element("sections");
+            var known = Known("section", "id", _client.KnownSections);
+            var add = new XElement("add");
+            var update = new XElement("update");
+            var remove = new XElement("remove");
+            var ids = new HashSet<int>();
+            foreach (XElement section in sections.Elements("section"))
+            {
+                int id = State.Id(section);
+                long version = (long?)section.Attribute("version") ?? 1;
+                ids.Add(id);
+                if (!known.TryGetValue(id, out long knownVersion))
+                    add.Add(section);
+                else if (knownVersion != version)
+                    update.Add(section);
+                _client.KnownSections[id] = version;
+            }
+            foreach (int id in known.Keys.Where(id => !ids.Contains(id)))
+            {
+                remove.Add(new XElement("section", new XAttribute("id", id)));
+                _client.KnownSections.Remove(id);
+            }
+            return new XElement("sections", sections.Attributes(), add, update, remove);
+        }
+
+        private XElement Coupons()
+        {
+            var known = Known("coupon", "card-id", _client.KnownCards);
+            XElement shown = Lists("add", "update", "remove", "from-shown-to-hidden");
+            XElement hidden = Lists("add", "update", "remove", "from-hidden-to-shown");
+            var ids = new HashSet<int>();
+            foreach (XElement card in _state.Cards)
+            {
+                int id = State.Id(card, "card-id");
+                long version = (long?)card.Attribute("version") ?? 1;
+                bool hide = _client.UsedPresents.Contains(id) || (string)card.Attribute("hidden") == "true";
+                ids.Add(id);
+                XElement toSend = new XElement(card);
+                toSend.Attribute("hidden")?.Remove();
+                bool wasHidden = _client.HiddenCards.Contains(id);
+                if (!known.TryGetValue(id, out long knownVersion))
+                    (hide ? hidden : shown).Element("add").Add(toSend);
+                else if (hide && !wasHidden)
+                    shown.Element("from-shown-to-hidden").Add(new XElement("coupon", new XAttribute("card-id", id), new XAttribute("type", (string)card.Attribute("type"))));
+                else if (knownVersion != version)
+                    (hide ? hidden : shown).Element("update").Add(toSend);
+                _client.KnownCards[id] = version;
+                if (hide) _client.HiddenCards.Add(id); else _client.HiddenCards.Remove(id);
+            }
+            foreach (int id in known.Keys.Where(id => !ids.Contains(id)))
+            {
+                (_client.HiddenCards.Contains(id) ? hidden : shown).Element("remove").Add(new XElement("coupon", new XAttribute("card-id", id)));
+                _client.KnownCards.Remove(id);
+                _client.HiddenCards.Remove(id);
+            }
+            return new XElement("coupons", hidden, shown);
+        }
+
+        private static XElement Lists(params string[] names) =>
+            new XElement(names[3] == "from-shown-to-hidden" ? "shown" : "hidden", names.Select(n => new XElement(n)));
+
+        // what the client says it has (its sync request), else what this server sent it before
+        private Dictionary<int, long> Known(string element, string idName, Dictionary<int, long> sent)
+        {
+            var listed = _request.Descendants(element).Where(e => e.Attribute(idName) != null && e.Attribute("version") != null).ToList();
+            if (listed.Count == 0)
+                return new Dictionary<int, long>(sent);
+            var known = new Dictionary<int, long>();
+            foreach (XElement e in listed)
+                known[(int)e.Attribute(idName)] = (long)e.Attribute("version");
+            return known;
+        }
+
+        private XElement Messages()
+        {
+            var messages = new XElement("messages", _client.Messages.Select(m => new XElement("message", new XAttribute("type", "text-plain"), m)));
+            _client.Messages.Clear();
+            return messages;
+        }
+    }
+}
