@@ -8,7 +8,7 @@ namespace com.syvetor.partner.lorsatra {
     /// </summary>
     public partial class Resource {
         
-        public class Color {
+        public partial class Color {
             
             // aapt resource value: 0x7f0700b6
             public const int AccentCardColor = 2131165366;
@@ -690,7 +690,7 @@ namespace com.syvetor.partner.lorsatra {
             }
         }
         
-        public class Dimension {
+        public partial class Dimension {
             
             // aapt resource value: 0x7f0b0029
             public const int abc_action_bar_content_inset_material = 2131427369;

@@ -19,7 +19,7 @@ namespace com.syvetor.partner.lorsatra {
 			}
 		}
 		
-		public class Integer {
+		public partial class Integer {
 			
 			// aapt resource value: 0x7f0c0001
 			public const int abc_config_activityDefaultDur = 2131361793;
@@ -62,7 +62,7 @@ namespace com.syvetor.partner.lorsatra {
 			}
 		}
 		
-		public class Layout {
+		public partial class Layout {
 			
 			// aapt resource value: 0x7f030000
 			public const int abc_action_bar_title_item = 2130903040;
@@ -789,7 +789,7 @@ namespace com.syvetor.partner.lorsatra {
 			}
 		}
 		
-		public class Menu {
+		public partial class Menu {
 			
 			// aapt resource value: 0x7f0f0000
 			public const int menu_base = 2131623936;
@@ -821,7 +821,7 @@ namespace com.syvetor.partner.lorsatra {
 			}
 		}
 		
-		public class String {
+		public partial class String {
 			
 			// aapt resource value: 0x7f070096
 			public const int ApplicationName = 2131230870;

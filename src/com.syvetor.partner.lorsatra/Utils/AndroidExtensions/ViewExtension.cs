@@ -16,7 +16,7 @@ using Java.IO;
 using Utils.Customdrawables;
 using Utils.Helpers;
 using Android.Support.V4.View;
-using Resource = Frontend.Resource;
+//using Resource = Frontend.Resource;
 
 namespace Frontend.Utils.Androidextensions
 {

@@ -11,7 +11,7 @@ using BackendLibrary;
 using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.Backend.Utils;
 using Java.Net;
-using Resource = Frontend.Resource;
+//using Resource = Frontend.Resource;
 using Frontend.Utils.Androidextensions;
 using Frontend.Customviews;
 using BackendLibrary.Utils.i18n;
