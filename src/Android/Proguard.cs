@@ -136,7 +136,7 @@ namespace BackendLibrary {
             }
         }
 
-        public static bool IsCorrectWebLink(string url, string[] supportSocials) {
+        public static bool IsCorrectWebLink(string url, params string[] supportSocials) {
             string pattern = $"^(http\\:\\/\\/|https\\:\\/\\/)(www\\.)?({String.Join("|", supportSocials)})+($|\\/)";
             return Regex.IsMatch(url, pattern);
         }

@@ -5,7 +5,7 @@ namespace TorriDor
     [Serializable]
     public class Discount
     {
-        public enum DiscountType { Percent, Amount }
+        public enum DiscountType { Percent, Amount, Value = Amount }
 
         public int Id { get; set; }
         public decimal Value { get; set; }

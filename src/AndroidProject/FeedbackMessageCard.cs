@@ -1,7 +1,7 @@
 using BackendLibrary;
 using BackendLibrary.UserInterface;
 
-namespace TorriDor.BackendLibrary.UserInterface
+namespace BackendLibrary.UserInterface
 {
     public class FeedbackMessageCard: IMainScreenElement
     {

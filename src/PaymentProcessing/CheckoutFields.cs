@@ -8,7 +8,6 @@ using BackendLibrary;
 
 using Frontend.Activities.Viewhelpers;
 using Frontend.Helpers;
-using Frontend.Interfaces;
 using Frontend.Utils.Androidextensions;
 
 using TorriDor;

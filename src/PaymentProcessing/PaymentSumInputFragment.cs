@@ -6,6 +6,7 @@ using Android.Views;
 using Android.Widget;
 using BackendLibrary;
 
+using Frontend.Activities;
 using Frontend.Activities.Viewhelpers;
 
 using TorriDor;

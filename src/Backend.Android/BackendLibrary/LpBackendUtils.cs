@@ -22,7 +22,7 @@ using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;
 using TorriDor;
 using TorriDor.DOPlatformDependent;
-using Frontend.LpApplication;
+using static Frontend.LpApplication;
 using TorriDor.ModelFolder.Cards.Coupons;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -31,7 +31,7 @@ using BackendLibrary.Backend.Utils.QRCode;
 using BackendLibrary.Frontend;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.UserInterface;
 using BackendLibrary.Utils.i18n;
 using BackendLibrary.UtilsFolder;

@@ -11,7 +11,6 @@ using Modules.GiftCertificates;
 using BackendLibrary;
 using Frontend.Utils.Androidextensions;
 using Frontend.Activities;
-using Modules.LoyaltyCards;
 
 namespace Modules.PaymentProcessing
 {

@@ -6,6 +6,7 @@ using TorriDor;
 using System;
 using System.Linq;
 using static TorriDor.PaymentModule;
+using Frontend.Activities;
 using Frontend.Activities.Viewhelpers;
 using Frontend.Customviews;
 using Android.Support.V4.Content;

@@ -10,12 +10,9 @@ using BackendLibrary.CacheFolder;
 
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils;
-using BackendLibrary.Utils.App;
-using BackendLibrary.Utils.Extensions;
 using BackendLibrary.Utils.i18n;
 using TorriDor;
 using TorriDor.Modules;
-using TorriDor.Modules.Geofencing;
 using TorriDor.Modules.DigitalOrdering.Tasks;
 
 namespace BackendLibrary.Backend.EngineFolder
@@ -440,7 +437,7 @@ namespace BackendLibrary.Backend.EngineFolder
 				LpLogger.LOG_W(log);
 
 				System.Threading.Tasks.Task.Run(() =>
-					new SendLogsTask(isEmergency: true).DoTaskAndCatchExceptions());
+					new SendLogsTask(isNecessarySend: true).DoTaskAndCatchExceptions());
 			}
 
 			Engine.Instance.Stop();

@@ -18,11 +18,11 @@ using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.Utils.QRCode;
 using BackendLibrary.LogFolder;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.Utils.i18n;
 
 using Frontend.Helpers;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 
 using Java.Lang;
 

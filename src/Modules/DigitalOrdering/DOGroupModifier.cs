@@ -34,7 +34,8 @@ namespace TorriDor
 
 		public enum SelectionTypes {
 			SelectOne,
-			Multiselect
+			Multiselect,
+			Checkbox = Multiselect
 		}
 
 		public Boolean Required {

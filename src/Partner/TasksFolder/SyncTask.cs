@@ -4,7 +4,6 @@ using System.Linq;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.EngineFolder.Network;
 using BackendLibrary.Backend.Exceptions;
-using BackendLibrary.Backend.Infos;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
@@ -16,8 +15,6 @@ using BackendLibrary.Backend.Network.Responses;
 using BackendLibrary.CacheFolder;
 using BackendLibrary.LogFolder;
 using TorriDor;
-using TorriDor.BackendFolder;
-using TorriDor.Modules.DigitalOrdering.Backend.Cards;
 using TorriDor.Modules.DigitalOrdering.Tasks;
 using TorriDor.Utils;
 

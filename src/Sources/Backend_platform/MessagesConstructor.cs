@@ -11,7 +11,7 @@ using BackendLibrary.Backend.ModelFolder.Internal;
 using BackendLibrary.Backend.PaymentProcessing.PaymentIntent;
 using BackendLibrary.FormProxy;
 using BackendLibrary.LogFolder;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.Utils.i18n;
 
 using TorriDor.ModelFolder.Cards.Coupons;
@@ -285,7 +285,7 @@ namespace TorriDor
 		/// </summary>
 		public static void CreateMulticodeLeaveValidationMessage(Action action)
 		{
-			Add(Message.CreateOkCancelMessage(I18N.CONFIRM_CLOSE_VALIDATION_SCREEN_DIGITAL_VALIDATION, yesButtonCallback: action));
+			Add(Message.CreateOkCancelMessage(I18N.CONFIRM_CLOSE_VALIDATION_SCREEN_DIGITAL_VALIDATION, positiveButtonAction: action));
 		}
 
 		/// <summary>
@@ -311,7 +311,7 @@ namespace TorriDor
 
 				if (!(card as Present).IsCardForPoints())
 				{
-					LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, isCardWithoutPoints: false);
+					LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, false);
 					return;
 				}
 
@@ -324,11 +324,11 @@ namespace TorriDor
 				Add(Message.CreateTwoButtonsMessage(confirmMessage,
 													I18N.OK,
 													I18N.CANCEL,
-													positiveButtonCallback: () => LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, isCardWithoutPoints: false)));
+													positiveButtonAction: () => LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, false)));
 			}
 			else
 			{
-				LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, isCardWithoutPoints: true);
+				LpBackend.Instance.OnExitFromPresentValidationScreen(presentId, true);
 			}
 		}
 
@@ -786,7 +786,7 @@ namespace TorriDor
 			Add(Message.CreateTwoButtonsMessage(text,
 			                                    I18N.TECHSUPPORT,
 			                                    I18N.CANCEL,
-			                                    positiveButtonCallback: () => LpBackend.Instance.WriteEmailToSupportRestoreAccount()));
+			                                    positiveButtonAction: () => LpBackend.Instance.WriteEmailToSupportRestoreAccount()));
 		}
 
 		public static void ShowRestoreAccountEmailMessage(QuestionField question, string text, bool notRememeberButtonShowsTechsupportScreen = false)

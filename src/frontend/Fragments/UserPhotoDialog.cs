@@ -6,7 +6,7 @@ using Android.Support.Graphics.Drawable;
 using Android.Support.V7.App;
 using Android.Views;
 using Android.Widget;
-using Frontend.Utils.AndroidExtensions;
+using Frontend.Utils.Androidextensions;
 using BackendLibrary.Utils.i18n;
 using Utils;
 

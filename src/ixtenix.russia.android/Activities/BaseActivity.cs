@@ -22,7 +22,7 @@ using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.UserInterface;
 using BackendLibrary.UtilsFolder;
 using Frontend.Helpers;

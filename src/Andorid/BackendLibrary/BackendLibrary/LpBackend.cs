@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using BackendLibrary.Backend.EngineFolder;
-using BackendLibrary.Backend.EngineFolder.SaveAndLoad;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;

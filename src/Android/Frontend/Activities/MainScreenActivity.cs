@@ -22,7 +22,6 @@ using BackendLibrary.Utils.i18n;
 using TorriDor.Utils;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.Blackbox;
-using BackendLibrary.Backend.Engine.Messages;
 using Frontend.Activities.Viewhelpers;
 using Modules.DigitalOrdering;
 using HockeyApp.Android.Metrics;

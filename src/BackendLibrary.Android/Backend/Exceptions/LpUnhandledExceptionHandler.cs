@@ -20,7 +20,7 @@ namespace BackendLibrary.Backend.Exceptions
                 
                 LpUnhandledException exception = new LpUnhandledException(exceptionObject + "\n" + unhandledExceptionEventArgs);
                 LpLogger.LOG_E("== UNHANDLED EXCEPTION WAS CAUGHT ==", exception);
-                await Task.Run(() => new SendLogsTask(true, false).DoTaskAndCatchExceptions());
+                await System.Threading.Tasks.Task.Run(() => new SendLogsTask(true, false).DoTaskAndCatchExceptions());
             }
             finally
             {

@@ -25,7 +25,6 @@ using Frontend.Customviews;
 using Frontend.Helpers;
 using Frontend.Utils.Androidextensions;
 using Java.Lang;
-using BackendLibrary.Utils.HockeyApp;
 
 namespace Frontend.Activities.DigitalOrdering
 {

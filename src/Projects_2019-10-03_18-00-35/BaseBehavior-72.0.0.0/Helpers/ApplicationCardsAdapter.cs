@@ -32,6 +32,34 @@ namespace Frontend.Helpers
 
 		protected int CardImageHeight;
 
+		// Each card type is inflated from the layout of the same id; card sizes follow the screen width (2 columns, 8dp gaps)
+		protected ApplicationCardsAdapter(object elementsPackId) : base(CardLayouts(), elementsPackId)
+		{
+			var displayMetrics = Android.App.Application.Context.Resources.DisplayMetrics;
+			var gap = (int)TypedValue.ApplyDimension(ComplexUnitType.Dip, 8, displayMetrics);
+			SectionWideRowWidth = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx() - 2 * gap;
+			SectionRowWidth = (SectionWideRowWidth - gap) / 2;
+			CardImageHeight = SectionRowWidth / 2;
+			SectionHeight = SectionRowWidth;
+		}
+
+		private static Dictionary<int, int> CardLayouts()
+		{
+			var layouts = new Dictionary<int, int>();
+			foreach (var layout in new[] {
+				Resource.Layout.elementLayoutImage, Resource.Layout.elementLayoutFeedback, Resource.Layout.elementLayoutSpecialCard,
+				Resource.Layout.elementLayoutSectionHeader, Resource.Layout.elementLayoutWideCard, Resource.Layout.elementLayoutSimpleCard,
+				Resource.Layout.elementLayoutChildSection, Resource.Layout.elementLayoutChildSectionWide, Resource.Layout.elementLayoutText,
+				Resource.Layout.layoutCardMessage, Resource.Layout.elementLayoutDeliveryImageCard, Resource.Layout.elementLayoutDeliveryTextCard,
+				Resource.Layout.elementLayoutButtonText, Resource.Layout.elementLayoutDigitalOrderingCard, Resource.Layout.elementLayoutDigitalOrderingItemCard,
+				Resource.Layout.elementLayoutDigitalOrderingStatusCard, Resource.Layout.elementLayoutDigitalOrderingCategoryDescription,
+				Resource.Layout.elementLayoutBigSlideshow, Resource.Layout.elementLayoutSmallSlideshow })
+			{
+				layouts[layout] = layout;
+			}
+			return layouts;
+		}
+
 		public abstract ApplicationScreenType GetScreenType();
 
 		public override long GetItemId(int position)

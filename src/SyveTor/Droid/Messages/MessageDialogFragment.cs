@@ -12,7 +12,6 @@ using Java.Lang;
 using TorriDor;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Networking.Google;
 using BackendLibrary.SocialNetworks;
 using BackendLibrary.SocialNetworks.Facebook;
 using BackendLibrary.SocialNetworks.Odnoklassniki;

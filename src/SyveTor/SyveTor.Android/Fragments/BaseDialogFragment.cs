@@ -4,7 +4,7 @@ using Android.Views;
 using Android.Widget;
 using Frontend.Events;
 using BackendLibrary;
-using Frontend.Utils.AndroidExtensions;
+using Frontend.Utils.Androidextensions;
 using System;
 using BackendLibrary.LogFolder;
 using Utils;

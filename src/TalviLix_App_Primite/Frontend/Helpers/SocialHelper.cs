@@ -105,6 +105,12 @@ namespace Frontend.Helpers
             return () => { LpApplication.ScreenController.Context.StartActivity(marketIntent); };
         }
 
+        /// <summary>Recommends the native app: OK opens its market page, "no" runs the given action</summary>
+        public void CallbackToOkButton(Action withoutNativeApp)
+        {
+            TorriDor.MessagesConstructor.CreateAskAboutNativeAppAndroidMessage(SocialType, CallbackToOkButton(), withoutNativeApp);
+        }
+
         public void PostMessageWithNativeApp(SocialMessage message)
         {
             LpLogger.LOG_I("Will perform post to social network with native social app: " + GetPackageName());

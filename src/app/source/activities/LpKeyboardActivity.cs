@@ -7,8 +7,8 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using Frontend.Activities.Viewhelpers;
-using Frontend.Modules.GiftCertificates;
-using Frontend.Modules.PaymentProcessing;
+using Modules.GiftCertificates;
+using Modules.PaymentProcessing;
 using Frontend.Utils.Androidextensions;
 using Switch = Android.Widget.Switch;
 

@@ -14,7 +14,7 @@ using Android.Widget;
 using BackendLibrary.UtilsFolder;
 using Frontend.Customviews;
 using Frontend.Customviews.SmoothAppBarLayout;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 using Frontend.Utils.Androidextensions;
 using Frontend.Utils.Behaviors;
 using Java.Lang;

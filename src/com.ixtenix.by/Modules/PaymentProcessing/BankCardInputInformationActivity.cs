@@ -14,7 +14,6 @@ using BackendLibrary.Utils.i18n;
 using Frontend.Activities;
 using Frontend.Customviews;
 using Frontend.Utils.Androidextensions;
-using Frontend.BalloonHelpViews;
 
 namespace Modules.PaymentProcessing
 {

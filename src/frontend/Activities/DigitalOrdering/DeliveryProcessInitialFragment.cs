@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using BackendLibrary;
-using Frontend.Activities.DigitalOrderingActivityFolder.DOProcessActivityFolder;
 using Android.Support.Design.Widget;
 using Android.Support.V4.App;
 using Android.Support.V7.Widget;

@@ -2,7 +2,7 @@ using Android.App;
 using Android.Graphics;
 using Android.Views;
 using Frontend.Activities.DigitalOrdering;
-using Frontend.Activities.LoyaltyCard;
+using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using Frontend.Customviews;
 using Frontend.Helpers;
 using Frontend.Utils;

@@ -16,7 +16,8 @@ namespace TorriDor {
             ApplePay = 3,
             AndroidPay = 4,
             Default = 5,
-            AddNewCardB2PYD = 6
+            AddNewCardB2PYD = 6,
+            Unknown = 7
         }
 
         public string CardToken { get; set; }

@@ -11,7 +11,7 @@ using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.GiftCertificates;
 using BackendLibrary.Utils.i18n;
 using Frontend.Activities;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 using System;
 using System.Text;
 using Android.Widget;

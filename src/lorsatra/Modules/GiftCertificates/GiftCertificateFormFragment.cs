@@ -6,7 +6,7 @@ using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.GiftCertificates;
 using Frontend.Customviews;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 using TorriDor;
 using static BackendLibrary.Utils.i18n.I18N;
 

@@ -12,7 +12,7 @@ using BackendLibrary.Backend.ModelFolder.GiftCertificates;
 using Frontend.Helpers;
 using System;
 using Android.Graphics;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 using static BackendLibrary.Utils.i18n.I18N;
 
 namespace Modules.GiftCertificates
@@ -53,6 +53,14 @@ namespace Modules.GiftCertificates
             private WeakReference<GiftCertificateActivity> _activityRef;
             private readonly int _certificateImageHeight;
             private readonly int _certificateImageWidth;
+            public CertificateImagesAdapter(GiftCertificateActivity activity)
+                : base(new Dictionary<int, int> { { Resource.Id.list_item_certificate_image, Resource.Layout.gift_certificate_image_list_item } })
+            {
+                _activityRef = new WeakReference<GiftCertificateActivity>(activity);
+                var size = LpBackend.Instance.PlatformConfiguration.GetCardImageSize();
+                _certificateImageWidth = size.Width;
+                _certificateImageHeight = size.Height;
+            }
             public override long GetItemId(int position)
             {
                 try {

@@ -7,6 +7,7 @@ using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.LogFolder;
 using TorriDor;
 using Renci.SshNet.Common;
+using System.Numerics;
 
 namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
 {

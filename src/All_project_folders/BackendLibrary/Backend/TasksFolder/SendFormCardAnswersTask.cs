@@ -1,4 +1,3 @@
-using BackendLibrary.Backend.Enums;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.EngineFolder.Network;
 using BackendLibrary.Backend.Exceptions;
@@ -21,6 +20,14 @@ namespace BackendLibrary.Backend.TasksFolder
 
         public override void ExecuteTask()
         {
+            var data = new SubmitFormRequest(_formCard).GenerateRequestAndCatchExceptions();
+            if (string.IsNullOrWhiteSpace(data))
+                throw new LpEmptyRequestException();
+            var response = ServerRequester.SendPostRequest(data, "submit-form").Result;
+            LpBackend.Instance.Frontend.HideLoadingIndicator();
+            if (string.IsNullOrWhiteSpace(response))
+                throw new LpNoResponseException();
+            ApplyResponseToModel(new SubmitFormResponse(response));
         }
 
         private void ApplyResponseToModel(SubmitFormResponse response)

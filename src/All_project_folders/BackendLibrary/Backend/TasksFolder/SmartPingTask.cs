@@ -78,7 +78,7 @@ namespace BackendLibrary.Backend.TasksFolder
                     throw new LpEmptyRequestException();
 
                 // we're using direct request because of ping policy
-                string anotherUrlGet = Model.Server.GetServerByUrl(Engine.Instance.PersistenceFields.ServerUrl).UrlGet;
+                string anotherUrlGet = ModelFolder.Server.GetServerByUrl(Engine.Instance.PersistenceFields.ServerUrl).UrlGet;
                 var result = ServerRequester.SendGetRequest(requestToServer, ToString(), anotherUrlGet, 10000).Result;
                 if (result != null)
                 {

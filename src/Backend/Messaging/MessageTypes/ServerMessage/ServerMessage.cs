@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
-using BackendLibrary.Backend.ServerFolder;
 using BackendLibrary.Utils.i18n;
 
 namespace TorriDor

@@ -4,7 +4,6 @@ using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.Network.Requests;
 using BackendLibrary.Backend.Network.Responses;
 using BackendLibrary.Backend.TasksFolder;
-using EngineFolder.TasksFolder;
 using TorriDor.EngineFolder.TasksFolder;
 
 namespace BackendLibrary.Backend.TasksFolder

@@ -14,7 +14,6 @@ using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Backend.Network.ResponseParser;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
-using ModelFolder.Cards.Coupons;
 
 namespace BackendLibrary.Backend.Network.Responses
 {
@@ -301,7 +300,7 @@ namespace BackendLibrary.Backend.Network.Responses
                                     BackendLibrary.Backend.ModelFolder.FeedbackType.Default, feedbackCouponId, feedbackOrderId,
                                     Engine.Instance.Model.LastOutletId,
                                     false, Engine.Instance.Model.PartnerInfo.TextLeaveFeedbackAfterBonusCardValidation,
-                                    expirationTimestamp);
+                                    expirationTimestamp, false);
                             }
                             else
                             {
@@ -310,7 +309,7 @@ namespace BackendLibrary.Backend.Network.Responses
                                     feedbackType, feedbackCouponId, feedbackOrderId,
                                     Engine.Instance.Model.LastOutletId,
                                     false, textToDescribeWhereToLeaveFeedback,
-                                    expirationTimestamp);
+                                    expirationTimestamp, false);
                             }
 
                             if (messages.Any(serverMessage => serverMessage is TorriDor.LeaveFeedbackMessage &&
@@ -1055,7 +1054,7 @@ namespace BackendLibrary.Backend.Network.Responses
                                 }
                                 else
                                 {
-                                    cards.Add(new global::ModelFolder.Cards.Coupons.FollowInstagramCard(
+                                    cards.Add(new FollowInstagramCard(
                                         cardId,
                                         version,
                                         previewText,

@@ -60,7 +60,7 @@ namespace Frontend.Activities
                     _doneButtonText = _canGoBack ? I18N.SAVE : I18N.SUBMIT;
                     _onDoneButtonAction = () =>
                     {
-                        LpBackend.Instance.OnClickedNextButtonOnPersonalInfoScreen(_formFragment.GetAnswers());
+                        LpBackend.Instance.OnClickedNextButtonOnPersonalInfoScreen(_formFragment.GetAnswers(), _canGoBack);
                     };
                     break;
                 case ApplicationScreenType.FormCardScreen:

@@ -116,6 +116,8 @@ namespace Frontend.Activities.DigitalOrdering
 
         class CartMenuAdapter : UniversalRecyclerAdapter2<DOCartPosition>
         {
+            public CartMenuAdapter (System.Collections.Generic.Dictionary<int, int> itemViewTypes) : base (itemViewTypes) { }
+
             public override long GetItemId (int position)
             {
                 try

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Runtime.Serialization;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.UserInterface;
-using BackendLibrary.Backend.EventsCustomerExchange;
 
 namespace TorriDor
 {

@@ -131,7 +131,9 @@ namespace TorriDor
         {
             True,
             False,
-            Default
+            Default,
+            Yes = True,
+            No = False
         }
 
         public enum FreeTypes

@@ -7,7 +7,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using BackendLibrary.LogFolder;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary;
 using Frontend.Activities;
 using Frontend.Utils;

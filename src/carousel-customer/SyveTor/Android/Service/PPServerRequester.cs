@@ -6,7 +6,7 @@ namespace TorriDor
 {
     public class PPServerRequester : AbstractSimpleServerRequester
     {
-        public static async Task<string> SendPostRequest(string request, string type, string waitingType, int version)
+        public static async Task<string> SendPostRequest(string request, string type, string waitingType = "", int version = 1)
         {
             var url = PaymentModule.Instance.PPServerUrl + "API/" + version + ".0";
             var timeOut = PaymentModule.Instance.PaymentProcessingModel != null ? PaymentModule.Instance.PaymentProcessingModel.MakePaymentTimeoutSec: 50;

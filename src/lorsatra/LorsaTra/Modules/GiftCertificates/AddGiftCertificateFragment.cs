@@ -8,6 +8,7 @@ using Android.Text;
 using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
+using Frontend.Activities;
 using Frontend.Activities.Viewhelpers;
 using Frontend.Customviews;
 using Frontend.Utils.Androidextensions;

@@ -1,6 +1,7 @@
 using Android.Content;
 using Android.Views;
 using Android.Widget;
+using Frontend.Activities;
 using Frontend.Activities.Viewhelpers;
 using TorriDor;
 

@@ -9,6 +9,7 @@ namespace BackendLibrary.Backend.EngineFolder
     public enum Wipe
     {
         None = 0,
+        Nothing = None,
         Model = 1 << 0,
         CardsImages = 1 << 1,
         SectionsImages = 1 << 2,

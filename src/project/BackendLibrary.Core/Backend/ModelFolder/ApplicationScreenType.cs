@@ -60,6 +60,7 @@ namespace BackendLibrary
         FormScreen,
         DOCheckoutScreen,
         DOStatusScreen,
-        DOOrderScreen
+        DOOrderScreen,
+        StartQuestionaryScreen, CustomFormScreen, DeliveryOrderForm, Server
     }
 }

@@ -5,7 +5,7 @@ using Android.Widget;
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.GiftCertificates;
 using Frontend.Helpers;
-using Frontend.Helpers.Consts;
+using static Frontend.Helpers.Consts;
 using TorriDor;
 using Modules.PaymentProcessing;
 

@@ -3,7 +3,7 @@ using Android.Widget;
 using Frontend;
 using Frontend.Activities.Viewhelpers;
 using Frontend.Customviews;
-using Frontend.LpApplication;
+using static Frontend.LpApplication;
 using Frontend.Messages;
 using TorriDor;
 using Java.Lang;

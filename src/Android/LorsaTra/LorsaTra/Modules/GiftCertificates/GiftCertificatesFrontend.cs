@@ -1,7 +1,7 @@
 using Android.Content;
 using Android.Views;
 using Frontend.Activities;
-using Frontend.LpApplication;
+using static Frontend.LpApplication;
 using TorriDor;
 using Modules.PaymentProcessing;
 
@@ -27,7 +27,7 @@ namespace Modules.GiftCertificates
             if (activity == null) return;
             var intent = new Intent(activity, typeof(Frontend.Activities.LpKeyboardActivity));
             intent.PutExtra("TitleKey", GiftCertificatesTexts.ADD_NEW_GIFT_CARD_HEADER);
-            intent.PutExtra("Keyboardtype", (int)LpKeyboardActivity.KeyboardType.AlphaAndNumeric);
+            intent.PutExtra("Keyboardtype", (int)LpKeyboardActivity.LpKeyboardType.Giftcertificate);
             activity.StartActivityForResult(intent, 100);
         }
 

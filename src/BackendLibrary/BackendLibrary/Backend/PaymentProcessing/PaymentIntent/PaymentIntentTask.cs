@@ -97,7 +97,7 @@ namespace BackendLibrary.Backend.PaymentProcessing.PaymentIntent
             if (requestString == null)
                 throw new LpNoResponseException();
             
-            var responceStr = await PPServerRequester.SendPostRequest(requestString, "payment-intent", "result", true);
+            var responceStr = await PPServerRequester.SendPostRequest(requestString, "payment-intent", "result", 1);
 
             BasePaymentIntentResponce responce;
             

@@ -51,7 +51,7 @@ namespace TorriDor
         public int OrderId { get; set; }
         public abstract decimal Commission { get; }
         public abstract string HandlerType { get; }
-        public abstract PaymentIntent.PaymentHandler Handler { get; }
+        public abstract global::BackendLibrary.Backend.PaymentProcessing.PaymentIntent.PaymentHandler Handler { get; }
 
         public BaseGateInfo PaymentGateInfo { get; internal set; }
 

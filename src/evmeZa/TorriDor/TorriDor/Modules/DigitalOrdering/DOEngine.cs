@@ -379,18 +379,18 @@ namespace TorriDor
 	        return true;
 	    }
 
-        internal void RemoveCartItem(DOCartPosition item, Action successCallback, Action cancelCallback)
+        internal void RemoveCartItem(DOCartPosition item, Action removeFromView, Action revert)
         {
             MessagesConstructor.CreateOkCancelMessage(I18N.DELETE_POSITION_FROM_CART(item), () =>
             {
                 CurrentOrder.RemoveCartEntity(item);
-                successCallback();
+                removeFromView();
             },
        () => 
 			{
-				if (cancelCallback != null) 
+				if (revert != null) 
 				{
-					cancelCallback();
+					revert();
 				}
 			});
         }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using RestSharp;
 using Newtonsoft.Json.Linq;
-using TorriDor.Modules.GiftCertificates;
-using TorriDor.Modules.Payments;
 using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.LogFolder;

@@ -68,8 +68,8 @@ namespace Frontend.Activities
 		{
 			LpFrontend.LogTasksAndBackStackStatistics (this, "OnStart()");
 			base.OnStart ();
-			StartFlag startActivityFlag = (StartFlag)Intent.GetIntExtra (StartActivity.FlagStartActivity, (int)StartFlag.Undefined);
-			Intent.RemoveExtra (StartActivity.FlagStartActivity);
+			StartFlag startActivityFlag = (StartFlag)Intent.GetIntExtra (FlagStartActivity, (int)StartFlag.Undefined);
+			Intent.RemoveExtra (FlagStartActivity);
 			LpLogger.LOG_D ("startActivityFlag: " + startActivityFlag);
 			try {
 				switch (startActivityFlag) {

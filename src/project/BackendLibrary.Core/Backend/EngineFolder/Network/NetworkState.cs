@@ -7,6 +7,7 @@ namespace BackendLibrary.Backend.EngineFolder.Network
     {
         HasInternetButServiceUnvaliable,
         NoInternetConnection,
-        NormalConnection
+        NormalConnection,
+        NotYetDetected
     }
 }

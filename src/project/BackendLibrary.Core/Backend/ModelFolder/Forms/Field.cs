@@ -21,7 +21,8 @@ namespace BackendLibrary.Backend.ModelFolder.Forms
         Header,
         Paragraph,
         SimpleHtml,
-        Checkbox
+        Checkbox,
+        SingleLine
     }
 
     /// <summary>
@@ -79,6 +80,7 @@ namespace BackendLibrary.Backend.ModelFolder.Forms
         FirstLaunch,
         SecondLaunch,
         AfterValidation,
-        MessageBoxInsteadOfScreen
+        MessageBoxInsteadOfScreen,
+        Never
     }
 }

@@ -185,13 +185,13 @@ namespace Frontend.Activities.Delivery
             }
         }
 
-        public void ShowDeliveryAddToCartControl()
+        public override void ShowDeliveryAddToCartControl()
         {
             _itemsAddToCartContainer.Visibility = ViewStates.Visible;
             _itemsControlContainer.Visibility = ViewStates.Gone;
         }
 
-        public void ShowDeliveryAddRemoveControl()
+        public override void ShowDeliveryAddRemoveControl()
         {
             _itemsAddToCartContainer.Visibility = ViewStates.Gone;
             _itemsControlContainer.Visibility = ViewStates.Visible;

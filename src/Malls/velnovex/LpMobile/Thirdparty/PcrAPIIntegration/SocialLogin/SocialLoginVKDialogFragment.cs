@@ -13,7 +13,7 @@ using Android.Graphics;
 using BackendLibrary.LogFolder;
 using Utils;
 using BackendLibrary;
-using BackendLibrary.SocialNetworks.SocialAccount;
+using static BackendLibrary.SocialNetworks.SocialAccount;
 using BackendLibrary.SocialNetworks.Facebook;
 using BackendLibrary.SocialNetworks.Vkontakte;
 using BackendLibrary.Utils.i18n;

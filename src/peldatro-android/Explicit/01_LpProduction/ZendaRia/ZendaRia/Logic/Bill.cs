@@ -42,7 +42,7 @@ namespace TorriDor
 	    public List<int> Tips => null;
 
 	    public Bill(int id, string billNumber, string billNumberToShow, string name, int categoryId, long priority, bool needToShowPaymentButton = true, string description = null)
-	        :base(id, 0, "", categoryId, priority)
+	        :base(id, 0, "", categoryId, priority, null)
 	    {
             this.BillNumber = billNumber;
             this.BillNumberToShow = billNumberToShow;

@@ -6,7 +6,6 @@ using Android.Util;
 using Android.Views;
 using BackendLibrary;
 using BackendLibrary.LogFolder;
-using BackendLibrary.Orders;
 using BackendLibrary.Utils.i18n;
 using Frontend.Activities;
 using TorriDor;
@@ -14,8 +13,6 @@ using System;
 using Android.Content;
 using Android.Widget;
 using Plugin.Connectivity;
-using BackendLibrary.Integration.PaymentIntegration;
-using Modules.Common;
 using Modules.PaymentProcessing;
 
 namespace Modules.Billing

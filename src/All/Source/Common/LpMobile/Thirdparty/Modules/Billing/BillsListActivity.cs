@@ -18,7 +18,6 @@ using Android.Animation;
 using Android.Graphics;
 using Android.Widget;
 using Android.Support.V4.Content;
-using BackendLibrary.SocialNetworks.VK;
 using Android.Util;
 
 namespace Modules.Billing

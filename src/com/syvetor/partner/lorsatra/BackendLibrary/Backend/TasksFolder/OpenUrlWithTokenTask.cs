@@ -6,6 +6,7 @@ namespace BackendLibrary.Backend.TasksFolder {
     using BackendLibrary.Backend.Network.Requests;
     using BackendLibrary.Backend.Network.Responses;
     using BackendLibrary.Utils.i18n;
+    using TorriDor;
 
     public class OpenUrlWithTokenTask : Task {
         private bool _openInFullBrowser;

@@ -1,0 +1,46 @@
+using Android.App;
+using Android.Content;
+using BackendLibrary.LogFolder;
+
+namespace ZendaRia.Frontend.Helpers
+{
+    /// <summary>
+    /// Shows a push that came while the application is not on the screen as a notification: a tap opens the application
+    /// </summary>
+    public static class GcmIntentListenerService
+    {
+        public const string PushIdExtra = "PUSH_ID";
+        public const string CardIdExtra = "CARD_ID";
+
+        public static void CreateNotification(string message, long pushId, long ttl, int cardId)
+        {
+            var context = Application.Context;
+            if (context == null)
+            {
+                LpLogger.LOG_W("No context to show push notification: " + message);
+                return;
+            }
+
+            var intent = new Intent(context, typeof(global::Frontend.StartApplication));
+            intent.PutExtra(PushIdExtra, pushId);
+            intent.PutExtra(CardIdExtra, cardId);
+            intent.AddFlags(ActivityFlags.NewTask | ActivityFlags.ClearTop);
+            var pendingIntent = PendingIntent.GetActivity(context, (int)pushId, intent, PendingIntentFlags.UpdateCurrent);
+
+            var builder = new Notification.Builder(context)
+                .SetContentTitle(BackendLibrary.Backend.EngineFolder.Engine.Instance?.Model?.PartnerInfo?.ApplicationName ?? "")
+                .SetContentText(message)
+                .SetSmallIcon(context.ApplicationInfo.Icon)
+                .SetAutoCancel(true)
+                .SetContentIntent(pendingIntent);
+            if (ttl > 0)
+            {
+                builder.SetTimeoutAfter(ttl * 1000);
+            }
+
+            var notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
+            notificationManager?.Notify((int)pushId, builder.Build());
+            LpLogger.LOG_I("Push notification shown: " + pushId + ", card " + cardId);
+        }
+    }
+}

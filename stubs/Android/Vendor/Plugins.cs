@@ -1,0 +1,20 @@
+// Stand-in for the Xam.Plugin.Messaging, Xam.Plugin.Connectivity and SecurePreferences packages: the app imports their namespaces but calls nothing in them.
+namespace Plugin.Messaging
+{
+    public static class CrossMessaging { }
+}
+
+namespace Plugin.Connectivity
+{
+    public static class CrossConnectivity { }
+}
+
+namespace CrossConnectivity
+{
+    public static class ConnectivityPlaceholder { }
+}
+
+namespace Com.Securepreferences
+{
+    public class SecurePreferences : Java.Lang.Object { }
+}
