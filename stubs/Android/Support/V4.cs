@@ -164,14 +164,11 @@ namespace Android.Support.V4.Widget
 {
     public class NestedScrollView : FrameLayout
     {
-        IOnScrollChangeListener scrollListener;
-
         public NestedScrollView(Context context) : base(context) { }
         public NestedScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public NestedScrollView(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs, defStyleAttr) { }
         protected NestedScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-        public void SetOnScrollChangeListener(IOnScrollChangeListener listener) => scrollListener = listener;
         public void SmoothScrollTo(int x, int y) => MoveTo(x, y);
         public void SmoothScrollBy(int dx, int dy) => MoveTo(ScrollX + dx, ScrollY + dy);
         public virtual void Fling(int velocityY) { }
@@ -185,7 +182,7 @@ namespace Android.Support.V4.Widget
             if (ScrollX == oldX && ScrollY == oldY) return;
             OnScrollChanged(ScrollX, ScrollY, oldX, oldY);
         }
-        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) => scrollListener?.OnScrollChange(this, l, t, oldl, oldt);
+        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt) { }
 
         public interface IOnScrollChangeListener : IJavaObject
         {

@@ -32,21 +32,12 @@ namespace Android.Support.V4.App
         public Fragment ParentFragment { get; internal set; }
         public bool IsAdded => Activity != null && FragmentManager != null;
         public bool IsResumed => state == Resumed;
-        public bool IsVisible => IsAdded && View != null && View.Visibility == ViewStates.Visible;
-        public bool IsDetached => Activity == null;
         public bool IsRemoving { get; internal set; }
-        public bool RetainInstance { get; set; }
-        public bool HasOptionsMenu { get; private set; }
         public Android.Content.Res.Resources Resources => Activity?.Resources ?? Android.Content.Res.Resources.System;
         public LayoutInflater LayoutInflater => Activity?.LayoutInflater;
         public FragmentManager ChildFragmentManager => childManager ??= new FragmentManager(Activity, this) { state = state };
         internal ViewGroup Container { get; set; }
 
-        public void SetHasOptionsMenu(bool hasMenu) => HasOptionsMenu = hasMenu;
-        public string GetString(int resId) => Resources.GetString(resId);
-        public void StartActivity(Intent intent) => Activity?.StartActivity(intent);
-        public void StartActivityForResult(Intent intent, int requestCode) => Activity?.StartActivityForResult(intent, requestCode);
-        public void RequestPermissions(string[] permissions, int requestCode) => Activity?.RequestPermissions(permissions, requestCode);
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnAttach(Android.App.Activity activity) { }
@@ -61,12 +52,6 @@ namespace Android.Support.V4.App
         public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
-        public virtual void OnSaveInstanceState(Bundle outState) { }
-        public virtual void OnHiddenChanged(bool hidden) { }
-        public virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data) { }
-        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults) { }
-        public virtual void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater) { }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
         internal virtual void PerformAttach() { }
         internal virtual void PerformDetach() { }

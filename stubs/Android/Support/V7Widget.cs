@@ -129,7 +129,6 @@ namespace Android.Support.V7.Widget
             public void BindViewHolder(ViewHolder holder, int position)
             {
                 holder.AdapterPosition = position;
-                holder.ItemId = HasStableIds ? GetItemId(position) : NoPosition;
                 OnBindViewHolder(holder, position);
             }
             public void NotifyDataSetChanged() { foreach (var rv in observers.ToArray()) rv.RequestItemsLayout(); }
@@ -145,9 +144,7 @@ namespace Android.Support.V7.Widget
             protected ViewHolder(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
             public Android.Views.View ItemView { get; }
             public int AdapterPosition { get; internal set; } = NoPosition;
-            public int LayoutPosition => AdapterPosition;
             public int ItemViewType { get; internal set; }
-            public long ItemId { get; internal set; } = NoPosition;
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -216,10 +213,9 @@ namespace Android.Support.V7.Widget
     {
         public const int Horizontal = 0, Vertical = 1;
         public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
-        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; ReverseLayout = reverseLayout; }
+        public LinearLayoutManager(Context context, int orientation, bool reverseLayout) { Orientation = orientation; }
         protected LinearLayoutManager(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
         public int Orientation { get; set; }
-        public bool ReverseLayout { get; set; }
         public PointF ComputeScrollVectorForPosition(int targetPosition)
         {
             int first = recyclerView?.ScrolledPosition ?? 0;
