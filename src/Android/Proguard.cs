@@ -18,7 +18,7 @@ using BackendLibrary.UserInterface;
 using BackendLibrary.Utils.i18n;
 using BackendLibrary.UtilsFolder;
 using TorriDor;
-using TorriDor.BackendLibrary.UserInterface;
+using BackendLibrary.UserInterface;
 
 namespace BackendLibrary {
 

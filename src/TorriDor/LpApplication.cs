@@ -5,7 +5,6 @@ using Android.Runtime;
 using Frontend.Utils.Screencontroller;
 using Xamarin.Facebook;
 using BackendLibrary.Backend.ModelFolder.Forms;
-using BackendLibrary.Backend.ModelFolder.SocialProfiles;
 using BackendLibrary;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;

@@ -6,16 +6,11 @@ using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Backend.ModelFolder.Internal;
 using BackendLibrary.Backend.ModelFolder.Questions;
-using BackendLibrary.Backend.ModelFolder.Rates;
 using BackendLibrary.Backend.TasksFolder;
 using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.CacheFolder;
 using BackendLibrary.FormProxy;
-using BackendLibrary.IpAddressAndMacFolder;
 using BackendLibrary.LogFolder;
-using BackendLibrary.MdidFolder;
-using BackendLibrary.SyncFolder.DataPackageResult;
-using BackendLibrary.UberFolder;
 using BackendLibrary.Utils;
 using BackendLibrary.Utils.i18n;
 using System;
@@ -23,20 +18,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net.NetworkInformation;
 using Android.OS;
-using BackendLibrary.RetrofitResponses;
-using BackendLibrary.Validation.PaymentValidation;
-using BackendLibrary.WalletFolder;
 using TorriDor;
 using RestSharp;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using TorriDor.ModelFolder.Cards.Coupons;
-using TorriDor.ModelFolder.Multicodes;
-using OrderingGuide;
-using OrderingGuide.DataRequests.ResponseProxies;
-using OrderingGuide.Partials;
 using BackendLibrary.Utils.i18n;
-using OrderingGuide.Guide.Payments;
-using OrderingGuide.ServerUberMessages.PersonalInfo;
 
 namespace BackendLibrary
 {

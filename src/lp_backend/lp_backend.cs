@@ -16,7 +16,6 @@ using BackendLibrary.LogFolder;
 using BackendLibrary.Backend.Exceptions;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Backend.Blackbox;
-using Errors;
 using TorriDor;
 
 namespace BackendLibrary

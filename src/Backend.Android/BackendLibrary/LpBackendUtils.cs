@@ -13,7 +13,7 @@ using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
 using BackendLibrary.Backend.ModelFolder.Forms;
-using BackendLibrary.Backend.ModelFolder.Menu;
+using static BackendLibrary.Backend.ModelFolder.Menu;
 using BackendLibrary.Backend.ModelFolder.Questions;
 using BackendLibrary.Backend.TasksFolder;
 using BackendLibrary.CacheFolder;
@@ -21,7 +21,6 @@ using BackendLibrary.FormProxy;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;
 using TorriDor;
-using TorriDor.DOPlatformDependent;
 using static Frontend.LpApplication;
 using TorriDor.ModelFolder.Cards.Coupons;
 using Newtonsoft.Json;
@@ -237,7 +236,7 @@ namespace BackendLibrary
 			}
 			else
 			{
-				LpBackend.Instance.Frontend.UpdateMainScreen(addAnimationForFollowCard: false);
+				LpBackend.Instance.Frontend.UpdateMainScreen(false);
 				LpBackend.Instance.Frontend.ShowFollowInstagramScreen(followInstagramCard);
 				Engine.Instance.Model.MoveCardFromShownToHidden(followInstagramCard);
 				Engine.Instance.Model.SortSections();
@@ -253,7 +252,7 @@ namespace BackendLibrary
 			}
 			else
 			{
-				LpBackend.Instance.Frontend.UpdateMainScreen(addAnimationForFollowCard: false);
+				LpBackend.Instance.Frontend.UpdateMainScreen(false);
 				LpBackend.Instance.Frontend.ShowFollowGroupVkontakteScreen(followGroupVkontakteCard);
 				Engine.Instance.Model.MoveCardFromShownToHidden(followGroupVkontakteCard);
 				Engine.Instance.Model.SortSections();

@@ -59,8 +59,6 @@ using Android.Support.V4.Content;
 using Android.Util;
 using Com.Securepreferences;
 using ZendaRia.Frontend.Helpers;
-using ZendaRia.Frontend.Modules.DigitalOrdering;
-using ZendaRia.Frontend.Utils;
 using Xamarin.Facebook.Login;
 using com.syvetor.partner.lorsatra.Services;
 using com.syvetor.partner.lorsatra.Screens;

@@ -461,7 +461,26 @@ namespace Android.App
         public void Cancel(int id) { }
         public void Notify(int id, Notification notification) { }
     }
-    public class Notification : Java.Lang.Object { }
+    public class Notification : Java.Lang.Object
+    {
+        public string Title, Text;
+        public int Icon;
+        public bool AutoCancel;
+        public PendingIntent ContentIntent;
+        public long TimeoutAfter;
+        public class Builder : Java.Lang.Object
+        {
+            readonly Notification n = new Notification();
+            public Builder(Context context) { }
+            public Builder SetContentTitle(string title) { n.Title = title; return this; }
+            public Builder SetContentText(string text) { n.Text = text; return this; }
+            public Builder SetSmallIcon(int icon) { n.Icon = icon; return this; }
+            public Builder SetAutoCancel(bool autoCancel) { n.AutoCancel = autoCancel; return this; }
+            public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
+            public Builder SetTimeoutAfter(long millis) { n.TimeoutAfter = millis; return this; }
+            public Notification Build() => n;
+        }
+    }
     public class PendingIntent : Java.Lang.Object
     {
         public Intent Intent { get; private set; }

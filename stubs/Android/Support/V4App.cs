@@ -29,15 +29,10 @@ namespace Android.Support.V4.App
         public string Tag { get; internal set; }
         public int Id { get; internal set; }
         public FragmentManager FragmentManager { get; internal set; }
-        public Fragment ParentFragment { get; internal set; }
-        public bool IsAdded => Activity != null && FragmentManager != null;
         public bool IsResumed => state == Resumed;
-        public bool IsRemoving { get; internal set; }
         public Android.Content.Res.Resources Resources => Activity?.Resources ?? Android.Content.Res.Resources.System;
-        public LayoutInflater LayoutInflater => Activity?.LayoutInflater;
         public FragmentManager ChildFragmentManager => childManager ??= new FragmentManager(Activity, this) { state = state };
         internal ViewGroup Container { get; set; }
-
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnAttach(Android.App.Activity activity) { }
@@ -127,7 +122,6 @@ namespace Android.Support.V4.App
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public bool ExecutePendingTransactions() => false;
         public Fragment FindFragmentByTag(string tag) => tag == null ? null : added.FindLast(f => f.Tag == tag);
-        public Fragment FindFragmentById(int id) => added.FindLast(f => f.Id == id);
 
         FragmentActivity Host => parent != null ? parent.Activity : activity;
 
@@ -142,8 +136,8 @@ namespace Android.Support.V4.App
         internal void Add(Fragment f, int containerId, ViewGroup container, string tag)
         {
             if (added.Contains(f)) throw new Java.Lang.IllegalStateException("Fragment already added: " + f);
-            f.Activity = Host; f.FragmentManager = this; f.ParentFragment = parent;
-            f.Tag = tag ?? f.Tag; f.Id = container?.Id ?? containerId; f.IsRemoving = false;
+            f.Activity = Host; f.FragmentManager = this;
+            f.Tag = tag ?? f.Tag; f.Id = container?.Id ?? containerId;
             f.Container = container;
             added.Add(f);
             f.MoveToState(state);
@@ -152,7 +146,6 @@ namespace Android.Support.V4.App
         internal void Remove(Fragment f)
         {
             if (!added.Remove(f)) return;
-            f.IsRemoving = true;
             f.MoveToState(Fragment.Initializing);
             f.Activity = null; f.FragmentManager = null; f.Container = null;
         }

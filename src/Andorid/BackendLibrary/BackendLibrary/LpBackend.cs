@@ -5,23 +5,17 @@ using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
 using BackendLibrary.Backend.ModelFolder.Forms;
-using BackendLibrary.Backend.ModelFolder.View;
 using BackendLibrary.Backend.TasksFolder;
-using BackendLibrary.BaseBehavior;
 using BackendLibrary.LogFolder;
 using BackendLibrary.SocialNetworks;
 using BackendLibrary.SocialNetworks.Facebook;
 using BackendLibrary.SocialNetworks.Odnoklassniki;
 using BackendLibrary.SocialNetworks.Vkontakte;
-using Frontend.Containers;
 using Frontend.Helpers;
 using TorriDor;
 using Message = TorriDor.Message;
 using BackendLibrary.Backend.Blackbox;
 using BackendLibrary.Backend.EngineFolder.Network;
-using BackendLibrary.Backend.ModelFolder.Cards.Coupons.AdditionalInfo;
-using BackendLibrary.Backend.Signal;
-using BackendLibrary.LogFolder.Loggers;
 using BackendLibrary.Utils.i18n;
 
 namespace BackendLibrary

@@ -16,7 +16,6 @@ using Frontend.Customviews;
 using Frontend.Utils.Androidextensions;
 using Java.Lang;
 using TorriDor;
-using ZendaRia.Frontend.Activities;
 using ZendaRia.Frontend.Helpers;
 using BackendLibrary.Utils.i18n;
 using TorriDor.Utils;
@@ -26,7 +25,6 @@ using Frontend.Activities.Viewhelpers;
 using Modules.DigitalOrdering;
 using HockeyApp.Android.Metrics;
 using Android.Support.V4.Widget;
-using Frontend.Other;
 using BackendLibrary.Backend.EngineFolder;
 
 namespace Frontend.Activities

@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Frontend.Events;
 using BackendLibrary;
 using Frontend.Utils.Androidextensions;
 using System;

@@ -12,7 +12,6 @@ using BackendLibrary.Utils.i18n;
 using Frontend.Activities.Viewhelpers;
 using Frontend.Utils.Androidextensions;
 using Fragment = Android.Support.V4.App.Fragment;
-using KeyboardView = Frontend.Customviews.Keyboards.KeyboardView;
 
 namespace Frontend.Activities
 {

@@ -17,7 +17,6 @@ using Android.Widget;
 
 using BackendLibrary;
 using BackendLibrary.Backend.ModelFolder.Forms;
-using BackendLibrary.Backend.Utils.Extensions;
 using BackendLibrary.Utils.i18n;
 
 using Frontend.Activities.Viewhelpers;

@@ -20,6 +20,11 @@ namespace Frontend.Helpers
             _imageLoaders = new Dictionary<int, BitmapLoaderTask>();
         }
 
+        public Android.Views.View FindViewById(int resourceId)
+        {
+            return FindViewById<Android.Views.View>(resourceId);
+        }
+
         public K FindViewById<K>(int resourceId) where K : Android.Views.View
         {
             if (_cachedViews.ContainsKey(resourceId))

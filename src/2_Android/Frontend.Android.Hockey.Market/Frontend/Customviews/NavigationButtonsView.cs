@@ -51,6 +51,13 @@ namespace Frontend.Customviews
             }
         }
 
+        /// <summary>Whether the long accent button can be pressed</summary>
+        public bool OneLongButtonEnabled
+        {
+            get { return _rightButton.Enabled; }
+            set { _rightButton.Enabled = value; }
+        }
+
         /// <summary>One button over the whole width; a null handler keeps the current one</summary>
         public void SetOneLongAccentButton(string text, EventHandler handler)
         {

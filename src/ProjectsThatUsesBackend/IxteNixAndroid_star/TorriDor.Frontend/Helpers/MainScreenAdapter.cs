@@ -19,7 +19,6 @@ using Frontend.Customviews;
 using Frontend.Fragments;
 using Frontend.Utils.Androidextensions;
 using TorriDor;
-using TorriDor.BackendLibrary.UserInterface;
 using TorriDor.Droid.Customviews;
 using TorriDor.Droid.Utils;
 using Timer = System.Timers.Timer;

@@ -139,6 +139,7 @@ namespace BackendLibrary.Backend.ModelFolder
         [DataMember] public SocialAccount FacebookAccount;
         [DataMember] public SocialAccount GoogleAccount;
         [DataMember] public SocialAccount OdnoklassnikiAccount;
+        [DataMember] public SocialAccount TwitterAccount;
         [DataMember] public string InstagramAccessToken;
         [DataMember] public List<Like> InstagramLikes = new List<Like>();
         [DataMember] public Like UserLikeTripadvisor;

@@ -7,15 +7,12 @@ using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.Coupons;
-using BackendLibrary.Backend.ModelFolder.JsonFolder;
 using BackendLibrary.SocialNetworks.Facebook;
 using BackendLibrary.SocialNetworks.Odnoklassniki;
 using BackendLibrary.SocialNetworks.Vkontakte;
 using Utils;
 using TorriDor.Modules.SocialNetworks.Instagram;
 using Android.Content;
-using TorriDor.Modules.GeoLocation;
-using BackendLibrary.SocialNetworks.SimpleSocialSharing;
 using System.Text.RegularExpressions;
 using Android.App;
 using TorriDor;
@@ -24,9 +21,6 @@ using Android.Support.V7.Widget;
 using Android.Graphics;
 using BackendLibrary.Utils.i18n;
 using BackendLibrary.SocialNetworks;
-using BackendLibrary.Backend.ModelFolder.Cards.Coupons.Communication.DataItem;
-using BackendLibrary.Backend.ModelFolder.JsonFolder.Communication;
-using BackendLibrary.Utils.Payment.Requests;
 
 namespace Frontend.Fragments
 {

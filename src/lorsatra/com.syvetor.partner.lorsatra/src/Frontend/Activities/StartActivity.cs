@@ -22,11 +22,8 @@ using TorriDor.Utils;
 using Android.Support.V4.Content;
 using BackendLibrary.LogFolder;
 using TorriDor.Droid.Managers;
-using TorriDor.Managers;
 using Plugin.Messaging;
-using TorriDor.Plugins.Messaging;
 using BackendLibrary.Backend.Exceptions;
-using BackendLibrary.Backend.Geolocation;
 
 namespace Frontend.Activities
 {

@@ -13,7 +13,6 @@ using Frontend.Customviews;
 using Frontend.Helpers;
 using BackendLibrary.Utils.i18n;
 using Android.Support.V7.Widget;
-using TorriDor.Managers;
 using Plugin.Messaging;
 
 namespace Frontend.Activities

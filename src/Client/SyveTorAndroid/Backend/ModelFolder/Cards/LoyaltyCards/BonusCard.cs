@@ -108,7 +108,7 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards
       Engine.Instance.Model.CurrentFeedbackMessage = null;
     }
 
-    public async Task MutlicodeValidateAsync(Present presentToValidateWithBonusCard)
+    public async Task MutlicodeValidateAsync(Present presentToValidateWithBonusCard = null)
     {
       await Task.Run(() =>
       {
