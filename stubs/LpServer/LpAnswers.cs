@@ -69,7 +69,7 @@ namespace LpServer
                 case "get-form": return Form();
                 case "submit-form": return SubmitForm();
                 case "get-bills": return Bills();
-                case "sync-gift-certificates": return Response(Copy("gift-certificates"));
+                case "sync-gift-certificates": return Response(Copy("gift-certificates").Elements());
                 case "sync-geofences": return Response(Copy("geofences"), new XElement("version", new XAttribute("value", "1"), "1"));
                 case "geofence-triggered": return Response();
                 case "sync-menu": return Response(Copy("menu"));
@@ -196,7 +196,7 @@ namespace LpServer
 
         private XElement DigitalCode()
         {
-            string qr = Value("qr-string") ?? Value("qrcode") ?? _request.Value;
+            string qr = Value("qr-code");
             int code = Math.Abs((qr ?? "").Aggregate(17, (h, c) => unchecked(h * 31 + c))) % 1000000;
             return Response(new XAttribute("code", code.ToString("D6")), new XElement("code", new XAttribute("value", code.ToString("D6")), code.ToString("D6")));
         }
@@ -216,9 +216,9 @@ namespace LpServer
 
         private XElement Bills()
         {
-            var bills = new XElement(_state.Data.Element("billing"));
-            bills.Elements("bill").Where(b => _client.PaidBills.Contains(State.Id(b))).Remove();
-            return Response(bills);
+            var billing = new XElement(_state.Data.Element("billing"));
+            billing.Descendants("bill").Where(b => _client.PaidBills.Contains((string)b.Attribute("tech-name"))).Remove();
+            return Response(billing.Attributes(), billing.Elements());
         }
 
         private string Value(string name)

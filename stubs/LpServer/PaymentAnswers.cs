@@ -28,6 +28,16 @@ namespace LpServer
                     int id = _state.NextId();
                     _state.BankCards[id] = (string)card["bankCard"]?["mask"];
                     return new JObject { ["id"] = id }.ToString();
+                case "bound-bank-cards":
+                    return new JObject { ["bankCards"] = new JArray(_state.BankCards.Select(c => new JObject
+                        { ["id"] = c.Key, ["mask"] = c.Value, ["brand"] = "visa", ["token"] = "card" + c.Key, ["need3ds"] = false })) }.ToString();
+                case "delete-bank-card":
+                    bool removed = _state.BankCards.Remove((int?)JObject.Parse(body)["bankCardId"] ?? 0);
+                    return new JObject { ["result"] = removed, ["message"] = removed ? "The card is deleted" : "No such card" }.ToString();
+                case "gate-settings":
+                    return new JObject { ["gate"] = (string)_state.Data.Element("payment")?.Attribute("gate") ?? "BEST_2_PAY" }.ToString();
+                case "make-payment":
+                    return Intent(XElement.Parse(body)).Replace("payment-intent-result", "make-payment-result");
                 default: return null;
             }
         }
@@ -42,7 +52,7 @@ namespace LpServer
                 OrderId = int.TryParse(request.Descendants("order-id").FirstOrDefault()?.Value, out int order) ? order : 0,
             };
             if (request.Descendants("public-utilities").Any())
-                payment.BillId = int.TryParse(request.Descendants("tech-name").FirstOrDefault()?.Value, out int bill) ? bill : -1;
+                payment.BillTechName = request.Descendants("tech-name").FirstOrDefault()?.Value;
             _state.Payments[payment.Id] = payment;
             string status = amount <= 0 ? "ERROR" : _state.PaymentsSucceed ? "SUCCEEDED" : "REQUIRES_CONFIRMATION";
             return new XElement("payment-intent-result", new XAttribute("status", status), new XAttribute("order-id", payment.OrderId),
@@ -70,8 +80,8 @@ namespace LpServer
                 message = "Paid " + LpAnswers.Decimal(payment.Amount);
                 if (_state.Orders.TryGetValue(payment.OrderId, out Order order))
                     order.Paid = true;
-                if (payment.BillId >= 0 && _state.Find(payment.ClientId) is Client client)
-                    client.PaidBills.Add(payment.BillId);
+                if (payment.BillTechName != null && _state.Find(payment.ClientId) is Client client)
+                    client.PaidBills.Add(payment.BillTechName);
             }
             return new XElement("get-payment-status-result", new XAttribute("status", status), new XAttribute("order-id", payment?.OrderId ?? 0),
                 new XElement("order-id", payment?.OrderId ?? 0), new XElement("message", new XCData(message))).ToString(SaveOptions.DisableFormatting);

@@ -18,7 +18,6 @@ namespace LpServer
 
         public State State { get; }
         public string Url { get; }
-        public Func<string, string> DecodeBody = body => body;
 
         public Server(string dataFile, int port = 0)
         {
@@ -114,7 +113,10 @@ namespace LpServer
                 bytes = unzipped.ToArray();
             }
             string body = Encoding.UTF8.GetString(bytes);
-            return DecodeBody(body);
+            string trimmed = body.TrimStart();
+            if (trimmed.Length == 0 || trimmed[0] == '<' || trimmed[0] == '{' || trimmed[0] == '[')
+                return body;
+            return BackendLibrary.Backend.Utils.Crypto.LpDecryptString(trimmed);
         }
 
         public void Dispose()

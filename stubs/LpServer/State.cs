@@ -22,7 +22,7 @@ namespace LpServer
         public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
         public readonly HashSet<int> UsedPresents = new HashSet<int>();
         public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();
-        public readonly HashSet<int> PaidBills = new HashSet<int>();
+        public readonly HashSet<string> PaidBills = new HashSet<string>();
         public readonly List<string> Messages = new List<string>();
         public int NextValidationId = 1;
         public readonly Dictionary<int, long> KnownCards = new Dictionary<int, long>();
@@ -49,7 +49,7 @@ namespace LpServer
         public decimal Amount;
         public int OrderId;
         public string Handler;
-        public int BillId = -1;
+        public string BillTechName;
     }
 
     public class State

@@ -59,7 +59,7 @@ namespace LpServer
         private XElement ApplyPendings()
         {
             var uses = new XElement("uses");
-            foreach (XElement pending in _request.Descendants("pending"))
+            foreach (XElement pending in _request.Element("uses")?.Elements("use") ?? Enumerable.Empty<XElement>())
             {
                 string type = (string)pending.Attribute("type");
                 int cardId = (int?)pending.Attribute("card-id") ?? 0;
@@ -67,9 +67,8 @@ namespace LpServer
                 switch (type)
                 {
                     case "bonuscard":
-                        XElement bonus = _state.Data.Element("loyalty-cards")?.Element("bonuscard");
-                        decimal amount = Decimal(pending, "amount");
-                        _client.Points += (int)(amount * ((int?)bonus?.Element("multiplier")?.Attribute("value") ?? 0) / 100);
+                        // the bonus card's multiplier is the share of the purchase, in percent, that comes back as points
+                        _client.Points += (int)(Decimal(pending, "amount") * Decimal(pending, "multiplier") / 100);
                         break;
                     case "present":
                         XElement present = _state.Card(cardId);
@@ -99,7 +98,7 @@ namespace LpServer
                 }
                 uses.Add(new XElement("use", new XAttribute("type", type), new XAttribute("card-id", cardId),
                     new XAttribute("accepted", error == null ? "true" : "false"),
-                    new XAttribute("client-timestamp", (string)pending.Attribute("use-timestamp") ?? (string)pending.Attribute("client-timestamp") ?? "0"),
+                    new XAttribute("client-timestamp", (string)pending.Attribute("client-timestamp") ?? "0"),
                     error == null ? null : new XElement("error-cause", new XCData(error))));
             }
             return uses;

@@ -273,7 +273,13 @@ namespace Android.App
         internal readonly Dictionary<DialogButtonType, Button> buttons = new Dictionary<DialogButtonType, Button>();
         public void SetMessage(string message) => Message = message;
         public void SetView(View view) => View = view;
-        public Button GetButton(int whichButton) => buttons.TryGetValue((DialogButtonType)whichButton, out var b) ? b : null;
+        // a button that was never set exists, hidden, as on Android
+        public Button GetButton(int whichButton)
+        {
+            if (!buttons.TryGetValue((DialogButtonType)whichButton, out var b))
+                buttons[(DialogButtonType)whichButton] = b = new Button(Context) { Visibility = ViewStates.Gone };
+            return b;
+        }
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => AddButton((DialogButtonType)whichButton, text, handler);
         internal void AddButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
         {

@@ -1,6 +1,7 @@
 using System;
 using Android.Support.V4.App;
 using BackendLibrary;
+using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.LogFolder;
 using Frontend;
 using Frontend.Activities;
@@ -31,7 +32,7 @@ namespace Utils
         {
             if (activity == null || activity.IsFinishing)
             {
-                LpLogger.LOG_E("Cant show " + Class.SimpleName + ": no active screen");
+                LpLogger.LOG_E("Cant show " + Class.SimpleName + " LpFrontend.Context == null");
                 return;
             }
             try
@@ -43,6 +44,9 @@ namespace Utils
             catch (Exception e)
             {
                 LpLogger.LOG_E("Cant show " + Class.SimpleName, e);
+                // a message that could not be shown must not block the next ones
+                if ((Dialog == null || !Dialog.IsShowing) && Engine.Instance?.MessageCenter != null)
+                    Engine.Instance.MessageCenter.IsMessageShowing = false;
             }
         }
     }
