@@ -27,7 +27,7 @@ namespace BackendLibrary.CacheFolder
 					var setting = Environment.GetEnvironmentVariable(DataFolderSetting);
 					_baseFolder = !string.IsNullOrWhiteSpace(setting)
 						? setting
-						: Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "lp_cache");
+						: Path.Combine(Android.App.Application.Context.FilesDir.AbsolutePath, "lp_cache");
 				}
 				Directory.CreateDirectory(_baseFolder);
 				return _baseFolder;

@@ -244,6 +244,7 @@ namespace BackendLibrary.Backend.ModelFolder
             if (card == null)
                 return;
             RemoveCardFromShown(card.Id);
+            AddCardToHidden(card);
         }
 
         public void MoveCardFromHiddenToShown(Card card)
@@ -359,7 +360,7 @@ namespace BackendLibrary.Backend.ModelFolder
             foreach (ParentSection parent in parents)
             {
                 parent.ChildSections = children.Where(child => child.ParentSectionId == parent.Id && child.Cards.Count > 0).ToList();
-                if (false)
+                if (parent.Cards.Count == 0 && parent.ChildSections.Count == 0)
                     continue;
                 sorted.Add(parent);
                 sorted.AddRange(parent.ChildSections);
