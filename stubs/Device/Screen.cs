@@ -1,0 +1,276 @@
+// Stand-in for the phone's screen and touch input: prints what the app shows and raises taps, typing and the back key.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Support.V4.View;
+using Android.Support.V4.Widget;
+using Android.Support.V7.Widget;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+
+namespace Device
+{
+    public sealed partial class Phone
+    {
+        // Runs one command line; returns the screen printed after it (null for a blank line or a comment).
+        public string Run(string line)
+        {
+            var words = (line ?? "").Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) return null;
+            string result = null;
+            switch (words[0])
+            {
+                case "screen": break;
+                case "quit": Quit = true; return "";
+                case "wait":
+                    if (words.Length < 2 || !int.TryParse(words[1], out int ms)) return "? wait MS\n";
+                    Thread.Sleep(ms);
+                    break;
+                case "back": result = Do(Back); break;
+                case "tap":
+                    if (words.Length < 2) return "? tap ID [N]\n";
+                    int n = -1;
+                    if (words.Length > 2 && !int.TryParse(words[2], out n)) return "? tap ID [N]\n";
+                    result = Do(() => Tap(words[1], n));
+                    break;
+                case "type":
+                    if (words.Length < 3) return "? type ID TEXT\n";
+                    result = Do(() => Type(words[1], words[2]));
+                    break;
+                default: return "? commands: screen, tap ID [N], type ID TEXT, back, wait MS, quit\n";
+            }
+            if (result != null) return "? " + result + "\n";
+            if (words[0] != "screen" && words[0] != "wait") ui.WaitIdle(300, 10000);
+            return Screen();
+        }
+
+        // app code that throws on a tap is noted (the screen shows it), as the UI queue does for what it runs
+        string Do(Func<string> input)
+        {
+            try { return ui.Invoke(input); }
+            catch (InvalidOperationException e) when (e.InnerException != null) { Console.Error.WriteLine(e.InnerException); Note("error: " + Describe(e.InnerException)); return null; }
+        }
+
+        // the screen as text: the current activity, its visible views, lists with their items, dialogs, toasts and notes
+        public string Screen() => ui.Invoke(() =>
+        {
+            var s = new StringBuilder();
+            try { PrintScreen(s); }
+            catch (Exception e) { Console.Error.WriteLine(e); s.Append("-- error while showing the screen: ").AppendLine(Describe(e)); }
+            return s.ToString();
+        });
+
+        void PrintScreen(StringBuilder s)
+        {
+            var top = stack.LastOrDefault()?.Activity;
+            if (top == null) s.AppendLine("== (no activity: the app has closed)");
+            else
+            {
+                s.Append("== ").Append(top.GetType().FullName);
+                if (!string.IsNullOrEmpty(top.Title)) s.Append(" \"").Append(top.Title).Append('"');
+                s.AppendLine();
+                Print(s, top.Window.DecorView, 1);
+            }
+            foreach (var d in ShowingDialogs())
+            {
+                s.Append("-- dialog ").Append(d.GetType().Name);
+                if (!string.IsNullOrEmpty(d.Title)) s.Append(" \"").Append(d.Title).Append('"');
+                if (d is AlertDialog a && !string.IsNullOrEmpty(a.Message)) s.Append(": \"").Append(a.Message).Append('"');
+                s.AppendLine();
+                if (d is AlertDialog ad && ad.View != null) Print(s, ad.View, 1);
+                Print(s, d.Window.DecorView, 1);
+                if (d is AlertDialog b)
+                    foreach (var (name, which) in Buttons)
+                        if (b.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) s.Append("  ").Append(name).Append(" Button \"").Append(button.Text).AppendLine("\"");
+            }
+            foreach (var t in Take(toasts)) s.Append("-- toast \"").Append(t).AppendLine("\"");
+            foreach (var n in Take(notes)) s.Append("-- ").AppendLine(n);
+            foreach (var n in Take(Layouts.Notes)) s.Append("-- ").AppendLine(n);
+        }
+
+        static readonly (string, DialogButtonType)[] Buttons = { ("positive", DialogButtonType.Positive), ("negative", DialogButtonType.Negative), ("neutral", DialogButtonType.Neutral) };
+        List<Dialog> ShowingDialogs() { lock (dialogs) return dialogs.Where(d => d.IsShowing).ToList(); }
+        static List<string> Take(List<string> list) { lock (list) { var all = list.ToList(); list.Clear(); return all; } }
+
+        // one line for each visible view with a text, a list, a field or a click listener; a list's items follow it as [N]
+        void Print(StringBuilder s, View v, int depth)
+        {
+            if (v == null || v.Visibility != ViewStates.Visible) return;
+            string id = Resources.IdName(v.Id), text = Text(v);
+            var items = Items(v);
+            bool line = text != null || items != null || v.HasOnClickListeners || v is EditText;
+            if (line)
+            {
+                s.Append(' ', depth * 2).Append(id ?? "-").Append(' ').Append(v.GetType().Name);
+                if (text != null) s.Append(' ').Append(text);
+                if (v.HasOnClickListeners) s.Append(" [tap]");
+                s.AppendLine();
+            }
+            if (items != null)
+            {
+                for (int i = 0; i < items.Count; i++)
+                {
+                    var flat = new List<string>();
+                    if (Flat(items[i], flat)) s.Append(' ', depth * 2 + 2).Append('[').Append(i).Append("] ").AppendLine(flat.Count > 0 ? string.Join(", ", flat) : "(" + items[i].GetType().Name + ", no text)");
+                    else { s.Append(' ', depth * 2 + 2).Append('[').Append(i).AppendLine("]"); Print(s, items[i], depth + 2); }
+                }
+                return;
+            }
+            foreach (var c in Children(v)) Print(s, c, line ? depth + 1 : depth);
+        }
+
+        // an item without lists inside prints on one line: its ids and texts
+        bool Flat(View v, List<string> parts)
+        {
+            if (v.Visibility != ViewStates.Visible) return true;
+            if (Items(v) != null) return false;
+            string t = Text(v);
+            if (t != null) parts.Add((Resources.IdName(v.Id) ?? v.GetType().Name) + " " + t);
+            foreach (var c in Children(v)) if (!Flat(c, parts)) return false;
+            return true;
+        }
+
+        // the children on screen: a closed drawer's views are not
+        static IEnumerable<View> Children(View v)
+        {
+            if (!(v is ViewGroup g)) yield break;
+            int n = g is DrawerLayout d && !d.IsDrawerOpen((int)GravityFlags.Start) ? Math.Min(1, g.ChildCount) : g.ChildCount;
+            for (int i = 0; i < n; i++) yield return g.GetChildAt(i);
+        }
+
+        static string Q(string t) => "\"" + t.Replace("\n", "\\n") + "\"";
+        static string Text(View v) => v switch
+        {
+            CompoundButton c => (c.Checked ? "[x] " : "[ ] ") + Q(c.Text),
+            EditText e => Q(e.Text) + (string.IsNullOrEmpty(e.Text) && !string.IsNullOrEmpty(e.Hint) ? " hint " + Q(e.Hint) : ""),
+            TextView t => string.IsNullOrEmpty(t.Text) ? null : Q(t.Text),
+            Android.Widget.Toolbar tb => string.IsNullOrEmpty(tb.Title) ? null : Q(tb.Title),
+            WebView w => w.Url != null ? "url " + Q(w.Url) : null,
+            ViewPager p => p.Adapter == null ? null : "page " + p.CurrentItem + " of " + p.Adapter.Count + (p.Adapter.GetPageTitle(p.CurrentItem) is string pt ? " " + Q(pt) : ""),
+            ProgressBar pb => pb.Indeterminate ? "busy" : "progress " + pb.Progress + " of " + pb.Max,
+            Spinner sp => sp.Count == 0 ? null : "selected " + sp.SelectedItemPosition + " " + Q(sp.SelectedItem?.ToString() ?? ""),
+            _ => null
+        };
+
+        // the item views of a list (bound now if the list has not shown them yet)
+        static List<View> Items(View v)
+        {
+            switch (v)
+            {
+                case RecyclerView rv when rv.GetAdapter() != null:
+                    if (rv.ChildCount != rv.GetAdapter().ItemCount) rv.Populate();
+                    break;
+                case AdapterView av when !(av is Spinner) && av.RawAdapter != null:
+                    av.Populate();
+                    break;
+                default: return null;
+            }
+            var g = (ViewGroup)v;
+            return Enumerable.Range(0, g.ChildCount).Select(g.GetChildAt).ToList();
+        }
+
+        // the views that take input: the top dialog's, else the current activity's
+        IEnumerable<View> Roots()
+        {
+            var d = ShowingDialogs().LastOrDefault();
+            if (d != null)
+            {
+                if (d is AlertDialog a && a.View != null) yield return a.View;
+                yield return d.Window.DecorView;
+                yield break;
+            }
+            var top = stack.LastOrDefault()?.Activity;
+            if (top != null) yield return top.Window.DecorView;
+        }
+
+        // the visible views with this id name, in screen order
+        List<View> Find(string name)
+        {
+            int? id = Resources.Value("Id", name);
+            var found = new List<View>();
+            void Walk(View v)
+            {
+                if (v == null || v.Visibility != ViewStates.Visible) return;
+                if (v.Id == id) found.Add(v);
+                foreach (var c in Children(v)) Walk(c);
+            }
+            if (id != null) foreach (var r in Roots()) Walk(r);
+            return found;
+        }
+
+        string Tap(string name, int n)
+        {
+            if (ShowingDialogs().LastOrDefault() is AlertDialog a && Buttons.FirstOrDefault(b => b.Item1 == name) is var (bn, which) && bn != null)
+            {
+                if (a.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) { button.PerformClick(); return null; }
+                return "the dialog has no " + name + " button";
+            }
+            var views = Find(name);
+            if (views.Count == 0) return "no visible view " + name + (ShowingDialogs().Count > 0 ? " in the open dialog" : "");
+            var v = views[0];
+            if (n >= 0)
+            {
+                switch (v)
+                {
+                    case RecyclerView rv:
+                        var items = Items(rv);
+                        if (n >= items.Count) return name + " has " + items.Count + " items";
+                        return Click(items[n]) ? null : "item " + n + " of " + name + " takes no tap";
+                    case Spinner sp:
+                        if (n >= sp.Count) return name + " has " + sp.Count + " items";
+                        sp.SetSelection(n); return null;
+                    case AdapterView av:
+                        var rows = Items(av);
+                        if (n >= rows.Count) return name + " has " + rows.Count + " items";
+                        av.PerformItemClick(rows[n], n, av.GetItemIdAtPosition(n)); return null;
+                    case ViewPager p:
+                        if (p.Adapter == null || n >= p.Adapter.Count) return name + " has " + (p.Adapter?.Count ?? 0) + " pages";
+                        p.SetCurrentItem(n, true); return null;
+                }
+                if (n >= views.Count) return "there are " + views.Count + " views " + name;
+                v = views[n];
+            }
+            return Click(v) ? null : name + " takes no tap";
+        }
+
+        // a tap on a toolbar is one on its navigation (Up) button; a tap goes to the view, or to the nearest view around it (or inside an item) that listens for clicks
+        static bool Click(View v)
+        {
+            if (v is Android.Widget.Toolbar bar) { bar.PerformNavigationClick(); return true; }
+            for (var p = v; p != null; p = p.Parent as View)
+                if (p.HasOnClickListeners || p is CompoundButton) return p.PerformClick();
+            var inner = Clickable(v);
+            return inner != null && inner.PerformClick();
+        }
+        static View Clickable(View v)
+        {
+            if (v.Visibility != ViewStates.Visible) return null;
+            if (v.HasOnClickListeners) return v;
+            return Children(v).Select(Clickable).FirstOrDefault(c => c != null);
+        }
+
+        string Type(string name, string text)
+        {
+            var v = Find(name).OfType<TextView>().FirstOrDefault();
+            if (v == null) return "no visible text field " + name;
+            v.RequestFocus();
+            v.Text = text;
+            return null;
+        }
+
+        // back: the top dialog takes it, else the current activity
+        string Back()
+        {
+            var d = ShowingDialogs().LastOrDefault();
+            if (d != null) { d.OnBackPressed(); return null; }
+            var top = stack.LastOrDefault()?.Activity;
+            if (top == null) return "no activity";
+            top.OnBackPressed();
+            return null;
+        }
+    }
+}
