@@ -10,22 +10,26 @@ namespace Device
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             string server = null, dataDir = null, script = null;
+            bool prompt = false;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
                 else if (args[i] == "--data-dir" && i + 1 < args.Length) dataDir = args[++i];
+                else if (args[i] == "--prompt") prompt = true;
                 else script = args[i];
             }
             using (var phone = new Phone(dataDir))
             {
                 Console.Write(phone.Start(server));
+                if (prompt) Console.WriteLine(RemotePhone.Ready);
                 using (var input = script != null ? File.OpenText(script) : Console.In)
                 {
                     string line;
                     while (!phone.Quit && (line = input.ReadLine()) != null)
                     {
-                        if (script != null || Console.IsInputRedirected) Console.WriteLine("> " + line);
+                        if (!prompt && (script != null || Console.IsInputRedirected)) Console.WriteLine("> " + line);
                         Console.Write(phone.Run(line));
+                        if (prompt) Console.WriteLine(RemotePhone.Ready);
                     }
                 }
             }

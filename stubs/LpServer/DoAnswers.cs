@@ -23,7 +23,7 @@ namespace LpServer
                 return null;
             switch (type)
             {
-                case "processes": return Data("processes").ToString();
+                case "processes": _state.Find(clientId).ProcessesVersion = ProcessesVersion(_state); return Data("processes").ToString();
                 case "menu": return Data("menu").ToString();
                 case "checkout": return Checkout(clientId, request).ToString();
                 case "orders": return Orders(clientId, request).ToString();
@@ -31,7 +31,12 @@ namespace LpServer
             }
         }
 
-        private JObject Data(string name) => JObject.Parse(_state.Data.Element("digital-ordering").Element(name).Value);
+        private JObject Data(string name) => Data(_state, name);
+
+        private static JObject Data(State state, string name) => JObject.Parse(state.Data.Element("digital-ordering").Element(name).Value);
+
+        public static long ProcessesVersion(State state) =>
+            state.Data.Element("digital-ordering") == null ? 0 : (long?)Data(state, "processes")["version"] ?? 0;
 
         private JObject Checkout(string clientId, JObject request)
         {
@@ -52,7 +57,9 @@ namespace LpServer
             var order = new Order
             {
                 Id = _state.NextId(), ClientId = clientId, Total = subtotal, Items = (JArray)request["items"],
-                ProcessType = (string)request["processId"],
+                ProcessType = (string)Data("processes")["processes"].FirstOrDefault(p => (string)p["id"] == (string)request["processId"])?["type"],
+                Date = (string)request["completeOrderTime"]?["date"], TimeFrom = (string)request["completeOrderTime"]?["timeFrom"],
+                TimeTo = (string)request["completeOrderTime"]?["timeTo"],
             };
             _state.Orders[order.Id] = order;
             return new JObject
@@ -79,15 +86,29 @@ namespace LpServer
                     order.Version++;
                 }
                 var now = DateTime.Now;
+                // the positions as the menu names them: title, chosen modifiers, the line's sum with the modifiers
+                JObject menu = Data("menu");
+                JToken Entity(string kind, JToken id) => menu[kind].FirstOrDefault(e => (string)e["id"] == (string)id);
                 orders.Add(new JObject
                 {
                     ["id"] = order.Id, ["version"] = order.Version, ["state"] = "ACTIVE", ["processType"] = order.ProcessType,
                     ["posId"] = order.Paid ? order.Id.ToString() : null, ["statusString"] = order.Status, ["address"] = "",
-                    ["date"] = now.ToString("dd.MM.yyyy"), ["timeFrom"] = now.ToString("HH:mm"), ["total"] = order.Total,
-                    ["items"] = new JArray((order.Items ?? new JArray()).Select(i => new JObject
-                        { ["title"] = (string)i["id"], ["count"] = i["count"], ["price"] = i["price"] })),
+                    ["date"] = order.Date ?? now.ToString("dd.MM.yyyy"), ["timeFrom"] = order.TimeFrom ?? now.ToString("HH:mm"),
+                    ["total"] = order.Total,
+                    ["items"] = new JArray((order.Items ?? new JArray()).Select(i =>
+                    {
+                        var modifiers = (i["modifiersGroups"] ?? new JArray()).SelectMany(g => g["modifiers"] ?? new JArray()).Select(m => Entity("modifiers", m["id"])).ToList();
+                        decimal price = ((decimal?)Entity("items", i["id"])?["price"] ?? 0) + modifiers.Sum(m => (decimal?)m?["price"] ?? 0);
+                        return new JObject
+                        {
+                            ["title"] = (string)Entity("items", i["id"])?["title"] ?? (string)i["id"], ["count"] = i["count"],
+                            ["price"] = price * ((int?)i["count"] ?? 1), ["modifiers"] = new JArray(modifiers.Select(m => (string)m?["title"])),
+                        };
+                    })),
                     ["gifts"] = new JArray(),
                 });
+                if (order.TimeTo != null)
+                    orders.Last()["timeTo"] = order.TimeTo;
             }
             return new JObject { ["orders"] = orders };
         }

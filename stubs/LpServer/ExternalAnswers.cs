@@ -27,16 +27,19 @@ namespace LpServer
             switch (type)
             {
                 case "check-client-existence":
+                    // a known client gets the SMS code at once: the app goes to the SMS screen
+                    if (known)
+                        SendSms(client, phone);
                     answer.Add(Tag("found", known));
                     break;
                 case "register-new-client":
-                    client.Phone = phone;
+                    client.Name = request.Descendants("name").FirstOrDefault()?.Value;
+                    client.Surname = request.Descendants("surname").FirstOrDefault()?.Value;
+                    SendSms(client, phone);
                     answer.Add(Tag("accepted", true));
                     break;
                 case "sms-code-request":
-                    client.Phone = phone;
-                    client.SmsCode = new Random().Next(1000, 10000).ToString();
-                    Console.WriteLine("LpServer: SMS to " + phone + ": code " + client.SmsCode);
+                    SendSms(client, phone);
                     answer.Add(Tag("result", true));
                     break;
                 case "sms-verification":
@@ -49,6 +52,13 @@ namespace LpServer
                     return null;
             }
             return answer.ToString(SaveOptions.DisableFormatting);
+        }
+
+        private static void SendSms(Client client, string phone)
+        {
+            client.Phone = phone;
+            client.SmsCode = new Random().Next(1000, 10000).ToString();
+            Console.WriteLine("LpServer: SMS to " + phone + ": code " + client.SmsCode);
         }
 
         private static XElement Tag(string name, bool value) =>

@@ -61,6 +61,7 @@ namespace LpServer
                 case "add-delivery-order": return AddDeliveryOrder();
                 case "get-personal-url-token":
                     string token = Guid.NewGuid().ToString("N");
+                    _client.UrlTokens[token] = Value("token-type");
                     return Response(new XAttribute("token", token), new XElement("token", new XCData(token)),
                                     new XElement("url", new XCData(_state.Url + "/techsupport?token=" + token)));
                 case "get-best2pay-token":
@@ -69,10 +70,12 @@ namespace LpServer
                 case "get-form": return Form();
                 case "submit-form": return SubmitForm();
                 case "get-bills": return Bills();
-                case "sync-gift-certificates": return Response(Copy("gift-certificates").Elements());
+                case "sync-gift-certificates":
+                    _client.GotGiftCertificates = true;
+                    return Response(Copy("gift-certificates").Elements());
                 case "sync-geofences": return Response(Copy("geofences"), new XElement("version", new XAttribute("value", "1"), "1"));
                 case "geofence-triggered": return Response();
-                case "sync-menu": return Response(Copy("menu"));
+                case "sync-menu": return Response(Copy("menu").Attributes(), Copy("menu").Elements());
                 default: return null;
             }
         }
@@ -131,6 +134,7 @@ namespace LpServer
             XElement integration = info.Element("external-integration");
             if (integration != null)
                 integration.SetAttributeValue("server-url", _state.Url + "/ei");
+            integration?.Element("external-registration")?.SetAttributeValue("user-authorized", _client.Authorized ? "true" : "false");
             return Response(info.Attributes(), info.Elements());
         }
 
@@ -188,7 +192,23 @@ namespace LpServer
 
         private XElement AddDeliveryOrder()
         {
-            var order = new Order { Id = _state.NextId(), ClientId = _client.ClientId, ProcessType = "DELIVERY" };
+            // the sum of the cart as the server's menu prices it, and the delivery price unless the order is large enough
+            XElement menu = _state.Data.Element("menu");
+            var items = new Newtonsoft.Json.Linq.JArray();
+            decimal total = 0;
+            foreach (XElement item in _request.Element("items")?.Elements("item") ?? Enumerable.Empty<XElement>())
+            {
+                XElement menuItem = menu?.Descendants("menu-item").FirstOrDefault(m => (string)m.Attribute("id") == (string)item.Attribute("id"));
+                if (menuItem == null)
+                    return Response(new XAttribute("accepted", "false"), new XElement("result-text", new XCData("Item " + item.Attribute("id") + " is not on the menu")));
+                total += (decimal)menuItem.Attribute("price") * ((int?)item.Attribute("count") ?? 1);
+                items.Add(new Newtonsoft.Json.Linq.JObject { ["id"] = (string)item.Attribute("id"), ["count"] = (int?)item.Attribute("count") ?? 1 });
+            }
+            if (total == 0)
+                return Response(new XAttribute("accepted", "false"), new XElement("result-text", new XCData("The cart is empty")));
+            if (Value("delivery-type") != "pick-up" && total < ((decimal?)menu?.Attribute("delivery-price-free-after") ?? decimal.MaxValue))
+                total += (decimal?)menu?.Attribute("delivery-price") ?? 0;
+            var order = new Order { Id = _state.NextId(), ClientId = _client.ClientId, ProcessType = Value("delivery-type") == "pick-up" ? "PICKUP" : "DELIVERY", Total = total, Items = items };
             _state.Orders[order.Id] = order;
             return Response(new XAttribute("accepted", "true"), new XAttribute("order-id", order.Id),
                             new XElement("result-text", new XCData("Order " + order.Id + " accepted")));
@@ -198,6 +218,7 @@ namespace LpServer
         {
             string qr = Value("qr-code");
             int code = Math.Abs((qr ?? "").Aggregate(17, (h, c) => unchecked(h * 31 + c))) % 1000000;
+            _client.DigitalCodes[qr ?? ""] = code.ToString("D6");
             return Response(new XAttribute("code", code.ToString("D6")), new XElement("code", new XAttribute("value", code.ToString("D6")), code.ToString("D6")));
         }
 
@@ -210,8 +231,11 @@ namespace LpServer
 
         private XElement SubmitForm()
         {
-            SyncAnswer.ReadAnswers(_client, _request);
-            return Response(new XAttribute("success", "true"), new XAttribute("filled-form-id", _state.NextId()), "Thank you, the form is sent");
+            var filled = new FilledForm { Id = _state.NextId(), FormId = Convert.ToInt32(Value("form-id") ?? "0"), CardId = Convert.ToInt32(Value("card-id") ?? "0") };
+            foreach (XElement entered in _request.Descendants("entered-answer"))
+                filled.Answers[(int)entered.Attribute("question-id")] = entered.Element("answer")?.Value ?? entered.Value;
+            _client.FilledForms.Add(filled);
+            return Response(new XAttribute("success", "true"), new XAttribute("filled-form-id", filled.Id), "Thank you, the form is sent");
         }
 
         private XElement Bills()

@@ -37,7 +37,14 @@ namespace LpServer
                 case "gate-settings":
                     return new JObject { ["gate"] = (string)_state.Data.Element("payment")?.Attribute("gate") ?? "BEST_2_PAY" }.ToString();
                 case "make-payment":
-                    return Intent(XElement.Parse(body)).Replace("payment-intent-result", "make-payment-result");
+                    XElement made = XElement.Parse(Intent(XElement.Parse(body)));
+                    made.Name = "make-payment-result";
+                    if ((string)made.Attribute("status") != "SUCCEEDED")
+                    {
+                        made.SetAttributeValue("status", made.Attribute("status").Value == "ERROR" ? "ERROR" : "NOT_ALLOWED");
+                        made.Add(new XElement("message", new XCData("The payment was not made")));
+                    }
+                    return made.ToString(SaveOptions.DisableFormatting);
                 default: return null;
             }
         }
@@ -56,7 +63,8 @@ namespace LpServer
             _state.Payments[payment.Id] = payment;
             string status = amount <= 0 ? "ERROR" : _state.PaymentsSucceed ? "SUCCEEDED" : "REQUIRES_CONFIRMATION";
             return new XElement("payment-intent-result", new XAttribute("status", status), new XAttribute("order-id", payment.OrderId),
-                new XAttribute("payment-id", payment.Id), new XElement("payment-info")).ToString(SaveOptions.DisableFormatting);
+                new XAttribute("payment-id", payment.Id), new XElement("payment-info", new XElement("currency-id", 643), new XElement("sector-id", 1),
+                    new XElement("signature", "s" + payment.Id), new XElement("order-id", payment.OrderId))).ToString(SaveOptions.DisableFormatting);
         }
 
         private string Status(XElement request)

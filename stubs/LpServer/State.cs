@@ -14,20 +14,47 @@ namespace LpServer
         public int CityId;
         public int LanguageId;
         public string Phone;
+        public string Name;
+        public string Surname;
         public bool Authorized;
         public string SmsCode;
         public int InviteCode;
         public long InviteCodeExpiration;
         public long UserDataTimestamp;
+        public long ProcessesVersion;
+        public bool GotGiftCertificates;
         public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
         public readonly HashSet<int> UsedPresents = new HashSet<int>();
         public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();
         public readonly HashSet<string> PaidBills = new HashSet<string>();
         public readonly List<string> Messages = new List<string>();
+        public readonly List<Feedback> Feedbacks = new List<Feedback>();
+        public readonly List<FilledForm> FilledForms = new List<FilledForm>();
         public int NextValidationId = 1;
         public readonly Dictionary<int, long> KnownCards = new Dictionary<int, long>();
         public readonly HashSet<int> HiddenCards = new HashSet<int>();
+        public readonly Dictionary<string, string> UrlTokens = new Dictionary<string, string>(); // token -> token-type
+        public readonly Dictionary<string, string> DigitalCodes = new Dictionary<string, string>(); // qr string -> digital code
         public readonly Dictionary<int, long> KnownSections = new Dictionary<int, long>();
+    }
+
+    public class Feedback
+    {
+        public string Type;
+        public int Grade;
+        public string Text;
+        public long Timestamp;
+        public int SalesOutletId = -1;
+        public int ClientCouponId;
+        public int OrderId;
+    }
+
+    public class FilledForm
+    {
+        public int Id;
+        public int FormId;
+        public int CardId;
+        public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
     }
 
     public class Order
@@ -40,6 +67,7 @@ namespace LpServer
         public decimal Total;
         public bool Paid;
         public Newtonsoft.Json.Linq.JArray Items;
+        public string Date, TimeFrom, TimeTo;
     }
 
     public class Payment

@@ -24,6 +24,7 @@ namespace LpServer
         public XElement Build()
         {
             ReadAnswers(_client, _request);
+            ReadFeedback();
             XElement uses = ApplyPendings();
             XElement data = _state.Data;
             var answer = new XElement("response",
@@ -44,6 +45,12 @@ namespace LpServer
                 new XElement("payment-processing-server", new XAttribute("url", _state.Url + "/pp/"), new XAttribute("payment-gate-min-amount", "1.00")),
                 new XElement("time-zone-info", new XAttribute("offset", (string)data.Attribute("time-zone") ?? "UTC+03:00")),
                 Messages());
+            // the DO processes are fetched again (processes request) while the client has not got their current version
+            if (_client.ProcessesVersion != DoAnswers.ProcessesVersion(_state))
+                answer.Add(new XElement("update-digital-ordering-processes"));
+            // the gift certificates are fetched (sync-gift-certificates) while the client has not got them
+            if (!_client.GotGiftCertificates && data.Element("features")?.Elements("feature").Any(f => State.Attr(f, "name") == "gift-certificates") == true)
+                answer.Add(new XElement("update-gift-certificates"));
             return answer;
         }
 
@@ -54,6 +61,17 @@ namespace LpServer
                 client.Answers[(int)entered.Attribute("question-id")] = entered.Element("answer")?.Value ?? entered.Value;
                 client.UserDataTimestamp = State.Now;
             }
+        }
+
+        private void ReadFeedback()
+        {
+            foreach (XElement record in _request.Element("feedback-records")?.Elements("feedback-record") ?? Enumerable.Empty<XElement>())
+                _client.Feedbacks.Add(new Feedback
+                {
+                    Type = (string)record.Attribute("type"), Grade = (int?)record.Attribute("grade") ?? 0, Text = record.Value,
+                    Timestamp = (long?)record.Attribute("timestamp") ?? 0, SalesOutletId = (int?)record.Attribute("sales-outlet-id") ?? -1,
+                    ClientCouponId = (int?)record.Attribute("client-coupon-id") ?? 0, OrderId = (int?)record.Attribute("order-id") ?? 0,
+                });
         }
 
         private XElement ApplyPendings()
@@ -67,8 +85,9 @@ namespace LpServer
                 switch (type)
                 {
                     case "bonuscard":
-                        // the bonus card's multiplier is the share of the purchase, in percent, that comes back as points
-                        _client.Points += (int)(Decimal(pending, "amount") * Decimal(pending, "multiplier") / 100);
+                        // the amount comes in units of 1/multiplier (100: kopecks); the card's points-percent of the sum comes back as points
+                        XElement bonusCard = _state.Data.Element("loyalty-cards")?.Elements("bonuscard").FirstOrDefault(c => State.Id(c, "card-id") == cardId);
+                        _client.Points += (int)(Decimal(pending, "amount") / Math.Max(1, Decimal(pending, "multiplier")) * ((int?)bonusCard?.Attribute("points-percent") ?? 0) / 100);
                         break;
                     case "present":
                         XElement present = _state.Card(cardId);
@@ -129,6 +148,7 @@ namespace LpServer
         private XElement LoyaltyCard(XElement template)
         {
             var card = new XElement(template);
+            card.Attribute("points-percent")?.Remove();
             var codes = new XElement("validation-codes");
             for (int i = 0; i < 3; i++)
                 codes.Add(new XElement("validation", new XAttribute("client-coupon-id", _client.NextValidationId++),

@@ -93,7 +93,8 @@ namespace Android.App
         public virtual void OpenOptionsMenu() { }
         public virtual void RegisterForContextMenu(View view) { }
 
-        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        // as on Android, the lifecycle callbacks hear of the creation inside super.onCreate
+        protected virtual void OnCreate(Bundle savedInstanceState) { Application?.Dispatch(c => c.OnActivityCreated(this, savedInstanceState)); }
         protected virtual void OnStart() { }
         protected virtual void OnRestart() { }
         protected virtual void OnResume() { }
@@ -121,7 +122,7 @@ namespace Android.App
         public virtual bool OnTouchEvent(MotionEvent e) => false;
 
         // The host drives the lifecycle through these (Android's performXxx); registered lifecycle callbacks are told.
-        public void PerformCreate(Bundle savedInstanceState) { OnCreate(savedInstanceState); Application?.Dispatch(c => c.OnActivityCreated(this, savedInstanceState)); if (savedInstanceState != null) OnRestoreInstanceState(savedInstanceState); OnPostCreate(savedInstanceState); }
+        public void PerformCreate(Bundle savedInstanceState) { OnCreate(savedInstanceState); if (savedInstanceState != null) OnRestoreInstanceState(savedInstanceState); OnPostCreate(savedInstanceState); }
         public void PerformStart() { OnStart(); Application?.Dispatch(c => c.OnActivityStarted(this)); }
         public void PerformRestart() { OnRestart(); }
         public void PerformResume() { OnResume(); Application?.Dispatch(c => c.OnActivityResumed(this)); OnPostResume(); }

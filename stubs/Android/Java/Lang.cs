@@ -64,11 +64,29 @@ namespace Java.Lang
         }
     }
 
-    public abstract class Number : Object
+    public abstract class Number : Object, IConvertible
     {
         public abstract int IntValue();
         public virtual long LongValue() => IntValue();
         public virtual double DoubleValue() => IntValue();
+        // Mono.Android's Integer/Long/Double are IConvertible (Convert.ToInt32(view.GetTag(...)))
+        TypeCode IConvertible.GetTypeCode() => TypeCode.Object;
+        bool IConvertible.ToBoolean(IFormatProvider p) => LongValue() != 0;
+        byte IConvertible.ToByte(IFormatProvider p) => (byte)LongValue();
+        char IConvertible.ToChar(IFormatProvider p) => (char)LongValue();
+        DateTime IConvertible.ToDateTime(IFormatProvider p) => throw new InvalidCastException();
+        decimal IConvertible.ToDecimal(IFormatProvider p) => (decimal)DoubleValue();
+        double IConvertible.ToDouble(IFormatProvider p) => DoubleValue();
+        short IConvertible.ToInt16(IFormatProvider p) => (short)LongValue();
+        int IConvertible.ToInt32(IFormatProvider p) => IntValue();
+        long IConvertible.ToInt64(IFormatProvider p) => LongValue();
+        sbyte IConvertible.ToSByte(IFormatProvider p) => (sbyte)LongValue();
+        float IConvertible.ToSingle(IFormatProvider p) => (float)DoubleValue();
+        string IConvertible.ToString(IFormatProvider p) => ToString();
+        object IConvertible.ToType(Type t, IFormatProvider p) => Convert.ChangeType(DoubleValue(), t, p);
+        ushort IConvertible.ToUInt16(IFormatProvider p) => (ushort)LongValue();
+        uint IConvertible.ToUInt32(IFormatProvider p) => (uint)LongValue();
+        ulong IConvertible.ToUInt64(IFormatProvider p) => (ulong)LongValue();
     }
     public sealed class Integer : Number
     {

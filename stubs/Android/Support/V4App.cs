@@ -118,7 +118,8 @@ namespace Android.Support.V4.App
 
         internal FragmentManager(FragmentActivity activity, Fragment parent) { this.activity = activity; this.parent = parent; }
 
-        public IList<Fragment> Fragments => added.AsReadOnly();
+        // a copy, as the support library's getFragments() (commits may remove fragments while the caller walks the list)
+        public IList<Fragment> Fragments => new List<Fragment>(added).AsReadOnly();
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public bool ExecutePendingTransactions() => false;
         public Fragment FindFragmentByTag(string tag) => tag == null ? null : added.FindLast(f => f.Tag == tag);

@@ -134,8 +134,10 @@ namespace Android.Gms.Maps
         public event EventHandler<MapClickEventArgs> MapClick;
         public event EventHandler<MyLocationChangeEventArgs> MyLocationChange;
 
-        public Marker AddMarker(MarkerOptions options) { var m = new Marker("m" + nextMarker++, options); markers.Add(m); return m; }
-        public void Clear() => markers.Clear();
+        // the view that shows this map: its markers show as views the device prints and taps
+        internal MapView View;
+        public Marker AddMarker(MarkerOptions options) { var m = new Marker("m" + nextMarker++, options); markers.Add(m); View?.ShowMarker(m); return m; }
+        public void Clear() { markers.Clear(); View?.RemoveAllViews(); }
         public void MoveCamera(CameraUpdate update) { if (update.Target != null) CameraTarget = update.Target; if (update.Zoom.HasValue) CameraZoom = update.Zoom.Value; }
         public void AnimateCamera(CameraUpdate update) => MoveCamera(update);
         public void AnimateCamera(CameraUpdate update, ICancelableCallback callback) { MoveCamera(update); callback?.OnFinish(); }
@@ -175,9 +177,15 @@ namespace Android.Gms.Maps
     // The view that shows a map on the screen (the device prints its markers).
     public class MapView : FrameLayout
     {
-        public MapView(Context context) : base(context) { }
-        public MapView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public MapView(Context context) : base(context) { Map.View = this; }
+        public MapView(Context context, IAttributeSet attrs) : base(context, attrs) { Map.View = this; }
         public GoogleMap Map { get; } = new GoogleMap();
+        internal void ShowMarker(Marker marker)
+        {
+            var view = new TextView(Context) { Text = marker.Title ?? marker.Id };
+            view.Click += (s, e) => Map.PerformMarkerClick(marker);
+            AddView(view);
+        }
     }
 
     // The map is ready once the fragment's view exists; the callbacks then run on the UI queue.

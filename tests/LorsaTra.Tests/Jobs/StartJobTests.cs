@@ -9,7 +9,7 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void FirstLaunchShowsTheMainScreenWithTheServersCardsAndACardOpensItsScreen()
         {
-            using (var phone = new Device.Phone())
+            using (var phone = new Device.RemotePhone())
             {
                 string screen = phone.Start();
                 if (screen.Contains("negative Button"))

@@ -97,6 +97,7 @@ namespace Frontend.Activities
 		public async void SetContent(int validationType, string qrString, string sumValue, string title)
 		{
 			CloseSumInputFragment();
+			_qrString = qrString;
 			switch (validationType)
 			{
 				case 2:

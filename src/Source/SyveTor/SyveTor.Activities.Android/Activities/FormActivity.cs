@@ -97,6 +97,7 @@ namespace Frontend.Activities
                     };
                     break;
                 case ApplicationScreenType.OpenUrlCardScreen:
+                case ApplicationScreenType.CustomFormScreen:
 
 
                     var formId = this.Intent.GetIntExtra(FormId, -1);

@@ -58,7 +58,7 @@ namespace Frontend.Activities.DigitalOrdering
             _bottomControlPanel = FindViewById<BottomButton> (Resource.Id.bottomPanel);
 
             RecyclerView menuCartView = FindViewById<RecyclerView> (Resource.Id.menuCart);
-            _cartListAdapter = new CartMenuAdapter (null) { HasStableIds = true };
+            _cartListAdapter = new CartMenuAdapter (new System.Collections.Generic.Dictionary<int, int> { { Resource.Layout.DigitalOrderingCartItem, Resource.Layout.DigitalOrderingCartItem } }) { HasStableIds = true };
             SetDestroyableObj (_cartListAdapter);
             menuCartView.HasFixedSize = true;
             LinearLayoutManager layoutManager = new LinearLayoutManager (this);

@@ -75,7 +75,7 @@ namespace Frontend.Activities
 		/// <summary>Main screen cards, but only the ones of the section</summary>
 		private class FullSectionAdapter : MainScreenAdapter
 		{
-			private readonly int _sectionId;
+			private readonly int? _sectionId;
 
 			public FullSectionAdapter(AppCompatActivity activity, int sectionId) : base(activity)
 			{
@@ -89,7 +89,10 @@ namespace Frontend.Activities
 
 			protected override IList<AdapterItem> GetAdapterItemList()
 			{
-				return ConvertToAdapterItems(LpBackend.Instance.GetFullSectionScreenCards(_sectionId));
+				// the base constructor asks for the items before the section id is set
+				if (_sectionId == null)
+					return new List<AdapterItem>();
+				return ConvertToAdapterItems(LpBackend.Instance.GetFullSectionScreenCards(_sectionId.Value));
 			}
 		}
 	}

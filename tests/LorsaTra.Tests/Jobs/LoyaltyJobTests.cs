@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Threading;
+using LpServer;
+using Xunit;
+
+namespace LorsaTra.Tests.Jobs
+{
+    /// <summary>Cards, bonus card, presents and promo codes, driven on the text device from the first start.</summary>
+    [Collection("Device")]
+    public class LoyaltyJobTests
+    {
+        // the index of the main list's item that shows this text
+        static int Item(string screen, string text)
+        {
+            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
+            Assert.True(m.Success, "no item \"" + text + "\" on the screen:\n" + screen);
+            return int.Parse(m.Groups[1].Value);
+        }
+
+        static bool Until(State state, Func<bool> done, int ms = 10000)
+        {
+            for (int waited = 0; waited < ms; waited += 100)
+            {
+                lock (state) if (done()) return true;
+                Thread.Sleep(100);
+            }
+            lock (state) return done();
+        }
+
+        // starts the app and answers "no" to the first launch's promo code question
+        static string Begin(Device.RemotePhone phone) => phone.Run(phone.Start().Contains("negative Button") ? "tap negative" : "screen");
+
+        [Fact]
+        public void Cards_SectionsOnTheMainScreen_OfferAndCallCardsOpenTheirScreens()
+        {
+            // two offers on the main screen, the others behind the section's "more" button
+            using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
+            server.State.Data.Element("sections").Elements("section").Single(e => (string)e.Attribute("id") == "2").SetAttributeValue("main-screen-cards-max-count", 2);
+            using var phone = new Device.RemotePhone(server);
+            string main = Begin(phone);
+            Assert.Contains("sectionHeaderTextView \"Offers\", moreButton", main);
+            Assert.Contains("sectionHeaderTextView \"Presents\"", main);
+            Assert.Contains("\"Free coffee\"", main);
+            Assert.DoesNotContain("Breakfast until 11:00", main);
+            string section = phone.Run("tap moreButton");
+            Assert.Contains("FullSectionActivity", section);
+            string s = phone.Run("tap full_section_container " + Item(section, "Breakfast until 11:00"));
+            Assert.Contains("CardActivity", s);
+            Assert.Contains("Porridge and coffee for 199 RUB every morning.", s);
+            phone.Run("back");
+            s = phone.Run("tap full_section_container " + Item(section, "Call us"));
+            Assert.Contains("MultiBrandListActivity", s);
+            Assert.Contains("Call the coffee house", s);
+            s = phone.Run("tap multi_item_card_button 1");
+            Assert.Contains("act=android.intent.action.DIAL dat=tel:+70000000000", s);
+        }
+
+        [Fact]
+        public void BonusCard_ValidatedWithASum_ServerAddsFivePercentAsPoints()
+        {
+            using var phone = new Device.RemotePhone();
+            string main = Begin(phone);
+            phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
+            phone.Run("tap small_keyboard_number_2");
+            phone.Run("tap small_keyboard_number_0");
+            phone.Run("tap small_keyboard_number_0");
+            string s = phone.Run("tap small_keyboard_number_accept");
+            Assert.Contains("LoyaltyValidationCardActivity", s);
+            Assert.Contains("sum_value TextView \"200.00 RUB\"", s);
+            Assert.DoesNotContain("small_keyboard_number_accept", s);
+            s = phone.Run("tap button");
+            Assert.Contains("MainScreenActivity", s);
+            Client client = phone.Server.State.Clients.Values.Single();
+            Assert.True(Until(phone.Server.State, () => client.Points == 160));
+            Assert.Contains("nav_drawer_points TextView \"160", phone.Run("tap toolbar"));
+        }
+
+        [Fact]
+        public void Presents_FreeCoffeeTakes100Points_CheesecakeIsRefused()
+        {
+            using var phone = new Device.RemotePhone();
+            string main = Begin(phone);
+            phone.Run("tap main_screen_list " + Item(main, "Cheesecake"));
+            string s = phone.Run("tap bottom_control_panel");
+            Assert.Contains("Not enough points 300", s);
+            phone.Run("tap positive");
+            phone.Run("back");
+            phone.Run("tap main_screen_list " + Item(main, "Free coffee"));
+            s = phone.Run("tap bottom_control_panel");
+            Assert.Contains("Get present 100", s);
+            phone.Run("tap positive");
+            phone.Run("tap bottom_control_panel");
+            s = phone.Run("tap positive");
+            Assert.Contains("MainScreenActivity", s);
+            Assert.DoesNotContain("Free coffee", s);
+            Client client = phone.Server.State.Clients.Values.Single();
+            Assert.True(Until(phone.Server.State, () => client.Points == 50 && client.UsedPresents.Contains(10)));
+            Assert.DoesNotContain(11, client.UsedPresents);
+            Assert.Contains("nav_drawer_points TextView \"50", phone.Run("tap toolbar"));
+        }
+
+        [Fact]
+        public void PromoCodes_WrongCodeIsRetried_RightCodeAdds50Points()
+        {
+            using var phone = new Device.RemotePhone();
+            string s = phone.Start();
+            Assert.Contains("Do you have a promo code?", s);
+            phone.Run("tap positive");
+            phone.Run("type messageDialogEditText 111");
+            s = phone.Run("tap positive");
+            Assert.Contains("Promo code 111 is not known", s);
+            string main = phone.Run("tap negative");
+            Assert.Contains("MainScreenActivity", main);
+            phone.Run("tap main_screen_list " + Item(main, "Enter a promo code"));
+            phone.Run("tap positive");
+            phone.Run("type messageDialogEditText 12345");
+            phone.Run("tap positive");
+            Client client = phone.Server.State.Clients.Values.Single();
+            Assert.True(Until(phone.Server.State, () => client.Points == 200 && client.UsedPromoCodes.Contains("12345")));
+            Assert.Contains("Promo code 12345: +50", phone.Run("wait 500"));
+            phone.Run("tap positive");
+        }
+    }
+}
