@@ -64,6 +64,25 @@ namespace Device
             return view;
         }
 
+        // MenuInflater: the items of Resources/menu/<name>.xml (beside the layouts), with their action views
+        public void FillMenu(Context context, int menuId, IMenu menu)
+        {
+            string name = res.Name("Menu", menuId) ?? throw new InvalidOperationException("no menu has the id " + menuId);
+            var root = XDocument.Load(Path.Combine(folder, "..", "menu", name + ".xml")).Root;
+            foreach (var el in root.Elements().SelectMany(e => e.Name.LocalName == "group" ? e.Elements() : new[] { e }).Where(e => e.Name.LocalName == "item"))
+            {
+                string Attr(string a) => el.Attributes().FirstOrDefault(x => x.Name.LocalName == a)?.Value;
+                int? Ref(string kind, string value) => value == null ? null : res.Value(kind, value.Substring(value.IndexOf('/') + 1));
+                string title = Attr("title"), cls = Attr("actionViewClass");
+                var item = menu.Add(Ref("Id", el.Parent.Name.LocalName == "group" ? (string)el.Parent.Attributes().FirstOrDefault(x => x.Name.LocalName == "id") : null) ?? 0,
+                    Ref("Id", Attr("id")) ?? 0, int.TryParse(Attr("orderInCategory"), out int order) ? order : 0, title == null ? "" : Str(title, context));
+                if (Attr("visible") == "false") item.SetVisible(false);
+                if (Attr("enabled") == "false") item.SetEnabled(false);
+                if (cls != null) item.SetActionView((View)Activator.CreateInstance(TypeFor(cls, "menu " + name), context));
+                else if (Ref("Layout", Attr("actionLayout")) is int layout) item.SetActionView(Inflate(context, layout, null));
+            }
+        }
+
         // the parent's layout params for a child element (the framework's and support containers all take margins)
         static ViewGroup.LayoutParams Params(ViewGroup parent, XElement child)
         {

@@ -17,7 +17,7 @@ namespace Device
     public sealed partial class Phone : IDisposable
     {
         enum Life { Created, Started, Resumed, Paused, Stopped, Destroyed }
-        sealed class Record { public Activity Activity; public Activity Caller; public int RequestCode; public Life State; }
+        sealed class Record { public Activity Activity; public Activity Caller; public int RequestCode; public Life State; public MenuImpl Menu; }
 
         readonly List<Record> stack = new List<Record>();
         readonly List<Dialog> dialogs = new List<Dialog>();
@@ -87,6 +87,8 @@ namespace Device
             Resources = new ResourceTable(Path.Combine(resources, "resource-ids.txt"));
             Layouts = new LayoutReader(Path.Combine(resources, "layout"), Resources, App);
             LayoutInflater.Inflater = (context, id, root) => Layouts.Inflate(context, id, root);
+            MenuInflater.Filler = (context, id, menu) => Layouts.FillMenu(context, id, menu);
+            DeviceHost.InvalidateOptionsMenu = a => ui.Post(() => { if (RecordOf(a) is Record r) OptionsMenu(r); }, 0);
             DeviceHost.StartActivity = (from, intent, code) => ui.Post(() => StartActivity(from, intent, code), 0);
             DeviceHost.Finish = a => ui.Post(() => Finish(a), 0);
             DeviceHost.RunOnUiThread = ui.Run;
@@ -210,7 +212,16 @@ namespace Device
         {
             Restart(r);
             if (r.State != Life.Resumed) { r.Activity.PerformResume(); r.State = Life.Resumed; }
+            ui.Post(() => { if (r.Menu == null) OptionsMenu(r); }, 0);
             ui.Post(() => GlobalLayout(r.Activity.Window.DecorView), 0);
+        }
+
+        // the options menu: built once the activity shows, and again when it invalidates it; none when onCreate/onPrepareOptionsMenu say no
+        void OptionsMenu(Record r)
+        {
+            if (r.State == Life.Destroyed) return;
+            r.Menu = new MenuImpl();
+            if (!r.Activity.PerformCreateOptionsMenu(r.Menu)) r.Menu.Clear();
         }
         void Pause(Record r) { if (r.State == Life.Resumed) { r.Activity.PerformPause(); r.State = Life.Paused; } }
         void Stop(Record r)

@@ -74,6 +74,7 @@ namespace Device
                 if (!string.IsNullOrEmpty(top.Title)) s.Append(" \"").Append(top.Title).Append('"');
                 s.AppendLine();
                 Print(s, top.Window.DecorView, 1);
+                PrintMenu(s, MenuItems());
             }
             foreach (var d in ShowingDialogs())
             {
@@ -90,6 +91,21 @@ namespace Device
             foreach (var t in Take(toasts)) s.Append("-- toast \"").Append(t).AppendLine("\"");
             foreach (var n in Take(notes)) s.Append("-- ").AppendLine(n);
             foreach (var n in Take(Layouts.Notes)) s.Append("-- ").AppendLine(n);
+        }
+
+        // the current activity's visible options menu items (an action view stands in its item's place)
+        List<IMenuItem> MenuItems() => stack.LastOrDefault()?.Menu?.Items.Where(i => i.IsVisible).ToList() ?? new List<IMenuItem>();
+        void PrintMenu(StringBuilder s, List<IMenuItem> items)
+        {
+            if (items.Count > 0) s.AppendLine("-- menu");
+            foreach (var i in items)
+            {
+                s.Append("  ").Append(Resources.IdName(i.ItemId) ?? "-").Append(" MenuItem");
+                if (i.TitleFormatted?.ToString() is string t && t != "") s.Append(' ').Append(Q(t));
+                if (i.ActionView == null && i.IsEnabled) s.Append(" [tap]");
+                s.AppendLine();
+                if (i.ActionView != null) Print(s, i.ActionView, 2);
+            }
         }
 
         static readonly (string, DialogButtonType)[] Buttons = { ("positive", DialogButtonType.Positive), ("negative", DialogButtonType.Negative), ("neutral", DialogButtonType.Neutral) };
@@ -185,12 +201,13 @@ namespace Device
             }
             var top = stack.LastOrDefault()?.Activity;
             if (top != null) yield return top.Window.DecorView;
+            foreach (var i in MenuItems()) if (i.ActionView != null) yield return i.ActionView;
         }
 
-        // the visible views with this id name, in screen order
+        // the visible views with this id name (or #N: the id without a name), in screen order
         List<View> Find(string name)
         {
-            int? id = Resources.Value("Id", name);
+            int? id = name.StartsWith("#") && int.TryParse(name.Substring(1), out int n) ? n : Resources.Value("Id", name);
             var found = new List<View>();
             void Walk(View v)
             {
@@ -210,6 +227,14 @@ namespace Device
                 return "the dialog has no " + name + " button";
             }
             var views = Find(name);
+            // an options menu item: its action view takes the tap, else the activity hears of the item
+            if (views.Count == 0 && ShowingDialogs().Count == 0 && MenuItems().FirstOrDefault(i => i.ItemId == Resources.Value("Id", name)) is IMenuItem item)
+            {
+                if (item.ActionView != null) return Click(item.ActionView) ? null : name + " takes no tap";
+                if (!item.IsEnabled) return name + " is not enabled";
+                stack.Last().Activity.OnOptionsItemSelected(item);
+                return null;
+            }
             if (views.Count == 0) return "no visible view " + name + (ShowingDialogs().Count > 0 ? " in the open dialog" : "");
             var v = views[0];
             if (n >= 0)

@@ -30,6 +30,8 @@ namespace Android.App
         public static Action<Dialog> DismissDialog = dialog => { };
         public static Action<Toast> ShowToast = toast => { };
         public static Action<Activity, string[], int> RequestPermissions = (activity, permissions, requestCode) => { };
+        // the activity's options menu is to be built again
+        public static Action<Activity> InvalidateOptionsMenu = activity => { };
     }
 
     public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
@@ -83,7 +85,7 @@ namespace Android.App
         public virtual void StartActivityForResult(Intent intent, int requestCode) => DeviceHost.StartActivity(this, intent, requestCode);
         public virtual void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
         public override void StartActivity(Intent intent) => DeviceHost.StartActivity(this, intent, -1);
-        public virtual void InvalidateOptionsMenu() { }
+        public virtual void InvalidateOptionsMenu() => DeviceHost.InvalidateOptionsMenu(this);
         public virtual bool MoveTaskToBack(bool nonRoot) => false;
         public virtual void OverridePendingTransition(int enterAnim, int exitAnim) { }
         public virtual bool DispatchTouchEvent(MotionEvent ev) => true;

@@ -1,0 +1,125 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using LpServer;
+using Xunit;
+
+namespace LorsaTra.Tests.Jobs
+{
+    /// <summary>Gift certificates, bills and donations paid through the payment-processing stand-in (gate STUB), driven on the text device.</summary>
+    [Collection("Device")]
+    public class MoneyJobTests
+    {
+        // the index of the main list's item that shows this text
+        static int Item(string screen, string text)
+        {
+            var m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
+            Assert.True(m.Success, screen);
+            return int.Parse(m.Groups[1].Value);
+        }
+
+        // starts the app and answers "no" to the first launch's promo code question (the app's statics stay from an earlier
+        // phone in this process, so a later phone may not be asked: then the main screen is already there)
+        static string Begin(Device.Phone phone)
+        {
+            string s = phone.Start();
+            return s.Contains("negative Button") ? phone.Run("tap negative") : s;
+        }
+
+        // on the checkout screen: a new bank card (saved on the payment server) becomes the payment method
+        static string AddCard(Device.Phone phone)
+        {
+            phone.Run("tap PaymentChoose");
+            phone.Run("tap cell_add_new_payment");
+            phone.Run("type input_card_number 4111 1111 1111 1111");
+            phone.Run("type input_card_data 12/30");
+            phone.Run("type input_card_cvv 123");
+            return phone.Run("tap Bottom_Button_Fragment");
+        }
+
+        // a single-choice item of a dialog has no id name for the device's tap: it is tapped by its text
+        static void Choose(Device.Phone phone, string text)
+        {
+            var activity = (Android.Support.V4.App.FragmentActivity)phone.Current;
+            phone.Ui.Invoke(() =>
+            {
+                var dialog = (Android.App.AlertDialog)activity.SupportFragmentManager.Fragments.OfType<Android.Support.V4.App.DialogFragment>()
+                    .Select(f => f.Dialog).Last(d => d != null && d.IsShowing);
+                Android.Views.View Find(Android.Views.View v) => v is Android.Widget.RadioButton r && r.Text == text ? v
+                    : v is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(i => Find(g.GetChildAt(i))).FirstOrDefault(x => x != null) : null;
+                Find(dialog.View).PerformClick();
+            });
+        }
+
+        [Fact]
+        public void GiftCertificates_FetchedAfterSync_UserPicksOneAndPays_UnpaidByDefault()
+        {
+            using var phone = new Device.Phone();
+            string main = Begin(phone);
+            lock (phone.Server.State) Assert.True(phone.Server.State.Clients.Values.Single().GotGiftCertificates);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Gift certificates"));
+            Assert.Contains("GiftCertificateActivity", s);
+            phone.Run("tap certificate_image");
+            s = phone.Run("tap item_container");
+            Assert.Contains("GiftCertificateChekoutActivity", s);
+            Assert.Contains("name TextView \"Certificate 1000\"", s);
+            AddCard(phone);
+            phone.Run("type post_installation_info_gift_card_number friend@example.com");
+            s = phone.Run("tap BottomButton");
+            Assert.Contains("The payment was not made", s);
+            phone.Run("tap positive");
+            lock (phone.Server.State) Assert.Equal(1000m, phone.Server.State.Payments.Values.Single().Amount);
+        }
+
+        [Fact]
+        public void Bills_ListedFromTheServer_UnpaidUntilPaymentsSucceed_ThenTheBillIsGone()
+        {
+            using var phone = new Device.Phone();
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Pay your bills"));
+            Assert.Contains("bill_name \"Rent, December\"", s);
+            s = phone.Run("tap cards_view 1");
+            Assert.Contains("BillNumber TextView \"A-1\"", s);
+            s = phone.Run("tap NavigationButtons");
+            Assert.Contains("BillingCheckoutActivity", s);
+            AddCard(phone);
+            s = phone.Run("tap BottomButton");
+            Assert.Contains("The payment was not made", s);
+            phone.Run("tap positive");
+            lock (phone.Server.State) phone.Server.State.PaymentsSucceed = true;
+            phone.Run("wait 2000"); // the pay button takes one tap in 2 s
+            phone.Run("tap BottomButton");
+            s = phone.Run("wait 500");
+            Assert.Contains("Paid 500.00", s);
+            s = phone.Run("tap Navigation_Buttons");
+            Assert.Contains("MainScreenActivity", s);
+            s = phone.Run("tap main_screen_list " + Item(main, "Pay your bills"));
+            Assert.Contains("BillsListActivity", s);
+            Assert.DoesNotContain("Rent, December", s);
+        }
+
+        [Fact]
+        public void Donation_PurposeAndSum_PaidWithANewCard_UnpaidByDefault()
+        {
+            using var phone = new Device.Phone();
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Support the animal shelter"));
+            Assert.Contains("\"Food\"", s);
+            Choose(phone, "Food");
+            s = phone.Run("tap positive");
+            Assert.Contains("number_input_line_edit TextView \"100\"", s);
+            s = phone.Run("tap small_keyboard_number_accept");
+            Assert.Contains("DonationChekoutActivity", s);
+            AddCard(phone);
+            s = phone.Run("tap BottomButton");
+            Assert.Contains("The payment was not made", s);
+            phone.Run("tap positive");
+            lock (phone.Server.State)
+            {
+                Payment payment = phone.Server.State.Payments.Values.Single();
+                Assert.Equal(100m, payment.Amount);
+                Assert.Equal("DONATION", payment.Handler);
+            }
+        }
+    }
+}
