@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using LpServer;
+using Xunit;
+
+namespace LorsaTra.Tests.Jobs
+{
+    /// <summary>Invite a friend, an open-url card with a personal token, the digital code of the bonus card's QR code, a change of city, driven on the text device from the first start.</summary>
+    [Collection("Device")]
+    public class MiscJobTests
+    {
+        // the index of the main list's item that shows this text
+        static int Item(string screen, string text)
+        {
+            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
+            Assert.True(m.Success, "no item \"" + text + "\" on the screen:\n" + screen);
+            return int.Parse(m.Groups[1].Value);
+        }
+
+        // the printed id (a name, or #N) of the view that shows this text
+        static string View(string screen, string text)
+        {
+            Match m = Regex.Match(screen, @"(\S+) \w+ (\[.\] )?""" + Regex.Escape(text) + "\"");
+            Assert.True(m.Success, "no view \"" + text + "\" on the screen:\n" + screen);
+            return m.Groups[1].Value;
+        }
+
+        // starts the app and answers "no" to the first launch's promo code question
+        static string Begin(Device.RemotePhone phone) => phone.Run(phone.Start().Contains("negative Button") ? "tap negative" : "screen");
+
+        static Client TheClient(Server server) { lock (server.State) return server.State.Clients.Values.Single(); }
+
+        static Server ServerWith(Action<XElement> change)
+        {
+            var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
+            change(server.State.Data);
+            return server;
+        }
+
+        [Fact]
+        public void InviteFriend_CardOpensInviteScreen_ShowsThePromoCodeTheServerGenerated()
+        {
+            using var phone = new Device.RemotePhone();
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Invite a friend"));
+            Assert.Contains("InviteFriendDescriptionActivity", s);
+            Assert.Contains("Invite your friends", s);
+            s = phone.Run("tap share_to_friends_button");
+            Assert.Contains("InviteFriendPromoCodeActivity", s);
+            Client client = TheClient(phone.Server);
+            Assert.True(client.InviteCode > 0 && client.InviteCodeExpiration > State.Now);
+            Assert.Contains("yourPromoCode TextView \"" + client.InviteCode + "\"", s);
+        }
+
+        [Fact]
+        public void OpenUrlCardWithTokenType_OpensTheUrlWithTheServersPersonalToken()
+        {
+            using var phone = new Device.RemotePhone();
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Your account"));
+            Assert.Contains("WebViewActivity", s);
+            var token = Assert.Single(TheClient(phone.Server).UrlTokens);
+            Assert.Equal("client-account", token.Value);
+            Assert.Contains("webv WebView url \"https://lorsatra.example/account?token=" + token.Key + "\"", s);
+        }
+
+        [Fact]
+        public void BonusCardValidation_ShowDigitalCode_ShowsTheCodeTheServerGaveForTheQrCode()
+        {
+            // without a sum to enter the validation screen opens with the card, and its menu has the digital code switch
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc"))));
+            using var phone = new Device.RemotePhone(server);
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
+            Assert.Contains("LoyaltyValidationCardActivity", s);
+            Assert.Contains("switch_button TextView", s.Substring(s.IndexOf("-- menu")));
+            phone.Run("tap switch_button");
+            s = phone.Run("wait 500");
+            var code = Assert.Single(TheClient(server).DigitalCodes);
+            Assert.False(string.IsNullOrEmpty(code.Key));
+            Assert.Contains("digital_code TextView \"" + code.Value + "\"", s);
+            Assert.Contains("Tell this code at the counter", s);
+        }
+
+        [Fact]
+        public void ChangeCity_FromSettings_ServerMovesTheClientToTheOtherCity()
+        {
+            using var server = ServerWith(data => data.Element("cities").Add(new XElement("city", new XAttribute("id", 2), "Kazan")));
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Start();
+            Assert.Contains("Choose your city", s);
+            phone.Run("tap " + View(s, "Moscow"));
+            s = phone.Run("tap positive");
+            if (s.Contains("negative Button")) s = phone.Run("tap negative");
+            s = phone.Run("tap toolbar");
+            phone.Run("tap sidebar_row_text " + (Regex.Matches(s.Substring(0, s.IndexOf("\"Navigation settings\"")), "sidebar_row_text").Count - 1));
+            s = phone.Run("tap change_city_container");
+            Assert.Contains("Choose your city", s);
+            phone.Run("tap " + View(s, "Kazan"));
+            s = phone.Run("tap positive");
+            Assert.Contains("Please restart app", s);
+            Assert.Equal(2, TheClient(server).CityId);
+        }
+    }
+}
