@@ -38,10 +38,10 @@ namespace Device
                     result = Do(() => Tap(words[1], n));
                     break;
                 case "type":
-                    if (words.Length < 3) return "? type ID TEXT\n";
+                    if (words.Length < 3) return "? type ID[#N] TEXT\n";
                     result = Do(() => Type(words[1], words[2]));
                     break;
-                default: return "? commands: screen, tap ID [N], type ID TEXT, back, wait MS, quit\n";
+                default: return "? commands: screen, tap ID [N], type ID[#N] TEXT, back, wait MS, quit\n";
             }
             if (result != null) return "? " + result + "\n";
             if (words[0] != "screen" && words[0] != "wait") ui.WaitIdle(300, 10000);
@@ -102,7 +102,7 @@ namespace Device
             {
                 s.Append("  ").Append(Resources.IdName(i.ItemId) ?? "-").Append(" MenuItem");
                 if (i.TitleFormatted?.ToString() is string t && t != "") s.Append(' ').Append(Q(t));
-                if (i.ActionView == null && i.IsEnabled) s.Append(" [tap]");
+                if (i.ActionView == null) s.Append(i.IsEnabled ? " [tap]" : " (disabled)");
                 s.AppendLine();
                 if (i.ActionView != null) Print(s, i.ActionView, 2);
             }
@@ -124,6 +124,7 @@ namespace Device
                 s.Append(' ', depth * 2).Append(id ?? "-").Append(' ').Append(v.GetType().Name);
                 if (text != null) s.Append(' ').Append(text);
                 if (v.HasOnClickListeners) s.Append(" [tap]");
+                if (!v.Enabled) s.Append(" (disabled)");
                 s.AppendLine();
             }
             if (items != null)
@@ -267,7 +268,7 @@ namespace Device
         {
             if (v is Android.Widget.Toolbar bar) { bar.PerformNavigationClick(); return true; }
             for (var p = v; p != null; p = p.Parent as View)
-                if (p.HasOnClickListeners || p is CompoundButton) return p.PerformClick();
+                if (p.HasOnClickListeners || p is CompoundButton) return p.Enabled && (p.PerformClick() || p is CompoundButton);
             var inner = Clickable(v);
             return inner != null && inner.PerformClick();
         }
@@ -278,10 +279,13 @@ namespace Device
             return Children(v).Select(Clickable).FirstOrDefault(c => c != null);
         }
 
+        // ID#N: the N-th (from 0) field with that id
         string Type(string name, string text)
         {
-            var v = Find(name).OfType<TextView>().FirstOrDefault();
-            if (v == null) return "no visible text field " + name;
+            int at = name.LastIndexOf('#'), n = 0;
+            if (at > 0 && int.TryParse(name.Substring(at + 1), out n)) name = name.Substring(0, at); else n = 0;
+            var v = Find(name).OfType<TextView>().Skip(n).FirstOrDefault();
+            if (v == null) return "no visible text field " + name + (n > 0 ? " #" + n : "");
             v.RequestFocus();
             v.Text = text;
             return null;

@@ -21,10 +21,6 @@ namespace LorsaTra.Tests.Jobs
             return int.Parse(m.Groups[1].Value);
         }
 
-        // the first start asks for a promo code: the user has none
-        static string NoPromoCode(Device.Phone phone, string screen) =>
-            screen.Contains("negative Button") ? phone.Run("tap negative") : screen;
-
         static bool Until(State state, Func<bool> done, int ms = 10000)
         {
             for (int waited = 0; waited < ms; waited += 100)
@@ -46,8 +42,9 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Feedback_RatedAndWritten_ReachesTheServerInSync()
         {
-            using var phone = new Device.Phone();
-            string s = NoPromoCode(phone, phone.Start());
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Leave feedback"));
             Assert.Contains("feedback_text EditText", s);
             phone.Run("tap ratingStar4text");
@@ -63,8 +60,9 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void FormCard_Answered_ServerKeepsTheAnswers()
         {
-            using var phone = new Device.Phone();
-            string s = NoPromoCode(phone, phone.Start());
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Tell us about you"));
             Assert.Contains("A short survey", s);
             phone.Run("type formEditText Latte");
@@ -84,8 +82,9 @@ namespace LorsaTra.Tests.Jobs
                 "<coupon type='open-url' card-id='36' version='1' section-id='3' image-url-part='url36'><priority value='10'/>" +
                 "<previewtext><![CDATA[Our survey]]></previewtext><open-url-button priority='1'><text><![CDATA[Fill in]]></text>" +
                 "<url><![CDATA[lpform://form?id=1&version=1]]></url></open-url-button></coupon>")));
-            using var phone = new Device.Phone();
-            string s = NoPromoCode(phone, phone.Start(server.Url));
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Our survey"));
             Assert.Contains("FormActivity", s);
             phone.Run("type formEditText The cakes");
@@ -100,16 +99,17 @@ namespace LorsaTra.Tests.Jobs
         public void PersonalInfo_EnteredInTheProfile_ServerKeepsNameAndEmail()
         {
             using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "show-pis-on-info-screen"))));
-            using var phone = new Device.Phone();
-            NoPromoCode(phone, phone.Start(server.Url));
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            phone.Run("tap negative");
             string s = phone.Run("tap toolbar");
             // the user profile row is the one with the icon "["
             var rows = Regex.Matches(s, @"sidebar_row_icon TextView ""([^""]*)""").Select(m => m.Groups[1].Value).ToList();
             s = phone.Run("tap sidebar_row_text " + rows.IndexOf("["));
             Assert.Contains("UserProfileActivity", s);
-            // the profile shows the e-mail, then the name (by priority); the device types into the first field only
+            // the profile shows the e-mail, then the name (by priority)
             phone.Run("type formEditText anna@example.com");
-            phone.Ui.Invoke(() => SecondField(phone).Text = "Anna");
+            phone.Run("type formEditText#1 Anna");
             s = phone.Run("tap bottom_button");
             Assert.Contains("MainScreenActivity", s);
             Client client = server.State.Clients.Values.Single();
@@ -138,8 +138,8 @@ namespace LorsaTra.Tests.Jobs
                 "<header>SMS code</header><sms-information-text>We sent a code to {0}</sms-information-text><sms-enter-code-placeholder-text>Code</sms-enter-code-placeholder-text>" +
                 "<sms-not-recieved-text>No SMS?</sms-not-recieved-text><sms-retry-button-text>Send again</sms-retry-button-text>" +
                 "<sms-enter-code-max-retries-reached>Too many attempts</sms-enter-code-max-retries-reached></external-sms-validation></external-integration></x>").Elements()));
-            using var phone = new Device.Phone();
-            string s = phone.Start(server.Url);
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Start();
             Assert.Contains("ExternalRegistrationGreetingActivity", s);
             phone.Run("type registration_input_phone +7 (999) 000-00-02");
             s = phone.Run("tap navigation_buttons");
@@ -157,21 +157,9 @@ namespace LorsaTra.Tests.Jobs
             Assert.True(client.Authorized);
             Assert.Equal("+79990000002", client.Phone);
             Assert.Equal("Anna", client.Name);
-            s = NoPromoCode(phone, phone.Run("wait 1500"));
+            phone.Run("wait 1500");
+            s = phone.Run("tap negative");
             Assert.Contains("MainScreenActivity", s);
-        }
-
-        static Android.Widget.EditText SecondField(Device.Phone phone)
-        {
-            var fields = new System.Collections.Generic.List<Android.Widget.EditText>();
-            void Walk(Android.Views.View v)
-            {
-                if (v is Android.Widget.EditText e) fields.Add(e);
-                if (v is Android.Views.ViewGroup g)
-                    for (int i = 0; i < g.ChildCount; i++) Walk(g.GetChildAt(i));
-            }
-            Walk(phone.Current.Window.DecorView);
-            return fields[1];
         }
     }
 }

@@ -18,16 +18,16 @@ namespace LorsaTra.Tests.Jobs
             return int.Parse(m.Groups[1].Value);
         }
 
-        // starts the app and answers "no" to the first launch's promo code question (the app's statics stay from an earlier
-        // phone in this process, so a later phone may not be asked: then the main screen is already there)
-        static string Begin(Device.Phone phone)
+        // the printed id (a name, or #N) of the view that shows this text
+        static string View(string screen, string text)
         {
-            string s = phone.Start();
-            return s.Contains("negative Button") ? phone.Run("tap negative") : s;
+            var m = Regex.Match(screen, @"(\S+) \w+ (\[.\] )?""" + Regex.Escape(text) + "\"");
+            Assert.True(m.Success, screen);
+            return m.Groups[1].Value;
         }
 
         // on the checkout screen: a new bank card (saved on the payment server) becomes the payment method
-        static string AddCard(Device.Phone phone)
+        static string AddCard(Device.RemotePhone phone)
         {
             phone.Run("tap PaymentChoose");
             phone.Run("tap cell_add_new_payment");
@@ -37,25 +37,12 @@ namespace LorsaTra.Tests.Jobs
             return phone.Run("tap Bottom_Button_Fragment");
         }
 
-        // a single-choice item of a dialog has no id name for the device's tap: it is tapped by its text
-        static void Choose(Device.Phone phone, string text)
-        {
-            var activity = (Android.Support.V4.App.FragmentActivity)phone.Current;
-            phone.Ui.Invoke(() =>
-            {
-                var dialog = (Android.App.AlertDialog)activity.SupportFragmentManager.Fragments.OfType<Android.Support.V4.App.DialogFragment>()
-                    .Select(f => f.Dialog).Last(d => d != null && d.IsShowing);
-                Android.Views.View Find(Android.Views.View v) => v is Android.Widget.RadioButton r && r.Text == text ? v
-                    : v is Android.Views.ViewGroup g ? Enumerable.Range(0, g.ChildCount).Select(i => Find(g.GetChildAt(i))).FirstOrDefault(x => x != null) : null;
-                Find(dialog.View).PerformClick();
-            });
-        }
-
         [Fact]
         public void GiftCertificates_FetchedAfterSync_UserPicksOneAndPays_UnpaidByDefault()
         {
-            using var phone = new Device.Phone();
-            string main = Begin(phone);
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string main = phone.Run("tap negative");
             lock (phone.Server.State) Assert.True(phone.Server.State.Clients.Values.Single().GotGiftCertificates);
             string s = phone.Run("tap main_screen_list " + Item(main, "Gift certificates"));
             Assert.Contains("GiftCertificateActivity", s);
@@ -74,8 +61,9 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Bills_ListedFromTheServer_UnpaidUntilPaymentsSucceed_ThenTheBillIsGone()
         {
-            using var phone = new Device.Phone();
-            string main = Begin(phone);
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string main = phone.Run("tap negative");
             string s = phone.Run("tap main_screen_list " + Item(main, "Pay your bills"));
             Assert.Contains("bill_name \"Rent, December\"", s);
             s = phone.Run("tap cards_view 1");
@@ -101,11 +89,12 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Donation_PurposeAndSum_PaidWithANewCard_UnpaidByDefault()
         {
-            using var phone = new Device.Phone();
-            string main = Begin(phone);
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string main = phone.Run("tap negative");
             string s = phone.Run("tap main_screen_list " + Item(main, "Support the animal shelter"));
             Assert.Contains("\"Food\"", s);
-            Choose(phone, "Food");
+            phone.Run("tap " + View(s, "Food"));
             s = phone.Run("tap positive");
             Assert.Contains("number_input_line_edit TextView \"100\"", s);
             s = phone.Run("tap small_keyboard_number_accept");

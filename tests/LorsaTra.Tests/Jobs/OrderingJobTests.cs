@@ -30,13 +30,11 @@ namespace LorsaTra.Tests.Jobs
         }
 
         // main screen -> menu card -> the outlet on the map -> menu; a cappuccino with oat milk and an espresso in the cart; checkout with a new card
-        static string OrderAndPay(Device.Phone phone, bool gatewayPays)
+        static string OrderAndPay(Device.RemotePhone phone, bool gatewayPays)
         {
-            string s = phone.Start();
-            phone.Server.State.PaymentsSucceed = gatewayPays;
-            // the promo code question, when the app asks it
-            if (s.Contains("negative Button"))
-                s = phone.Run("tap negative");
+            lock (phone.Server.State) phone.Server.State.PaymentsSucceed = gatewayPays;
+            phone.Start();
+            string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Order ahead"));
             Assert.Contains("\"LorsaTra on Tverskaya\" [tap]", s);
             phone.Run("tap deliveryProcessInitialFragmentMapContainer");
@@ -65,7 +63,7 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Checkout_CreatesTheOrderOnTheServer_WithTheMenuSubtotal_AndLeavesItUnpaid()
         {
-            using var phone = new Device.Phone();
+            using var phone = new Device.RemotePhone();
             string s = OrderAndPay(phone, false);
             Assert.Contains("The payment was not made", s);
             Order order = phone.Server.State.Orders.Values.Single();
@@ -78,7 +76,7 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Payment_WhenTheGatewayPays_PaysTheOrder_AndTheMainScreenShowsItsStatus()
         {
-            using var phone = new Device.Phone();
+            using var phone = new Device.RemotePhone();
             OrderAndPay(phone, true);
             Order order = phone.Server.State.Orders.Values.Single();
             Assert.True(Until(phone.Server.State, () => order.Paid && order.Status == "READY"));
@@ -98,10 +96,9 @@ namespace LorsaTra.Tests.Jobs
             // the same menu card without the digital-ordering module opens the delivery menu (sync-menu)
             using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
             server.State.Card(30).Element("digital-ordering-module").Remove();
-            using var phone = new Device.Phone();
-            string s = phone.Start(server.Url);
-            if (s.Contains("negative Button"))
-                s = phone.Run("tap negative");
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Order ahead"));
             Assert.Contains("Delivery.CategoryActivity", s);
             phone.Run("tap sectionRecyclerView " + Item(s, "Muffin"));
