@@ -6,6 +6,7 @@ using System.Threading;
 using System.Xml.Linq;
 using LpServer;
 using Xunit;
+using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
@@ -13,32 +14,6 @@ namespace LorsaTra.Tests.Jobs
     [Collection("Device")]
     public class FormsJobTests
     {
-        // the index of the main list's item that shows this text
-        static int Item(string screen, string text)
-        {
-            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, "no item " + text + " on\n" + screen);
-            return int.Parse(m.Groups[1].Value);
-        }
-
-        static bool Until(State state, Func<bool> done, int ms = 10000)
-        {
-            for (int waited = 0; waited < ms; waited += 100)
-            {
-                lock (state) if (done()) return true;
-                Thread.Sleep(100);
-            }
-            lock (state) return done();
-        }
-
-        // a server of its own whose data a test changes before the app starts
-        static Server ServerWith(Action<XElement> change)
-        {
-            var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
-            change(server.State.Data);
-            return server;
-        }
-
         [Fact]
         public void Feedback_RatedAndWritten_ReachesTheServerInSync()
         {

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using LpServer;
 using Xunit;
+using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
@@ -12,33 +13,11 @@ namespace LorsaTra.Tests.Jobs
     [Collection("Device")]
     public class LoyaltyJobTests
     {
-        // the index of the main list's item that shows this text
-        static int Item(string screen, string text)
-        {
-            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, "no item \"" + text + "\" on the screen:\n" + screen);
-            return int.Parse(m.Groups[1].Value);
-        }
-
-        static bool Until(State state, Func<bool> done, int ms = 10000)
-        {
-            for (int waited = 0; waited < ms; waited += 100)
-            {
-                lock (state) if (done()) return true;
-                Thread.Sleep(100);
-            }
-            lock (state) return done();
-        }
-
-        // starts the app and answers "no" to the first launch's promo code question
-        static string Begin(Device.RemotePhone phone) => phone.Run(phone.Start().Contains("negative Button") ? "tap negative" : "screen");
-
         [Fact]
         public void Cards_SectionsOnTheMainScreen_OfferAndCallCardsOpenTheirScreens()
         {
             // two offers on the main screen, the others behind the section's "more" button
-            using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
-            server.State.Data.Element("sections").Elements("section").Single(e => (string)e.Attribute("id") == "2").SetAttributeValue("main-screen-cards-max-count", 2);
+            using var server = ServerWith(data => data.Element("sections").Elements("section").Single(e => (string)e.Attribute("id") == "2").SetAttributeValue("main-screen-cards-max-count", 2));
             using var phone = new Device.RemotePhone(server);
             string main = Begin(phone);
             Assert.Contains("sectionHeaderTextView \"Offers\", moreButton", main);

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using LpServer;
 using Xunit;
+using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
@@ -12,33 +13,7 @@ namespace LorsaTra.Tests.Jobs
     [Collection("Device")]
     public class MiscJobTests
     {
-        // the index of the main list's item that shows this text
-        static int Item(string screen, string text)
-        {
-            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, "no item \"" + text + "\" on the screen:\n" + screen);
-            return int.Parse(m.Groups[1].Value);
-        }
-
-        // the printed id (a name, or #N) of the view that shows this text
-        static string View(string screen, string text)
-        {
-            Match m = Regex.Match(screen, @"(\S+) \w+ (\[.\] )?""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, "no view \"" + text + "\" on the screen:\n" + screen);
-            return m.Groups[1].Value;
-        }
-
-        // starts the app and answers "no" to the first launch's promo code question
-        static string Begin(Device.RemotePhone phone) => phone.Run(phone.Start().Contains("negative Button") ? "tap negative" : "screen");
-
         static Client TheClient(Server server) { lock (server.State) return server.State.Clients.Values.Single(); }
-
-        static Server ServerWith(Action<XElement> change)
-        {
-            var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
-            change(server.State.Data);
-            return server;
-        }
 
         [Fact]
         public void InviteFriend_CardOpensInviteScreen_ShowsThePromoCodeTheServerGenerated()

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using LpServer;
 using Xunit;
+using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
@@ -10,22 +11,6 @@ namespace LorsaTra.Tests.Jobs
     [Collection("Device")]
     public class MoneyJobTests
     {
-        // the index of the main list's item that shows this text
-        static int Item(string screen, string text)
-        {
-            var m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, screen);
-            return int.Parse(m.Groups[1].Value);
-        }
-
-        // the printed id (a name, or #N) of the view that shows this text
-        static string View(string screen, string text)
-        {
-            var m = Regex.Match(screen, @"(\S+) \w+ (\[.\] )?""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, screen);
-            return m.Groups[1].Value;
-        }
-
         // on the checkout screen: a new bank card (saved on the payment server) becomes the payment method
         static string AddCard(Device.RemotePhone phone)
         {

@@ -5,6 +5,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using LpServer;
 using Xunit;
+using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
@@ -12,23 +13,6 @@ namespace LorsaTra.Tests.Jobs
     [Collection("Device")]
     public class OrderingJobTests
     {
-        static int Item(string screen, string text)
-        {
-            Match m = Regex.Match(screen, @"\[(\d+)\] [^\n]*""" + Regex.Escape(text) + "\"");
-            Assert.True(m.Success, "no item " + text + " on\n" + screen);
-            return int.Parse(m.Groups[1].Value);
-        }
-
-        static bool Until(State state, Func<bool> done, int ms = 15000)
-        {
-            for (int waited = 0; waited < ms; waited += 100)
-            {
-                lock (state) if (done()) return true;
-                Thread.Sleep(100);
-            }
-            lock (state) return done();
-        }
-
         // main screen -> menu card -> the outlet on the map -> menu; a cappuccino with oat milk and an espresso in the cart; checkout with a new card
         static string OrderAndPay(Device.RemotePhone phone, bool gatewayPays)
         {
@@ -79,7 +63,7 @@ namespace LorsaTra.Tests.Jobs
             using var phone = new Device.RemotePhone();
             OrderAndPay(phone, true);
             Order order = phone.Server.State.Orders.Values.Single();
-            Assert.True(Until(phone.Server.State, () => order.Paid && order.Status == "READY"));
+            Assert.True(Until(phone.Server.State, () => order.Paid && order.Status == "READY", 15000));
             phone.Run("wait 1000");
             phone.Run("tap bottomButton");
             string s = phone.Run("screen");
