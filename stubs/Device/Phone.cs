@@ -52,12 +52,9 @@ namespace Device
             if (serverUrl == null) server = new LpServer.Server(Path.Combine(bin, "lp-data.xml"));
             ServerUrl = serverUrl ?? server.Url;
             App = Assembly.Load("LorsaTra");
-            // the app's server setting (TorriDor.Configuration.Configuration.ServerUrlSetting)
-            var setting = App.GetType("TorriDor.Configuration.Configuration")?.GetField("ServerUrlSetting")?.GetValue(null) as string ?? "LP_SERVER_URL";
-            System.Environment.SetEnvironmentVariable(setting, ServerUrl);
-            // the app's files (BackendLibrary.CacheFolder.Cache.DataFolderSetting) go to the device's files folder, as on Android
-            var files = App.GetType("BackendLibrary.CacheFolder.Cache")?.GetField("DataFolderSetting")?.GetValue(null) as string ?? "LP_DATA_DIR";
-            System.Environment.SetEnvironmentVariable(files, Path.Combine(dataDir, "files", "lp_cache"));
+            System.Environment.SetEnvironmentVariable(TorriDor.Configuration.Configuration.ServerUrlSetting, ServerUrl);
+            // the app's files go to the device's files folder, as on Android
+            System.Environment.SetEnvironmentVariable(BackendLibrary.CacheFolder.Cache.DataFolderSetting, Path.Combine(dataDir, "files", "lp_cache"));
             BackendLibrary.CacheFolder.Cache.BaseFolder = null; // read the setting again: a phone before this one in the process had its own folder
             InstallHost(Path.Combine(bin, "Resources"));
             var appType = App.GetTypes().Single(t => t.IsDefined(typeof(ApplicationAttribute), false));
@@ -94,7 +91,7 @@ namespace Device
             DeviceHost.RunOnUiThread = ui.Run;
             DeviceHost.Post = ui.Post;
             DeviceHost.RemovePosted = ui.Remove;
-            DeviceHost.ShowDialog = d => { ButtonBar(d); lock (dialogs) { dialogs.Remove(d); dialogs.Add(d); } };
+            DeviceHost.ShowDialog = d => { lock (dialogs) { dialogs.Remove(d); dialogs.Add(d); } };
             DeviceHost.DismissDialog = d => { lock (dialogs) dialogs.Remove(d); };
             DeviceHost.ShowToast = t => Note(toasts, t.Text);
             DeviceHost.RequestPermissions = (a, perms, code) => ui.Post(() => a.PerformRequestPermissionsResult(code, perms, perms.Select(p => Permission.Granted).ToArray()), 0);
@@ -105,14 +102,6 @@ namespace Device
             {
                 lock (receivers) foreach (var x in receivers.Where(x => x.Filter?.HasAction(intent.Action) == true).ToList()) ui.Post(() => x.Receiver.OnReceive(Application, intent), 0);
             };
-        }
-
-        // an alert dialog's window has all three buttons; those the app gave no text are gone (AlertDialog.GetButton finds them all)
-        static void ButtonBar(Dialog d)
-        {
-            if (!(d is AlertDialog a)) return;
-            foreach (var which in new[] { DialogButtonType.Positive, DialogButtonType.Negative, DialogButtonType.Neutral })
-                if (a.GetButton((int)which) == null) { a.SetButton((int)which, null, null); a.GetButton((int)which).Visibility = ViewStates.Gone; }
         }
 
         void Note(List<string> list, string text) { lock (list) list.Add(text); }

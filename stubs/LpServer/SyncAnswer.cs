@@ -188,8 +188,8 @@ namespace LpServer
         private XElement Coupons()
         {
             var known = Known("coupon", "card-id", _client.KnownCards);
-            XElement shown = Lists("add", "update", "remove", "from-shown-to-hidden");
-            XElement hidden = Lists("add", "update", "remove", "from-hidden-to-shown");
+            XElement shown = Lists("shown", "from-shown-to-hidden");
+            XElement hidden = Lists("hidden", "from-hidden-to-shown");
             var ids = new HashSet<int>();
             foreach (XElement card in _state.Cards)
             {
@@ -218,8 +218,8 @@ namespace LpServer
             return new XElement("coupons", hidden, shown);
         }
 
-        private static XElement Lists(params string[] names) =>
-            new XElement(names[3] == "from-shown-to-hidden" ? "shown" : "hidden", names.Select(n => new XElement(n)));
+        private static XElement Lists(string name, string move) =>
+            new XElement(name, new XElement("add"), new XElement("update"), new XElement("remove"), new XElement(move));
 
         // what the client says it has (its sync request), else what this server sent it before
         private Dictionary<int, long> Known(string element, string idName, Dictionary<int, long> sent)
