@@ -33,6 +33,7 @@ namespace Device
         public ResourceTable Resources { get; private set; }
         public LayoutReader Layouts { get; private set; }
         public string ServerUrl { get; private set; }
+        string ServerStateFile => Path.Combine(dataDir, "server-state.json");
         public LpServer.Server Server => server;
         public UiQueue Ui => ui;
         public bool Quit { get; private set; }
@@ -49,7 +50,14 @@ namespace Device
         public string Start(string serverUrl = null)
         {
             string bin = AppContext.BaseDirectory;
-            if (serverUrl == null) server = new LpServer.Server(Path.Combine(bin, "lp-data.xml"));
+            if (serverUrl == null)
+            {
+                // a kept device folder gets its server again on the port of its first run (the app keeps the server URL that it saved then), with its clients
+                string portFile = Path.Combine(dataDir, "server-port");
+                server = new LpServer.Server(Path.Combine(bin, "lp-data.xml"), !ownDataDir && File.Exists(portFile) ? int.Parse(File.ReadAllText(portFile)) : 0);
+                if (!ownDataDir && File.Exists(ServerStateFile)) Newtonsoft.Json.JsonConvert.PopulateObject(File.ReadAllText(ServerStateFile), server.State);
+                if (!ownDataDir) { Directory.CreateDirectory(dataDir); File.WriteAllText(portFile, new Uri(server.Url).Port.ToString()); }
+            }
             ServerUrl = serverUrl ?? server.Url;
             App = Assembly.Load("LorsaTra");
             System.Environment.SetEnvironmentVariable(TorriDor.Configuration.Configuration.ServerUrlSetting, ServerUrl);
@@ -251,6 +259,7 @@ namespace Device
         public void Dispose()
         {
             ui.Dispose();
+            if (server != null && !ownDataDir) lock (server.State) File.WriteAllText(ServerStateFile, Newtonsoft.Json.JsonConvert.SerializeObject(server.State));
             server?.Dispose();
             if (ownDataDir) try { Directory.Delete(dataDir, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }

@@ -109,7 +109,8 @@ namespace Device
         }
 
         static readonly (string, DialogButtonType)[] Buttons = { ("positive", DialogButtonType.Positive), ("negative", DialogButtonType.Negative), ("neutral", DialogButtonType.Neutral) };
-        List<Dialog> ShowingDialogs() { lock (dialogs) return dialogs.Where(d => d.IsShowing).ToList(); }
+        // the dialogs on screen: one of an activity below the top one is hidden behind the top one
+        List<Dialog> ShowingDialogs() { lock (dialogs) return dialogs.Where(d => d.IsShowing && !stack.Take(stack.Count - 1).Any(r => d.Context == r.Activity || d.OwnerActivity == r.Activity)).ToList(); }
         static List<string> Take(List<string> list) { lock (list) { var all = list.ToList(); list.Clear(); return all; } }
 
         // one line for each visible view with a text, a list, a field or a click listener; a list's items follow it as [N]
@@ -164,6 +165,7 @@ namespace Device
         {
             CompoundButton c => (c.Checked ? "[x] " : "[ ] ") + Q(c.Text),
             EditText e => Q(e.Text) + (string.IsNullOrEmpty(e.Text) && !string.IsNullOrEmpty(e.Hint) ? " hint " + Q(e.Hint) : ""),
+            SearchView sv => Q(sv.Query) + (sv.Query == "" && !string.IsNullOrEmpty(sv.QueryHint) ? " hint " + Q(sv.QueryHint) : ""),
             TextView t => string.IsNullOrEmpty(t.Text) ? null : Q(t.Text),
             Android.Widget.Toolbar tb => string.IsNullOrEmpty(tb.Title) ? null : Q(tb.Title),
             WebView w => w.Url != null ? "url " + Q(w.Url) : null,
@@ -279,15 +281,16 @@ namespace Device
             return Children(v).Select(Clickable).FirstOrDefault(c => c != null);
         }
 
-        // ID#N: the N-th (from 0) field with that id
+        // ID#N: the N-th (from 0) field with that id; a search view (also a menu item's) takes the text as its query
         string Type(string name, string text)
         {
             int at = name.LastIndexOf('#'), n = 0;
             if (at > 0 && int.TryParse(name.Substring(at + 1), out n)) name = name.Substring(0, at); else n = 0;
-            var v = Find(name).OfType<TextView>().Skip(n).FirstOrDefault();
+            var v = Find(name).Where(f => f is TextView || f is SearchView).Skip(n).FirstOrDefault()
+                ?? (n == 0 && ShowingDialogs().Count == 0 ? MenuItems().FirstOrDefault(i => i.ItemId == Resources.Value("Id", name))?.ActionView as SearchView : null);
             if (v == null) return "no visible text field " + name + (n > 0 ? " #" + n : "");
             v.RequestFocus();
-            v.Text = text;
+            if (v is SearchView sv) sv.SetQuery(text, false); else ((TextView)v).Text = text;
             return null;
         }
 

@@ -80,9 +80,11 @@ namespace LpServer
         public string BillTechName;
     }
 
+    // kept as JSON (its fields, not its data) in a device folder that is kept between runs
+    [Newtonsoft.Json.JsonObject(Newtonsoft.Json.MemberSerialization.Fields)]
     public class State
     {
-        public readonly XElement Data;
+        [Newtonsoft.Json.JsonIgnore] public readonly XElement Data;
         public readonly string Url;
         public readonly Dictionary<string, Client> Clients = new Dictionary<string, Client>();
         public readonly Dictionary<int, Order> Orders = new Dictionary<int, Order>();

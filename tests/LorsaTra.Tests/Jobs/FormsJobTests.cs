@@ -22,6 +22,9 @@ namespace LorsaTra.Tests.Jobs
             string s = phone.Run("tap negative");
             s = phone.Run("tap main_screen_list " + Item(s, "Leave feedback"));
             Assert.Contains("feedback_text EditText", s);
+            phone.Run("tap feedback_outlet_text");
+            Assert.Contains("SearchView \"Tverskaya\"", phone.Run("type MenuItemSearch Tverskaya"));
+            Assert.Contains("feedback_outlet_text EditText \"LorsaTra on Tverskaya\"", phone.Run("tap RecyclerView 0"));
             phone.Run("tap ratingStar4text");
             phone.Run("type feedback_text Great coffee");
             s = phone.Run("tap ok_button");
