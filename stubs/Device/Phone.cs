@@ -85,6 +85,9 @@ namespace Device
             Layouts = new LayoutReader(Path.Combine(resources, "layout"), Resources, App);
             LayoutInflater.Inflater = (context, id, root) => Layouts.Inflate(context, id, root);
             MenuInflater.Filler = (context, id, menu) => Layouts.FillMenu(context, id, menu);
+            // a picture of Resources/drawable (beside the layouts) is a bitmap of its size; the other drawables stay transparent colours
+            Android.Content.Res.Resources.DrawableLookup = id => Resources.Name("Drawable", id) is string name && Android.Graphics.BitmapFactory.DecodeFile(Path.Combine(resources, "drawable", name + ".png")) is Android.Graphics.Bitmap bitmap
+                ? new Android.Graphics.Drawables.BitmapDrawable(bitmap) : new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
             DeviceHost.InvalidateOptionsMenu = a => ui.Post(() => { if (RecordOf(a) is Record r) OptionsMenu(r); }, 0);
             DeviceHost.StartActivity = (from, intent, code) => ui.Post(() => StartActivity(from, intent, code), 0);
             DeviceHost.Finish = a => ui.Post(() => Finish(a), 0);

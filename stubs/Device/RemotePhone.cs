@@ -1,6 +1,7 @@
 // The text device in a process of its own, driven by a test: as on Android, each start of the app is a new process
 // (the app keeps its state in statics), while the server stand-in stays in the test's process where its state can be read.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -15,7 +16,8 @@ namespace Device
 
         public LpServer.Server Server { get; }
 
-        public RemotePhone(LpServer.Server server = null)
+        // settings: environment variables of the device's process (the app's settings, e.g. LP_BUILD_MODE)
+        public RemotePhone(LpServer.Server server = null, IDictionary<string, string> settings = null)
         {
             ownServer = server == null;
             Server = server ?? new LpServer.Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
@@ -26,6 +28,8 @@ namespace Device
             };
             foreach (string arg in new[] { typeof(Phone).Assembly.Location, "--server", Server.Url, "--prompt" })
                 start.ArgumentList.Add(arg);
+            foreach (var setting in settings ?? new Dictionary<string, string>())
+                start.Environment[setting.Key] = setting.Value;
             process = Process.Start(start);
             process.ErrorDataReceived += (s, e) => { };
             process.BeginErrorReadLine();

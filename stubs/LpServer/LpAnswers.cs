@@ -208,7 +208,8 @@ namespace LpServer
                 return Response(new XAttribute("accepted", "false"), new XElement("result-text", new XCData("The cart is empty")));
             if (Value("delivery-type") != "pick-up" && total < ((decimal?)menu?.Attribute("delivery-price-free-after") ?? decimal.MaxValue))
                 total += (decimal?)menu?.Attribute("delivery-price") ?? 0;
-            var order = new Order { Id = _state.NextId(), ClientId = _client.ClientId, ProcessType = Value("delivery-type") == "pick-up" ? "PICKUP" : "DELIVERY", Total = total, Items = items };
+            var order = new Order { Id = _state.NextId(), ClientId = _client.ClientId, ProcessType = Value("delivery-type") == "pick-up" ? "PICKUP" : "DELIVERY",
+                              PaymentType = Value("payment-type"), Total = total, Items = items };
             _state.Orders[order.Id] = order;
             return Response(new XAttribute("accepted", "true"), new XAttribute("order-id", order.Id),
                             new XElement("result-text", new XCData("Order " + order.Id + " accepted")));

@@ -64,6 +64,7 @@ namespace LpServer
         public string ClientId;
         public string Status = "ACCEPTED";
         public string ProcessType;
+        public string PaymentType;
         public decimal Total;
         public bool Paid;
         public Newtonsoft.Json.Linq.JArray Items;

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using LpServer;
 using Xunit;
 using static LorsaTra.Tests.Jobs.JobScreens;
@@ -79,6 +80,17 @@ namespace LorsaTra.Tests.Jobs
             Assert.True(Until(phone.Server.State, () => client.Points == 50 && client.UsedPresents.Contains(10)));
             Assert.DoesNotContain(11, client.UsedPresents);
             Assert.Contains("nav_drawer_points TextView \"50", phone.Run("tap toolbar"));
+        }
+
+        [Fact]
+        public void PresentHint_ShowsOnAPresentTheClientCanAfford()
+        {
+            using var server = ServerWith(data => data.Element("partner-info").Add(new XElement("hints", new XElement("hint", new XAttribute("type", 3),
+                new XElement("header", "How to get a present"), new XElement("text", "Show this screen at the counter")))));
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Run("tap main_screen_list " + Item(Begin(phone), "Free coffee"));
+            Assert.Contains("dialog AlertDialog \"How to get a present\"", s);
+            Assert.Contains("Show this screen at the counter", s);
         }
 
         [Fact]

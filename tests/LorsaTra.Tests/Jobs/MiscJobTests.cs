@@ -61,6 +61,17 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
+        public void DebugItem_WithBuildModeTest_OpensTheDebugScreen()
+        {
+            using var phone = new Device.RemotePhone(null, new System.Collections.Generic.Dictionary<string, string> { ["LP_BUILD_MODE"] = "Test" });
+            Begin(phone);
+            string s = phone.Run("tap toolbar");
+            s = phone.Run("tap sidebar_row_text " + (Regex.Matches(s.Substring(0, s.IndexOf("\"Debug\"")), "sidebar_row_text").Count - 1));
+            Assert.Contains("DebugActivity", s);
+            Assert.Contains("switchMode SwitchCompat [ ] \"BuildMode test\"", s);
+        }
+
+        [Fact]
         public void ChangeCity_FromSettings_ServerMovesTheClientToTheOtherCity()
         {
             using var server = ServerWith(data => data.Element("cities").Add(new XElement("city", new XAttribute("id", 2), "Kazan")));

@@ -97,6 +97,7 @@ namespace LorsaTra.Tests.Jobs
             Order order = server.State.Orders.Values.Single();
             Assert.Equal("DELIVERY", order.ProcessType);
             Assert.Equal(180 + 50, order.Total);
+            Assert.Equal("CACHE_COURIER", order.PaymentType); // the only method offered, shown on the checkout
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Xml.Linq;
 using Xunit;
 
 namespace LorsaTra.Tests.Jobs
@@ -21,6 +22,19 @@ namespace LorsaTra.Tests.Jobs
                 int item = screen.Substring(0, screen.IndexOf("Free coffee")).Split('[').Length - 2;
                 Assert.Contains("CardActivity", phone.Run("tap main_screen_list " + item));
             }
+        }
+
+        [Fact]
+        public void WelcomeSlideshow_ShowsTheSixSlides_AndLeadsOnToTheMainScreen()
+        {
+            using var server = JobScreens.ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "welcome-screen-slideshow"))));
+            using var phone = new Device.RemotePhone(server);
+            string s = JobScreens.Begin(phone);
+            Assert.Contains("SlideshowActivity", s);
+            Assert.Contains("slideshow_pager ViewPager page 0 of 6", s);
+            for (int i = 0; i < 5; i++) s = phone.Run("tap navigation_buttons");
+            Assert.Contains("page 5 of 6", s);
+            Assert.Contains("MainScreenActivity", phone.Run("tap navigation_buttons"));
         }
     }
 }

@@ -25,16 +25,16 @@ namespace TorriDor
             Func<Tuple<bool, string>> c0 = () => new Tuple<bool, string>(!Engine.Instance.Model.IsFeatureActive("hide_points_everywhere"), "Points are not available");
 
 
-            Present present = LpBackend.Instance.GetCard(CardId) as Present;
+            Func<Present> present = () => LpBackend.Instance.GetCard(CardId) as Present;
             Func<Tuple<bool, string>> c4 = () => new Tuple<bool, string>(
-                present != null, "No present found");
+                present() != null, "No present found");
 
             Func<Tuple<bool, string>> c5 = () =>
                 new Tuple<bool, string>(!Engine.Instance.Model.UserValidatedPresent, "User has already validated present");
 
             Func<Tuple<bool, string>> c7 =
-                () => new Tuple<bool, string>(present.CanUseNow(), "Cannot use present now");
-            Func<Tuple<bool, string>> c9 = () => new Tuple<bool, string>(Engine.Instance.Model.GetPointsAmount() >= present.GetPrice(), "Not enough points");
+                () => new Tuple<bool, string>(present().CanUseNow(), "Cannot use present now");
+            Func<Tuple<bool, string>> c9 = () => new Tuple<bool, string>(Engine.Instance.Model.GetPointsAmount() >= present().GetPrice(), "Not enough points");
             Func<Tuple<bool, string>> c10 = () => new Tuple<bool, string>(!LpBackendUtils.IsNeedToShowCantGetPresentNow(CardId), "Cannot get present now");
             Func<Tuple<bool, string>> c11 =
                 CreateScreenCondition(ApplicationScreenType.PresentScreen);

@@ -1,6 +1,7 @@
 using System.Globalization;
 using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder;
+using TorriDor;
 
 namespace BackendLibrary.Backend.Network.Requests
 {
@@ -21,7 +22,7 @@ namespace BackendLibrary.Backend.Network.Requests
 
             Writer.WriteAttributeString("menu-version", menu.Version.ToString(CultureInfo.InvariantCulture));
             Writer.WriteAttributeString("delivery-type", menu.Type == Menu.DeliveryType.PickUp ? "pick-up" : "delivery");
-            Writer.WriteAttributeString("payment-type", menu.SelectedPaymentOption.ToString());
+            Writer.WriteAttributeString("payment-type", PaymentModule.Instance.GetCurrentPaymentMethod().PaymentTypeStr);
             Writer.WriteAttributeString("total", menu.TotalPrice().ToString(CultureInfo.InvariantCulture));
 
             Writer.WriteStartElement("items");
