@@ -9,6 +9,8 @@ using Android.Gms.Location;
 using Android.Support.V4.Content;
 using BackendLibrary;
 using BackendLibrary.Backend.EngineFolder;
+using BackendLibrary.Backend.TasksFolder;
+using BackendLibrary.CacheFolder;
 using BackendLibrary.LogFolder;
 
 namespace BackendLibrary.Notify.LocationNotifications
@@ -20,6 +22,8 @@ namespace BackendLibrary.Notify.LocationNotifications
 
         private readonly List<string> _registeredIds = new List<string>();
 
+        private static GeofenceTransitionReceiver _transitionReceiver;
+
         public void DoUpdateGeofenceZonesAndInitGeofencing()
         {
             try
@@ -30,6 +34,12 @@ namespace BackendLibrary.Notify.LocationNotifications
                 {
                     client.RemoveGeofences(new List<string>(_registeredIds));
                     _registeredIds.Clear();
+                }
+
+                // the start screen asks while the model is still loading from the cache
+                if (Engine.GeofencingModule == null)
+                {
+                    Engine.GeofencingModule = GeofencingCache.Load();
                 }
 
                 if (!LpBackend.Instance.IsGeofencingEnabled())
@@ -55,6 +65,11 @@ namespace BackendLibrary.Notify.LocationNotifications
                     .SetInitialTrigger(GeofencingRequest.InitialTriggerEnter)
                     .AddGeofences(geofences)
                     .Build();
+                if (_transitionReceiver == null)
+                {
+                    _transitionReceiver = new GeofenceTransitionReceiver();
+                    context.RegisterReceiver(_transitionReceiver, new IntentFilter(GeofenceTransitionAction));
+                }
                 var pendingIntent = PendingIntent.GetBroadcast(context, 0, new Intent(GeofenceTransitionAction), PendingIntentFlags.UpdateCurrent);
                 client.AddGeofences(request, pendingIntent);
                 _registeredIds.AddRange(geofences.Select(g => g.RequestId));
@@ -63,6 +78,26 @@ namespace BackendLibrary.Notify.LocationNotifications
             catch (Exception ex)
             {
                 LpLogger.LOG_W("Cannot init geofencing", ex);
+            }
+        }
+
+        /// <summary>Принимает срабатывание геозоны от службы геолокации и сообщает о нём серверу (GeofenceTriggeredTask)</summary>
+        private class GeofenceTransitionReceiver : BroadcastReceiver
+        {
+            public override void OnReceive(Context context, Intent intent)
+            {
+                var geofencingEvent = GeofencingEvent.FromIntent(intent);
+                if (geofencingEvent.HasError)
+                {
+                    LpLogger.LOG_W("Geofence transition error: " + geofencingEvent.ErrorCode);
+                    return;
+                }
+
+                foreach (var geofence in geofencingEvent.TriggeringGeofences)
+                {
+                    LpLogger.LOG_I("Geofence transition " + geofencingEvent.GeofenceTransition + ": " + geofence.RequestId);
+                    Engine.ScheduleTaskImmediately(new GeofenceTriggeredTask(geofence.RequestId));
+                }
             }
         }
     }

@@ -45,8 +45,8 @@ namespace Device
             ui.OnError = e => { Console.Error.WriteLine(e); Note("error on the UI thread: " + Describe(e)); };
         }
 
-        // Starts the server stand-in (unless a URL is given), the app and its launcher; returns the first screen.
-        public string Start(string serverUrl = null)
+        // Starts the server stand-in (unless a URL is given), the app and its launcher (unless told not to: the app is then closed); returns the first screen.
+        public string Start(string serverUrl = null, bool launch = true)
         {
             string bin = AppContext.BaseDirectory;
             if (serverUrl == null) server = new LpServer.Server(Path.Combine(bin, "lp-data.xml"));
@@ -66,6 +66,7 @@ namespace Device
                     Application = (Application)Activator.CreateInstance(appType, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null,
                         new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer }, null);
                     Application.OnCreate();
+                    if (!launch) return;
                     var intent = new Intent(Application, launcher).SetAction(Intent.ActionMain).AddCategory(Intent.CategoryLauncher).AddFlags(ActivityFlags.NewTask);
                     StartActivity(Application, intent, -1);
                 });
@@ -94,6 +95,7 @@ namespace Device
             DeviceHost.ShowDialog = d => { lock (dialogs) { dialogs.Remove(d); dialogs.Add(d); } };
             DeviceHost.DismissDialog = d => { lock (dialogs) dialogs.Remove(d); };
             DeviceHost.ShowToast = t => Note(toasts, t.Text);
+            DeviceHost.ShowNotification = n => Note("notification \"" + (string.IsNullOrEmpty(n.Title) ? "" : n.Title + ": ") + n.Text + "\"");
             DeviceHost.RequestPermissions = (a, perms, code) => ui.Post(() => a.PerformRequestPermissionsResult(code, perms, perms.Select(p => Permission.Granted).ToArray()), 0);
             DeviceHost.StartService = (from, intent) => StartService(intent);
             DeviceHost.RegisterReceiver = (r, f) => { lock (receivers) receivers.Add((r, f)); return null; };
@@ -246,6 +248,18 @@ namespace Device
                 catch (Exception e) { Note("error in service " + t.Name + ": " + Describe(e)); }
             };
             if (typeof(IntentService).IsAssignableFrom(t)) ThreadPool.QueueUserWorkItem(_ => run()); else ui.Post(run, 0);
+        }
+
+        // as Google's push service: the message's fields go as extras to the service that the app declares for RECEIVE
+        string Push(IEnumerable<KeyValuePair<string, string>> fields)
+        {
+            var t = App.GetTypes().FirstOrDefault(x => typeof(Service).IsAssignableFrom(x) && x.IsDefined(typeof(ServiceAttribute), false)
+                && x.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(Android.Gms.Gcm.GcmListenerService.ActionReceive)));
+            if (t == null) return "the app declares no push listener service";
+            var intent = new Intent(Application, t).SetAction(Android.Gms.Gcm.GcmListenerService.ActionReceive);
+            foreach (var f in fields) intent.PutExtra(f.Key, f.Value);
+            StartService(intent);
+            return null;
         }
 
         public void Dispose()

@@ -1,4 +1,4 @@
-// The text device's entry point: `dotnet run --project stubs/Device [--server URL] [--data-dir DIR] [SCRIPT]`.
+// The text device's entry point: `dotnet run --project stubs/Device [--server URL] [--data-dir DIR] [--no-launch] [SCRIPT]`.
 using System;
 using System.IO;
 
@@ -10,17 +10,18 @@ namespace Device
         {
             Console.OutputEncoding = System.Text.Encoding.UTF8;
             string server = null, dataDir = null, script = null;
-            bool prompt = false;
+            bool prompt = false, launch = true;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--server" && i + 1 < args.Length) server = args[++i];
                 else if (args[i] == "--data-dir" && i + 1 < args.Length) dataDir = args[++i];
                 else if (args[i] == "--prompt") prompt = true;
+                else if (args[i] == "--no-launch") launch = false;
                 else script = args[i];
             }
             using (var phone = new Phone(dataDir))
             {
-                Console.Write(phone.Start(server));
+                Console.Write(phone.Start(server, launch));
                 if (prompt) Console.WriteLine(RemotePhone.Ready);
                 using (var input = script != null ? File.OpenText(script) : Console.In)
                 {

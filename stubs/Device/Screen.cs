@@ -41,7 +41,21 @@ namespace Device
                     if (words.Length < 3) return "? type ID[#N] TEXT\n";
                     result = Do(() => Type(words[1], words[2]));
                     break;
-                default: return "? commands: screen, tap ID [N], type ID[#N] TEXT, back, wait MS, quit\n";
+                case "push":
+                    // FIELD=VALUE ...: a value runs on to the next FIELD=
+                    var fields = new List<KeyValuePair<string, string>>();
+                    foreach (var w in line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1))
+                        if (w.Contains('=')) fields.Add(new KeyValuePair<string, string>(w.Substring(0, w.IndexOf('=')), w.Substring(w.IndexOf('=') + 1)));
+                        else if (fields.Count > 0) fields[fields.Count - 1] = new KeyValuePair<string, string>(fields[^1].Key, fields[^1].Value + " " + w);
+                    if (fields.Count == 0) return "? push FIELD=VALUE ...\n";
+                    result = Do(() => Push(fields));
+                    break;
+                case "geofence":
+                    if (words.Length < 2) return "? geofence ZONE\n";
+                    result = Do(() => Android.Gms.Location.LocationServices.GetGeofencingClient(Application)
+                        .Transition(words[1], Android.Gms.Location.Geofence.GeofenceTransitionEnter) ? null : "no zone " + words[1] + " is registered");
+                    break;
+                default: return "? commands: screen, tap ID [N], type ID[#N] TEXT, back, push FIELD=VALUE ..., geofence ZONE, wait MS, quit\n";
             }
             if (result != null) return "? " + result + "\n";
             if (words[0] != "screen" && words[0] != "wait") ui.WaitIdle(300, 10000);

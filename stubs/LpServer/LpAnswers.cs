@@ -73,8 +73,10 @@ namespace LpServer
                 case "sync-gift-certificates":
                     _client.GotGiftCertificates = true;
                     return Response(Copy("gift-certificates").Elements());
-                case "sync-geofences": return Response(Copy("geofences"), new XElement("version", new XAttribute("value", "1"), "1"));
-                case "geofence-triggered": return Response();
+                case "sync-geofences":
+                    _client.GeofencesVersion = _state.GeofencesVersion;
+                    return Response(new XElement("geofences", _state.Geofences), new XElement("version", new XAttribute("value", _client.GeofencesVersion), _client.GeofencesVersion));
+                case "geofence-triggered": return GeofenceTriggered();
                 case "sync-menu": return Response(Copy("menu").Attributes(), Copy("menu").Elements());
                 default: return null;
             }
@@ -243,6 +245,17 @@ namespace LpServer
             var billing = new XElement(_state.Data.Element("billing"));
             billing.Descendants("bill").Where(b => _client.PaidBills.Contains((string)b.Attribute("tech-name"))).Remove();
             return Response(billing.Attributes(), billing.Elements());
+        }
+
+        // a zone of the data is noted as the client's; the data's pause-minutes then keep the client from sending more for that long
+        private XElement GeofenceTriggered()
+        {
+            int zone = Convert.ToInt32(Value("geofence-id") ?? "0");
+            int pause = (int?)_state.Data.Element("geofences")?.Attribute("pause-minutes") ?? 0;
+            if (_state.Geofences.All(g => State.Id(g) != zone))
+                return Response();
+            _client.GeofenceTriggers.Add(zone);
+            return Response(pause > 0 ? new XElement("disable-geofencing", new XAttribute("until-timestamp", State.Now + pause * 60000L)) : null);
         }
 
         private string Value(string name)

@@ -23,6 +23,8 @@ namespace LpServer
         public long UserDataTimestamp;
         public long ProcessesVersion;
         public bool GotGiftCertificates;
+        public long? GeofencesVersion; // the zones' version the client fetched (sync-geofences)
+        public readonly List<int> GeofenceTriggers = new List<int>();
         public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
         public readonly HashSet<int> UsedPresents = new HashSet<int>();
         public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();
@@ -127,6 +129,8 @@ namespace LpServer
         public List<XElement> Languages => Data.Element("languages")?.Elements("language").ToList() ?? new List<XElement>();
         public IEnumerable<XElement> Cards => Data.Element("cards").Elements("coupon");
         public XElement Card(int id) => Cards.FirstOrDefault(c => Id(c, "card-id") == id);
+        public List<XElement> Geofences => Data.Element("geofences")?.Elements("geofence").ToList() ?? new List<XElement>();
+        public long GeofencesVersion => (long?)Data.Element("geofences")?.Attribute("version") ?? 0;
 
         public static int Id(XElement element, string name = "id") => (int?)element.Attribute(name) ?? 0;
         public static string Attr(XElement element, string name) => (string)element?.Attribute(name);

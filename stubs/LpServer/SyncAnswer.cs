@@ -51,6 +51,9 @@ namespace LpServer
             // the gift certificates are fetched (sync-gift-certificates) while the client has not got them
             if (!_client.GotGiftCertificates && data.Element("features")?.Elements("feature").Any(f => State.Attr(f, "name") == "gift-certificates") == true)
                 answer.Add(new XElement("update-gift-certificates"));
+            // the zones are fetched (sync-geofences) while the client has not got their current version
+            if (_state.Geofences.Count > 0 && _client.GeofencesVersion != _state.GeofencesVersion)
+                answer.Add(new XElement("update-geofences"));
             return answer;
         }
 

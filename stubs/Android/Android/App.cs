@@ -29,6 +29,7 @@ namespace Android.App
         public static Action<Dialog> ShowDialog = dialog => { };
         public static Action<Dialog> DismissDialog = dialog => { };
         public static Action<Toast> ShowToast = toast => { };
+        public static Action<Notification> ShowNotification = notification => { };
         public static Action<Activity, string[], int> RequestPermissions = (activity, permissions, requestCode) => { };
         // the activity's options menu is to be built again
         public static Action<Activity> InvalidateOptionsMenu = activity => { };
@@ -468,7 +469,7 @@ namespace Android.App
     {
         public void CancelAll() { }
         public void Cancel(int id) { }
-        public void Notify(int id, Notification notification) { }
+        public void Notify(int id, Notification notification) => DeviceHost.ShowNotification(notification);
     }
     public class Notification : Java.Lang.Object
     {

@@ -1,6 +1,7 @@
-// Stand-in for the Google Play services bindings (Android.Gms.Common, .Common.Apis, .Location, .Plus, .Auth, .Gcm, .Iid, .Ads.Identifier): the services are present and connect, but they know no location, no account, and give no push or advertising id.
+// Stand-in for the Google Play services bindings (Android.Gms.Common, .Common.Apis, .Location, .Plus, .Auth, .Gcm, .Iid, .Ads.Identifier): the services are present and connect, but they know no location, no account, and give no push token or advertising id; geofence transitions and push messages come only when the device plays them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -139,13 +140,34 @@ namespace Android.Gms.Location
         }
     }
 
-    // Keeps the registered zones; the device has no location, so no transition is ever reported.
+    // Keeps the registered zones with their pending intents; the device has no location, so a transition is only reported when the device is told of one.
     public class GeofencingClient : Java.Lang.Object
     {
-        readonly Dictionary<string, IGeofence> zones = new Dictionary<string, IGeofence>();
-        public IEnumerable<IGeofence> Geofences => zones.Values;
-        public void AddGeofences(GeofencingRequest request, PendingIntent pendingIntent) { foreach (var g in request.Geofences) zones[g.RequestId] = g; }
+        readonly Dictionary<string, (IGeofence Zone, PendingIntent Intent)> zones = new Dictionary<string, (IGeofence, PendingIntent)>();
+        public IEnumerable<IGeofence> Geofences => zones.Values.Select(z => z.Zone);
+        public void AddGeofences(GeofencingRequest request, PendingIntent pendingIntent) { foreach (var g in request.Geofences) zones[g.RequestId] = (g, pendingIntent); }
         public void RemoveGeofences(IList<string> requestIds) { foreach (var id in requestIds) zones.Remove(id); }
+
+        // as Play services on a transition: the zone's pending intent is sent as a broadcast with the event in its extras; false for a zone not registered
+        public bool Transition(string requestId, int transition)
+        {
+            if (!zones.TryGetValue(requestId, out var z)) return false;
+            var intent = new Intent(z.Intent.Intent).PutExtra(GeofencingEvent.TransitionExtra, transition).PutExtra(GeofencingEvent.IdsExtra, new[] { requestId });
+            DeviceHost.SendBroadcast(Application.Context, intent);
+            return true;
+        }
+    }
+
+    public class GeofencingEvent : Java.Lang.Object
+    {
+        internal const string TransitionExtra = "com.google.android.location.intent.extra.transition", IdsExtra = "com.google.android.location.intent.extra.geofence_ids";
+        readonly Intent intent;
+        GeofencingEvent(Intent intent) { this.intent = intent; }
+        public static GeofencingEvent FromIntent(Intent intent) => new GeofencingEvent(intent);
+        public bool HasError => !intent.HasExtra(TransitionExtra);
+        public int ErrorCode => HasError ? 1000 : 0;
+        public int GeofenceTransition => intent.GetIntExtra(TransitionExtra, -1);
+        public IList<IGeofence> TriggeringGeofences => (intent.GetStringArrayExtra(IdsExtra) ?? new string[0]).Select(id => new GeofenceBuilder().SetRequestId(id).Build()).ToList();
     }
 
     public interface IFusedLocationProviderApi
@@ -199,6 +221,21 @@ namespace Android.Gms.Gcm
     public static class GoogleCloudMessaging
     {
         public const string InstanceIdScope = "GCM";
+    }
+
+    // The app's push listener: Google's push service starts it with the intent RECEIVE, whose extras are the message's data.
+    public abstract class GcmListenerService : Android.App.Service
+    {
+        public const string ActionReceive = "com.google.android.c2dm.intent.RECEIVE";
+        public override IBinder OnBind(Intent intent) => null;
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            if (intent?.Action == ActionReceive) OnMessageReceived(intent.GetStringExtra("from"), intent.Extras ?? new Bundle());
+            StopSelf(startId);
+            return StartCommandResult.NotSticky;
+        }
+        public virtual void OnMessageReceived(string from, Bundle data) { }
+        public virtual void OnDeletedMessages() { }
     }
 }
 

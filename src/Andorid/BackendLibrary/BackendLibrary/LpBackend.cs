@@ -284,6 +284,7 @@ namespace BackendLibrary
 
         public void PushMessageReceivedWhileAppOpened(string message)
         {
+            MessagesConstructor.CreateOkMessage(message);
             Engine.ScheduleSyncImmediately();
         }
         

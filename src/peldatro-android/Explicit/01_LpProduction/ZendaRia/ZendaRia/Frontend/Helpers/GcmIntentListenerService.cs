@@ -1,16 +1,35 @@
+using System;
 using Android.App;
 using Android.Content;
+using Android.Gms.Gcm;
+using Android.OS;
 using BackendLibrary.LogFolder;
 
 namespace ZendaRia.Frontend.Helpers
 {
     /// <summary>
-    /// Shows a push that came while the application is not on the screen as a notification: a tap opens the application
+    /// The push listener: hands a push message to the backend; a push that came while the application is not on the screen is shown as a notification: a tap opens the application
     /// </summary>
-    public static class GcmIntentListenerService
+    [Service(Exported = false)]
+    [IntentFilter(new[] { "com.google.android.c2dm.intent.RECEIVE" })]
+    public class GcmIntentListenerService : GcmListenerService
     {
         public const string PushIdExtra = "PUSH_ID";
         public const string CardIdExtra = "CARD_ID";
+
+        public override void OnMessageReceived(string from, Bundle data)
+        {
+            var message = data.GetString("message");
+            LpLogger.LOG_I("Push message from " + from + ": " + message);
+            if (string.IsNullOrEmpty(data.GetString("push_id")))
+            {
+                global::BackendLibrary.LpBackendUtils.OnPushMessageArrived(message);
+                return;
+            }
+
+            global::BackendLibrary.LpBackendUtils.OnDetailedPushMessageArrived(message, data.GetString("type"), Convert.ToInt64(data.GetString("push_id")),
+                Convert.ToInt64(data.GetString("ttl")), Convert.ToInt32(data.GetString("card_id")), data.GetString("image"));
+        }
 
         public static void CreateNotification(string message, long pushId, long ttl, int cardId)
         {
