@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Android.App;
 using Android.Support.V4.View;
@@ -33,6 +34,8 @@ namespace Device
                 case "back": result = Do(Back); break;
                 case "tap":
                     if (words.Length < 2) return "? tap ID [N]\n";
+                    // a view without an id by the text it shows: tap "TEXT"
+                    if (words[1].StartsWith("\"")) { result = Do(() => Tap(line.Trim().Substring(3).Trim(), -1)); break; }
                     int n = -1;
                     if (words.Length > 2 && !int.TryParse(words[2], out n)) return "? tap ID [N]\n";
                     result = Do(() => Tap(words[1], n));
@@ -116,7 +119,7 @@ namespace Device
         void Print(StringBuilder s, View v, int depth)
         {
             if (v == null || v.Visibility != ViewStates.Visible) return;
-            string id = Resources.IdName(v.Id), text = Text(v);
+            string id = Resources.IdName(v.Id), text = Text(v) ?? Image(v);
             var items = Items(v);
             bool line = text != null || items != null || v.HasOnClickListeners || v is EditText;
             if (line)
@@ -159,6 +162,19 @@ namespace Device
             for (int i = 0; i < n; i++) yield return g.GetChildAt(i);
         }
 
+        // the text a page loaded as data shows: without its tags, styles and scripts
+        static string PageText(string html) =>
+            System.Net.WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html, @"<(style|script)[^>]*>.*?</\1>|<[^>]*>", " ", RegexOptions.Singleline), @"\s+", " ")).Trim();
+        // a picture the app drew or decoded (not one from the resources): the text of a QR code, as a scanner reads it, else its size
+        static string Image(View v)
+        {
+            if (!(v is ImageView iv && iv.Drawable is Android.Graphics.Drawables.BitmapDrawable d && d.Bitmap is Android.Graphics.Bitmap b)) return null;
+            var gray = new byte[b.Width * b.Height];
+            for (int i = 0; i < gray.Length; i++) { int p = b.GetPixel(i % b.Width, i / b.Width); gray[i] = (byte)(((p >> 16 & 0xff) + (p >> 8 & 0xff) + (p & 0xff)) / 3); }
+            var qr = new ZXing.QrCode.QRCodeReader().decode(new ZXing.BinaryBitmap(new ZXing.Common.HybridBinarizer(
+                new ZXing.RGBLuminanceSource(gray, b.Width, b.Height, ZXing.RGBLuminanceSource.BitmapFormat.Gray8))));
+            return qr != null ? "qr " + Q(qr.Text) : "image " + b.Width + "x" + b.Height;
+        }
         static string Q(string t) => "\"" + t.Replace("\n", "\\n") + "\"";
         static string Text(View v) => v switch
         {
@@ -166,7 +182,7 @@ namespace Device
             EditText e => Q(e.Text) + (string.IsNullOrEmpty(e.Text) && !string.IsNullOrEmpty(e.Hint) ? " hint " + Q(e.Hint) : ""),
             TextView t => string.IsNullOrEmpty(t.Text) ? null : Q(t.Text),
             Android.Widget.Toolbar tb => string.IsNullOrEmpty(tb.Title) ? null : Q(tb.Title),
-            WebView w => w.Url != null ? "url " + Q(w.Url) : null,
+            WebView w => w.Url != null ? "url " + Q(w.Url) + (w.Data != null ? " text " + Q(PageText(w.Data)) : "") : null,
             ViewPager p => p.Adapter == null ? null : "page " + p.CurrentItem + " of " + p.Adapter.Count + (p.Adapter.GetPageTitle(p.CurrentItem) is string pt ? " " + Q(pt) : ""),
             ProgressBar pb => pb.Indeterminate ? "busy" : "progress " + pb.Progress + " of " + pb.Max,
             Spinner sp => sp.Count == 0 ? null : "selected " + sp.SelectedItemPosition + " " + Q(sp.SelectedItem?.ToString() ?? ""),
@@ -213,10 +229,10 @@ namespace Device
             void Walk(View v)
             {
                 if (v == null || v.Visibility != ViewStates.Visible) return;
-                if (v.Id == id) found.Add(v);
+                if (v.Id == id || (name.StartsWith("\"") && Text(v) == name)) found.Add(v);
                 foreach (var c in Children(v)) Walk(c);
             }
-            if (id != null) foreach (var r in Roots()) Walk(r);
+            if (id != null || name.StartsWith("\"")) foreach (var r in Roots()) Walk(r);
             return found;
         }
 

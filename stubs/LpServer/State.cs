@@ -123,7 +123,9 @@ namespace LpServer
             return clientId != null && Clients.TryGetValue(clientId, out var client) ? client : null;
         }
 
-        public List<XElement> Cities => Data.Element("cities")?.Elements("city").ToList() ?? new List<XElement>();
+        // what a client can choose as its city: the cities and, where a city has them, its districts
+        public List<XElement> Cities => (Data.Element("cities")?.Elements("city") ?? Enumerable.Empty<XElement>())
+            .Concat(Data.Element("districts")?.Elements("district") ?? Enumerable.Empty<XElement>()).ToList();
         public List<XElement> Languages => Data.Element("languages")?.Elements("language").ToList() ?? new List<XElement>();
         public IEnumerable<XElement> Cards => Data.Element("cards").Elements("coupon");
         public XElement Card(int id) => Cards.FirstOrDefault(c => Id(c, "card-id") == id);

@@ -978,6 +978,15 @@ namespace Frontend
 
         public void ShowQRCodeCardValidationScreen(string textToShowOnValidationScreen, string qrString, ShowQRCodeCard showQrCodeCard)
         {
+            if (!(Context is CardActivity))
+            {
+                // from the main screen: the card's screen opens and shows the code itself
+                var intent = new Intent(Context, typeof(CardActivity));
+                intent.PutExtra("CARD_ID", showQrCodeCard.Id);
+                intent.PutExtra(Consts.NeedToShowQrcode, true);
+                Context.StartActivity(intent);
+                return;
+            }
             var qrCode = FastBitmapCache.ConvertBitMatrixToByteArray(QRCodeGenerator.GenerateQrCodeBits(qrString));
             (Context as CardActivity)?.ShowQrCode(qrCode, showQrCodeCard);
         }

@@ -136,5 +136,24 @@ namespace LorsaTra.Tests.Jobs
             s = phone.Run("tap negative");
             Assert.Contains("MainScreenActivity", s);
         }
+
+        [Fact]
+        public void PersonalInfoAtFirstLaunch_WrongEmailIsRefused_RightOneIsSent()
+        {
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "enter-personal-info-at-first-launch"))));
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            Assert.Contains("FormActivity", phone.Run("tap negative"));
+            phone.Run("type formEditText anna");
+            phone.Run("type formEditText#1 Anna");
+            Assert.Contains("Personal info screen enter correct info", phone.Run("tap texts_of_button_layout"));
+            phone.Run("tap positive");
+            phone.Run("type formEditText anna@example.com");
+            phone.Run("tap texts_of_button_layout");
+            Client client = server.State.Clients.Values.Single();
+            Assert.True(Until(server.State, () => client.Answers.Count == 2));
+            Assert.Equal("anna@example.com", client.Answers[2]);
+            Assert.Contains("MainScreenActivity", phone.Run("wait 500"));
+        }
     }
 }

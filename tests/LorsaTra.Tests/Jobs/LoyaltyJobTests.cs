@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using LpServer;
 using Xunit;
 using static LorsaTra.Tests.Jobs.JobScreens;
@@ -101,6 +102,20 @@ namespace LorsaTra.Tests.Jobs
             Assert.True(Until(phone.Server.State, () => client.Points == 200 && client.UsedPromoCodes.Contains("12345")));
             Assert.Contains("Promo code 12345: +50", phone.Run("wait 500"));
             phone.Run("tap positive");
+        }
+
+        [Fact]
+        public void QrCodeCard_Tapped_ShowsItsCodeWithItsText()
+        {
+            using var server = ServerWith(data => data.Element("cards").Add(XElement.Parse(
+                "<coupon type='show-qr-code' card-id='25' version='1' section-id='2' image-url-part='qr25'><priority value='6'/><previewtext>Your member code</previewtext>" +
+                "<text>Show this code to the barista</text><qr-code>MEMBER-25-0001</qr-code></coupon>")));
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Run("tap main_screen_list " + Item(Begin(phone), "Your member code"));
+            Assert.Contains("CardActivity", s);
+            Assert.Contains("short_description_text_view TextView \"Show this code to the barista\"", s);
+            Assert.Contains("ImageView qr \"MEMBER-25-0001\"", s);
+            Assert.Contains("MainScreenActivity", phone.Run("tap bottom_control_panel"));
         }
     }
 }

@@ -79,5 +79,29 @@ namespace LorsaTra.Tests.Jobs
             Assert.Contains("Please restart app", s);
             Assert.Equal(2, TheClient(server).CityId);
         }
+
+        [Fact]
+        public void District_ChosenFromTheList_ServerMovesTheClientToIt()
+        {
+            using var server = ServerWith(data => data.Element("districts").Add(
+                XElement.Parse("<district id='11' priority='0'><name>Arbat</name></district>"), XElement.Parse("<district id='12' priority='0'><name>Khamovniki</name></district>")));
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Start();
+            for (int i = 0; i < 20 && !s.Contains("choice_items_list"); i++) s = phone.Run("wait 500");
+            phone.Run("tap choice_items_list " + Item(s, "Khamovniki"));
+            Assert.Contains("Do you have a promo code?", phone.Run("tap \"SELECT\""));
+            Assert.True(Until(server.State, () => TheClient(server).CityId == 12));
+        }
+
+        [Fact]
+        public void AboutUs_ShowsThePartnersAndTheAppsTextsFromTheServer()
+        {
+            using var phone = new Device.RemotePhone();
+            Begin(phone);
+            phone.Run("tap toolbar");
+            string s = phone.Run("tap \"Navigation about us\"");
+            Assert.Contains("about_partner_web_view WebView url \"about:blank\" text \"A coffee house with a loyalty programme.\"", s);
+            Assert.Contains("about_application_web_view WebView url \"about:blank\" text \"The coffee house's app: points, presents and orders.", s);
+        }
     }
 }

@@ -54,6 +54,12 @@ namespace Frontend.Activities
             {
                 ShowPointsAction = false;
             }
+
+            var qrCodeCard = _card as ShowQRCodeCard;
+            if (qrCodeCard != null && Intent.GetBooleanExtra(Consts.NeedToShowQrcode, false))
+            {
+                LpBackend.Instance.Frontend.ShowQRCodeCardValidationScreen(qrCodeCard.Text, qrCodeCard.QRCodeString, qrCodeCard);
+            }
         }
 
         protected override void InflatePointsView()
@@ -283,6 +289,13 @@ namespace Frontend.Activities
                     RedeemPayWithPointsCard,false, true);
                 _views.SetDescription(card.Description, null);
                 _views.Title = card.ShortTitle;
+                return;
+            }
+
+            if (_card is ShowQRCodeCard)
+            {
+                _views.SetDescription((_card as ShowQRCodeCard).Text, null);
+                _views.Title = _card.PreviewText;
                 return;
             }
 

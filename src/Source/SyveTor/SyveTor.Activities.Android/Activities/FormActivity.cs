@@ -45,6 +45,7 @@ namespace Frontend.Activities
             switch (IntentApplicaitonScreenType)
             {
                 case ApplicationScreenType.PersonalInfoScreen:
+                case ApplicationScreenType.StartQuestionaryScreen:
                     var whenShow = (WhenShow)this.Intent.GetIntExtra(PersonalInfoScreenWhenShow, 0);
                     _canGoBack = this.Intent.GetBooleanExtra(ExitAppOnClosingActivity, true);
                     SupportActionBar.SetDisplayHomeAsUpEnabled(_canGoBack);

@@ -45,9 +45,9 @@ namespace Frontend.Activities
 
 			FillContacts();
 
-			LoadTextToDetailsView(I18N.INFO_SCREEN_ABOUT_US, "", FindViewById<WebView>(Resource.Id.about_partner_web_view));
+			LoadTextToDetailsView(LpBackend.Instance.TextAboutPartner, "", FindViewById<WebView>(Resource.Id.about_partner_web_view));
 			FindViewById<TextView>(Resource.Id.about_application_header).Text = I18N.INFO_SCREEN_ABOUT_APP;
-			var aboutApplication = I18N.INFO_SCREEN_VERSION + " " + LpBackend.Instance.PlatformConfiguration.ApplicationVersion + "<br/>" +
+			var aboutApplication = LpBackend.Instance.TextAboutApp + "<br/><br/>" + I18N.INFO_SCREEN_VERSION + " " + LpBackend.Instance.PlatformConfiguration.ApplicationVersion + "<br/>" +
 			                       I18N.INFO_SCREEN_YOUR_ID + " " + LpBackend.Instance.PublicId + "<br/>" +
 			                       I18N.INFO_SCREEN_COPYRIGHT;
 			LoadTextToDetailsView(aboutApplication, "", FindViewById<WebView>(Resource.Id.about_application_web_view));
