@@ -86,7 +86,7 @@ namespace LpServer
                     order.Version++;
                 }
                 var now = DateTime.Now;
-                // the positions as the menu names them: title, chosen modifiers, the line's sum with the modifiers
+                // the positions as the menu names them: title, chosen modifiers, the unit price with the modifiers (the app multiplies it by the count)
                 JObject menu = Data("menu");
                 JToken Entity(string kind, JToken id) => menu[kind].FirstOrDefault(e => (string)e["id"] == (string)id);
                 orders.Add(new JObject
@@ -102,7 +102,7 @@ namespace LpServer
                         return new JObject
                         {
                             ["title"] = (string)Entity("items", i["id"])?["title"] ?? (string)i["id"], ["count"] = i["count"],
-                            ["price"] = price * ((int?)i["count"] ?? 1), ["modifiers"] = new JArray(modifiers.Select(m => (string)m?["title"])),
+                            ["price"] = price, ["modifiers"] = new JArray(modifiers.Select(m => (string)m?["title"])),
                         };
                     })),
                     ["gifts"] = new JArray(),

@@ -82,14 +82,16 @@ namespace LpServer
 
         private XElement Register()
         {
-            _client = _state.Register();
+            string lastClientId = Value("last-client-id-ok-da");
+            bool firstInstall = _state.Find(lastClientId) == null;
+            _client = _state.Register(lastClientId);
             int languages = _state.Languages.Count, cities = _state.Cities.Count;
             return Response(
                 new XAttribute("accepted", "true"),
                 new XAttribute("client-id", _client.ClientId),
                 new XAttribute("public-id", _client.PublicId),
                 new XAttribute("current-server-timestamp", State.Now),
-                new XAttribute("first-install", "true"),
+                new XAttribute("first-install", firstInstall ? "true" : "false"),
                 new XAttribute("first-install-timestamp", State.Now),
                 new XAttribute("multi-language", languages > 1 ? "true" : "false"),
                 new XAttribute("selected-language-id", _client.LanguageId),
@@ -97,11 +99,15 @@ namespace LpServer
                 new XAttribute("selected-city-id", _client.CityId));
         }
 
+        // the texts in the client's language: the main texts, each replaced by the language's own text where the data has one
         private XElement Texts()
         {
             XElement texts = _state.Data.Element("texts");
+            var own = _state.Data.Elements("texts").Where(t => State.Id(t, "language-id") == _client.LanguageId).Elements("text")
+                            .ToDictionary(t => (string)t.Attribute("id"), t => t.Value);
             return Response(new XAttribute("version", (string)texts.Attribute("version")),
-                            texts.Elements("text").Select(t => new XElement("text", new XAttribute("id", (string)t.Attribute("id")), new XCData(t.Value))));
+                            texts.Elements("text").Select(t => new XElement("text", new XAttribute("id", (string)t.Attribute("id")),
+                                new XCData(own.TryGetValue((string)t.Attribute("id"), out string text) ? text : t.Value))));
         }
 
         private XElement Languages()
@@ -168,14 +174,19 @@ namespace LpServer
 
         private XElement InvitePromoCode()
         {
-            if (_client.InviteCodeExpiration < State.Now)
-            {
-                _client.InviteCode = 100000 + _client.PublicId * 7 % 900000;
-                _client.InviteCodeExpiration = State.Now + 30L * 24 * 3600 * 1000;
-            }
+            NewInviteCodeIfExpired(_client);
             return Response(new XAttribute("code", _client.InviteCode), new XAttribute("expiration-timestamp", _client.InviteCodeExpiration),
                             new XElement("invite-friend-promo-code", new XAttribute("code", _client.InviteCode),
                                          new XAttribute("expiration-timestamp", _client.InviteCodeExpiration)));
+        }
+
+        public static void NewInviteCodeIfExpired(Client client)
+        {
+            if (client.InviteCodeExpiration < State.Now)
+            {
+                client.InviteCode = 100000 + client.PublicId * 7 % 900000;
+                client.InviteCodeExpiration = State.Now + 30L * 24 * 3600 * 1000;
+            }
         }
 
         private XElement RestoreAccount()

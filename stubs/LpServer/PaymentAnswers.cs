@@ -1,6 +1,7 @@
 // Stand-in LP server: the payment-processing server. Gateways are billing: every payment stays unpaid
 // unless a test's own call sets State.PaymentsSucceed.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
@@ -25,14 +26,17 @@ namespace LpServer
                 case "get-payment-status": return Status(XElement.Parse(body));
                 case "add-bank-card":
                     JObject card = JObject.Parse(body);
+                    Client owner = _state.Find((string)card["clientLogin"]);
+                    if (owner == null)
+                        return null;
                     int id = _state.NextId();
-                    _state.BankCards[id] = (string)card["bankCard"]?["mask"];
+                    owner.BankCards[id] = (string)card["bankCard"]?["mask"];
                     return new JObject { ["id"] = id }.ToString();
                 case "bound-bank-cards":
-                    return new JObject { ["bankCards"] = new JArray(_state.BankCards.Select(c => new JObject
+                    return new JObject { ["bankCards"] = new JArray(CardsOf(body).Select(c => new JObject
                         { ["id"] = c.Key, ["mask"] = c.Value, ["brand"] = "visa", ["token"] = "card" + c.Key, ["need3ds"] = false })) }.ToString();
                 case "delete-bank-card":
-                    bool removed = _state.BankCards.Remove((int?)JObject.Parse(body)["bankCardId"] ?? 0);
+                    bool removed = CardsOf(body).Remove((int?)JObject.Parse(body)["bankCardId"] ?? 0);
                     return new JObject { ["result"] = removed, ["message"] = removed ? "The card is deleted" : "No such card" }.ToString();
                 case "gate-settings":
                     return new JObject { ["gate"] = (string)_state.Data.Element("payment")?.Attribute("gate") ?? "BEST_2_PAY" }.ToString();
@@ -48,6 +52,10 @@ namespace LpServer
                 default: return null;
             }
         }
+
+        // the saved cards of the client that the request names (clientLogin)
+        private Dictionary<int, string> CardsOf(string body) =>
+            _state.Find((string)JObject.Parse(body)["clientLogin"])?.BankCards ?? new Dictionary<int, string>();
 
         private string Intent(XElement request)
         {

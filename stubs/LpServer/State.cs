@@ -23,6 +23,8 @@ namespace LpServer
         public long UserDataTimestamp;
         public long ProcessesVersion;
         public bool GotGiftCertificates;
+        public bool SubscriptionToPush = true;
+        public bool ValidatedACard;
         public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
         public readonly HashSet<int> UsedPresents = new HashSet<int>();
         public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();
@@ -36,6 +38,7 @@ namespace LpServer
         public readonly Dictionary<string, string> UrlTokens = new Dictionary<string, string>(); // token -> token-type
         public readonly Dictionary<string, string> DigitalCodes = new Dictionary<string, string>(); // qr string -> digital code
         public readonly Dictionary<int, long> KnownSections = new Dictionary<int, long>();
+        public readonly Dictionary<int, string> BankCards = new Dictionary<int, string>(); // id -> mask
     }
 
     public class Feedback
@@ -87,7 +90,6 @@ namespace LpServer
         public readonly Dictionary<string, Client> Clients = new Dictionary<string, Client>();
         public readonly Dictionary<int, Order> Orders = new Dictionary<int, Order>();
         public readonly Dictionary<int, Payment> Payments = new Dictionary<int, Payment>();
-        public readonly Dictionary<int, string> BankCards = new Dictionary<int, string>();
         public readonly List<string> Logs = new List<string>();
         /// <summary>Payment gateway answers are billing: unpaid unless a test's own call sets this.</summary>
         public bool PaymentsSucceed;
@@ -103,8 +105,18 @@ namespace LpServer
 
         public static long Now => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
 
-        public Client Register()
+        public Client Register(string lastClientId = null)
         {
+            // the app sends the client id that it had: that client is kept, and as the app starts from an empty model it gets everything again
+            if (Find(lastClientId) is Client known)
+            {
+                known.KnownCards.Clear();
+                known.HiddenCards.Clear();
+                known.KnownSections.Clear();
+                known.ProcessesVersion = 0;
+                known.GotGiftCertificates = false;
+                return known;
+            }
             int n = NextId();
             var client = new Client
             {

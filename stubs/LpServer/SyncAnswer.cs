@@ -25,6 +25,7 @@ namespace LpServer
         {
             ReadAnswers(_client, _request);
             ReadFeedback();
+            _client.SubscriptionToPush = (bool?)_request.Element("subscription-to-push")?.Attribute("value") ?? _client.SubscriptionToPush;
             XElement uses = ApplyPendings();
             XElement data = _state.Data;
             var answer = new XElement("response",
@@ -33,7 +34,9 @@ namespace LpServer
                 new XElement("points", new XAttribute("amount", _client.Points)),
                 new XElement("start-present", new XAttribute("start-present-id", 0), new XAttribute("can-use-now", "true")),
                 new XElement("features", data.Element("features")?.Elements("feature")),
-                new XElement("subscription-to-push", new XAttribute("value", "true"), "true"),
+                new XElement("subscription-to-push", new XAttribute("value", _client.SubscriptionToPush ? "true" : "false"), _client.SubscriptionToPush ? "true" : "false"),
+                // the app asks to rate it in the store once the client has used a present or validated a card
+                new XElement("show-leave-comment-in-app-store-messagebox", new XAttribute("value", _client.ValidatedACard ? "true" : "false")),
                 PromoCode(),
                 PersonalInfo(),
                 uses);
@@ -115,6 +118,7 @@ namespace LpServer
                     default:
                         continue;
                 }
+                _client.ValidatedACard |= error == null;
                 uses.Add(new XElement("use", new XAttribute("type", type), new XAttribute("card-id", cardId),
                     new XAttribute("accepted", error == null ? "true" : "false"),
                     new XAttribute("client-timestamp", (string)pending.Attribute("client-timestamp") ?? "0"),
@@ -199,6 +203,8 @@ namespace LpServer
                 ids.Add(id);
                 XElement toSend = new XElement(card);
                 toSend.Attribute("hidden")?.Remove();
+                if ((string)card.Attribute("type") == "invite-friend")
+                    InviteTexts(toSend);
                 bool wasHidden = _client.HiddenCards.Contains(id);
                 if (!known.TryGetValue(id, out long knownVersion))
                     (hide ? hidden : shown).Element("add").Add(toSend);
@@ -216,6 +222,14 @@ namespace LpServer
                 _client.HiddenCards.Remove(id);
             }
             return new XElement("coupons", hidden, shown);
+        }
+
+        // the invite card's link, SMS text and wall texts carry the client's own invite code in place of {0}
+        private void InviteTexts(XElement card)
+        {
+            LpAnswers.NewInviteCodeIfExpired(_client);
+            foreach (XElement text in card.Descendants().Where(e => e.Name == "lplink" || e.Name == "sms-text" || e.Name == "walltext"))
+                text.ReplaceNodes(new XCData(string.Format(text.Value, _client.InviteCode)));
         }
 
         private static XElement Lists(string name, string move) =>

@@ -3,13 +3,14 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using LpServer;
 using Xunit;
 using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
-    /// <summary>Cards, bonus card, presents and promo codes, driven on the text device from the first start.</summary>
+    /// <summary>Cards, bonus card, presents, promo codes and the question to rate the app, driven on the text device from the first start.</summary>
     [Collection("Device")]
     public class LoyaltyJobTests
     {
@@ -101,6 +102,31 @@ namespace LorsaTra.Tests.Jobs
             Assert.True(Until(phone.Server.State, () => client.Points == 200 && client.UsedPromoCodes.Contains("12345")));
             Assert.Contains("Promo code 12345: +50", phone.Run("wait 500"));
             phone.Run("tap positive");
+        }
+
+        [Fact]
+        public void RateTheApp_OnceACardIsValidated_AskedAfterAUsedPresent_AndOpensTheMarket()
+        {
+            // with this partner id the app skips its one-hour wait after the install; without a sum to enter the bonus card validates at once
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc"))));
+            Environment.SetEnvironmentVariable("LP_PARTNER_ID", "1579");
+            Device.RemotePhone phone;
+            try { phone = new Device.RemotePhone(server); }
+            finally { Environment.SetEnvironmentVariable("LP_PARTNER_ID", null); }
+            using (phone)
+            {
+                string main = Begin(phone);
+                phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
+                phone.Run("tap button");
+                Assert.True(Until(server.State, () => server.State.Clients.Values.Single().ValidatedACard));
+                phone.Run("tap main_screen_list " + Item(main, "Free coffee"));
+                phone.Run("tap bottom_control_panel");
+                phone.Run("tap positive");
+                phone.Run("tap bottom_control_panel");
+                string s = phone.Run("tap positive");
+                Assert.Contains("Please leave comment in app store", s);
+                Assert.Contains("dat=market://details?id=com.syvetor.partner.lorsatra", phone.Run("tap positive"));
+            }
         }
     }
 }

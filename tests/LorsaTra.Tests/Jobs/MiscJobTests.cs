@@ -9,11 +9,18 @@ using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
-    /// <summary>Invite a friend, an open-url card with a personal token, the digital code of the bonus card's QR code, a change of city, driven on the text device from the first start.</summary>
+    /// <summary>Invite a friend, an open-url card with a personal token, the digital code of the bonus card's QR code, the settings (city, language, push), driven on the text device from the first start.</summary>
     [Collection("Device")]
     public class MiscJobTests
     {
         static Client TheClient(Server server) { lock (server.State) return server.State.Clients.Values.Single(); }
+
+        // the drawer's settings row (the one with the icon "F")
+        static string OpenSettings(Device.RemotePhone phone)
+        {
+            string s = phone.Run("tap toolbar");
+            return phone.Run("tap sidebar_row_text " + Regex.Matches(s.Substring(0, s.IndexOf("sidebar_row_icon TextView \"F\"")), "sidebar_row_text").Count);
+        }
 
         [Fact]
         public void InviteFriend_CardOpensInviteScreen_ShowsThePromoCodeTheServerGenerated()
@@ -28,6 +35,9 @@ namespace LorsaTra.Tests.Jobs
             Client client = TheClient(phone.Server);
             Assert.True(client.InviteCode > 0 && client.InviteCodeExpiration > State.Now);
             Assert.Contains("yourPromoCode TextView \"" + client.InviteCode + "\"", s);
+            // shared to Odnoklassniki: the link and the wall text carry the client's code
+            s = phone.Run("tap socialNetworkButton 3");
+            Assert.Contains("invite%3Fcode%3D" + client.InviteCode + "&description=Join%20me%20at%20LorsaTra%20Coffee%20with%20my%20promo%20code%20" + client.InviteCode, s);
         }
 
         [Fact]
@@ -70,14 +80,51 @@ namespace LorsaTra.Tests.Jobs
             phone.Run("tap " + View(s, "Moscow"));
             s = phone.Run("tap positive");
             if (s.Contains("negative Button")) s = phone.Run("tap negative");
-            s = phone.Run("tap toolbar");
-            phone.Run("tap sidebar_row_text " + (Regex.Matches(s.Substring(0, s.IndexOf("\"Navigation settings\"")), "sidebar_row_text").Count - 1));
+            lock (server.State) TheClient(server).Points = 70;
+            OpenSettings(phone);
             s = phone.Run("tap change_city_container");
             Assert.Contains("Choose your city", s);
             phone.Run("tap " + View(s, "Kazan"));
             s = phone.Run("tap positive");
             Assert.Contains("Please restart app", s);
             Assert.Equal(2, TheClient(server).CityId);
+            // the restart registers with the client's id: the same client and its points
+            phone.Run("tap positive");
+            Assert.Contains("nav_drawer_points TextView \"70", phone.Run("tap toolbar"));
+            Assert.Equal(2, TheClient(server).CityId);
+        }
+
+        [Fact]
+        public void ChangeLanguage_FromSettings_TheTextsComeInTheNewLanguage()
+        {
+            using var server = ServerWith(data => data.Element("languages").Add(new XElement("language", new XAttribute("id", 2), "Русский")));
+            using var phone = new Device.RemotePhone(server);
+            string s = phone.Start();
+            phone.Run("tap " + View(s, "English"));
+            Assert.Contains("\"No promo code\"", phone.Run("tap positive"));
+            phone.Run("tap negative");
+            s = OpenSettings(phone);
+            Assert.Contains("change_language_text TextView \"Change language\"", s);
+            s = phone.Run("tap change_language_container");
+            phone.Run("tap " + View(s, "Русский"));
+            Assert.Contains("Please restart app", phone.Run("tap positive"));
+            phone.Run("tap positive");
+            Assert.Contains("change_language_text TextView \"Сменить язык\"", OpenSettings(phone));
+            Assert.Equal(2, TheClient(server).LanguageId);
+        }
+
+        [Fact]
+        public void PushSubscription_TurnedOffInSettings_StaysOff()
+        {
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "unsubscribe-for-push-button"))));
+            using var phone = new Device.RemotePhone(server);
+            Begin(phone);
+            Assert.Contains("subscribe_push_checkbox CheckBox [x]", OpenSettings(phone));
+            phone.Run("tap subscribe_push_checkbox");
+            Assert.True(Until(server.State, () => !TheClient(server).SubscriptionToPush));
+            phone.Run("wait 500");
+            phone.Run("back");
+            Assert.Contains("subscribe_push_checkbox CheckBox [ ]", OpenSettings(phone));
         }
     }
 }

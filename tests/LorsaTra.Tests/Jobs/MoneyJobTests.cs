@@ -95,5 +95,31 @@ namespace LorsaTra.Tests.Jobs
                 Assert.Equal("DONATION", payment.Handler);
             }
         }
+
+        [Fact]
+        public void BankCards_SavedByOneClient_AreNotOfferedToAnother()
+        {
+            using var server = ServerWith(data => { });
+            string Checkout(Device.RemotePhone phone)
+            {
+                string main = Begin(phone);
+                string s = phone.Run("tap main_screen_list " + Item(main, "Support the animal shelter"));
+                phone.Run("tap " + View(s, "Food"));
+                phone.Run("tap positive");
+                phone.Run("tap small_keyboard_number_accept");
+                return phone.Run("tap PaymentChoose");
+            }
+            using (var first = new Device.RemotePhone(server))
+            {
+                Checkout(first);
+                first.Run("back");
+                AddCard(first);
+                Assert.True(Until(server.State, () => server.State.Clients.Values.Single().BankCards.Count == 1));
+            }
+            using var second = new Device.RemotePhone(server);
+            string dialog = Checkout(second);
+            Assert.Contains("cell_add_new_payment", dialog);
+            Assert.DoesNotContain("1111", dialog);
+        }
     }
 }

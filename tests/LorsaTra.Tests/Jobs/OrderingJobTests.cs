@@ -40,7 +40,7 @@ namespace LorsaTra.Tests.Jobs
             phone.Run("type input_card_data 12/30");
             phone.Run("type input_card_cvv 123");
             s = phone.Run("tap Bottom_Button_Fragment");
-            Assert.Contains("PAY 280.00 RUB", s);
+            Assert.Contains("Pay 280.00 RUB", s); // the data has the text of PAY
             return phone.Run("tap BottomButton");
         }
 
