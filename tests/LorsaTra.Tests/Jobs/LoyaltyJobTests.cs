@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -10,7 +11,7 @@ using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
-    /// <summary>Cards, bonus card, presents and promo codes, driven on the text device from the first start.</summary>
+    /// <summary>Cards, bonus card, presents, promo codes and the question to rate the app, driven on the text device from the first start.</summary>
     [Collection("Device")]
     public class LoyaltyJobTests
     {
@@ -127,6 +128,25 @@ namespace LorsaTra.Tests.Jobs
             Assert.Contains("short_description_text_view TextView \"Show this code to the barista\"", s);
             Assert.Contains("ImageView qr \"MEMBER-25-0001\"", s);
             Assert.Contains("MainScreenActivity", phone.Run("tap bottom_control_panel"));
+        }
+
+        [Fact]
+        public void RateTheApp_OnceACardIsValidated_AskedAfterAUsedPresent_AndOpensTheMarket()
+        {
+            // with this partner id the app skips its one-hour wait after the install; without a sum to enter the bonus card validates at once
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc"))));
+            using var phone = new Device.RemotePhone(server, new Dictionary<string, string> { ["LP_PARTNER_ID"] = "1579" });
+            string main = Begin(phone);
+            phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
+            phone.Run("tap button");
+            Assert.True(Until(server.State, () => server.State.Clients.Values.Single().ValidatedACard));
+            phone.Run("tap main_screen_list " + Item(main, "Free coffee"));
+            phone.Run("tap bottom_control_panel");
+            phone.Run("tap positive");
+            phone.Run("tap bottom_control_panel");
+            string s = phone.Run("tap positive");
+            Assert.Contains("Please leave comment in app store", s);
+            Assert.Contains("dat=market://details?id=com.syvetor.partner.lorsatra", phone.Run("tap positive"));
         }
     }
 }
