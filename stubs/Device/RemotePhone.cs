@@ -16,8 +16,8 @@ namespace Device
 
         public LpServer.Server Server { get; }
 
-        // settings: environment variables of the device's process (the app's settings, e.g. LP_BUILD_MODE)
-        public RemotePhone(LpServer.Server server = null, IDictionary<string, string> settings = null)
+        // settings: environment variables of the device's process (the app's settings, e.g. LP_BUILD_MODE); dataDir: a device folder kept between starts
+        public RemotePhone(LpServer.Server server = null, IDictionary<string, string> settings = null, string dataDir = null)
         {
             ownServer = server == null;
             Server = server ?? new LpServer.Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
@@ -28,6 +28,7 @@ namespace Device
             };
             foreach (string arg in new[] { typeof(Phone).Assembly.Location, "--server", Server.Url, "--prompt" })
                 start.ArgumentList.Add(arg);
+            if (dataDir != null) { start.ArgumentList.Add("--data-dir"); start.ArgumentList.Add(dataDir); }
             foreach (var setting in settings ?? new Dictionary<string, string>())
                 start.Environment[setting.Key] = setting.Value;
             process = Process.Start(start);

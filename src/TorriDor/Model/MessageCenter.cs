@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using BackendLibrary.Backend.EngineFolder;
+using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.LogFolder;
 using BackendLibrary.Utils.i18n;
 
@@ -101,7 +102,8 @@ namespace TorriDor
                 {
                     var serverMessage = Engine.Instance.Model.Messages.FirstOrDefault(_serverMessage => _serverMessage.Id == message.Id);
                     if (serverMessage == null) return;
-                    Engine.Instance.Model.Messages.Remove(serverMessage);
+                    lock (Model.Lock)
+                        Engine.Instance.Model.Messages.Remove(serverMessage);
                     Engine.ScheduleSaveModelImmediately();
                 }
                 ShowNextMessage();

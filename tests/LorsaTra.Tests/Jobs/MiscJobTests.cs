@@ -139,17 +139,15 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
-        public void GeofenceAndPush_TheZoneReachesTheServer_APushShowsItsMessageAndSyncsOrIsANotification()
+        public void GeofenceAndPush_TheZoneReachesTheServer_APushSyncsOrIsANotification()
         {
             using var phone = new Device.RemotePhone();
             Begin(phone);
             Assert.DoesNotContain("no zone", phone.Run("geofence 1"));
             Assert.True(Until(phone.Server.State, () => TheClient(phone.Server).GeofenceTriggers.Contains(1)));
             lock (phone.Server.State) TheClient(phone.Server).Points = 420;
-            string s = phone.Run("push message=Your points have grown push_id=7");
-            Assert.Contains("dialog AlertDialog: \"Your points have grown\"", s);
+            phone.Run("push message=Your points have grown push_id=7");
             Assert.Contains("tv_topbar_points TextView \"420\"", phone.Run("wait 1000"));
-            phone.Run("tap positive");
             phone.Run("back");
             Assert.Contains("-- notification \"LorsaTra Coffee: Come back\"", phone.Run("push message=Come back push_id=8"));
         }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using LpServer;
@@ -94,6 +95,31 @@ namespace LorsaTra.Tests.Jobs
                 Assert.Equal(100m, payment.Amount);
                 Assert.Equal("DONATION", payment.Handler);
             }
+        }
+
+        [Fact]
+        public void PaymentMethod_KeptAcrossARestart_TheCardIsPreselectedAndPaysAgain()
+        {
+            using var server = ServerWith(data => { });
+            string dir = Path.Combine(Path.GetTempPath(), "lorsatra-restart-" + Guid.NewGuid().ToString("N"));
+            string Donate(Device.RemotePhone phone, bool newCard)
+            {
+                string s = phone.Run("tap main_screen_list " + Item(Begin(phone), "Support the animal shelter"));
+                phone.Run("tap " + View(s, "Food"));
+                phone.Run("tap positive");
+                s = phone.Run("tap small_keyboard_number_accept");
+                if (newCard) AddCard(phone);
+                phone.Run("tap BottomButton");
+                return s;
+            }
+            try
+            {
+                using (var first = new Device.RemotePhone(server, dataDir: dir)) Donate(first, true);
+                using var second = new Device.RemotePhone(server, dataDir: dir);
+                Assert.Contains("PaymentChoose TextView \"Card •••• 1111\"", Donate(second, false));
+                lock (server.State) Assert.Equal(2, server.State.Payments.Count);
+            }
+            finally { Directory.Delete(dir, true); }
         }
 
         [Fact]

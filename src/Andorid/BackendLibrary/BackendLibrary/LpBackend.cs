@@ -284,7 +284,6 @@ namespace BackendLibrary
 
         public void PushMessageReceivedWhileAppOpened(string message)
         {
-            MessagesConstructor.CreateOkMessage(message);
             Engine.ScheduleSyncImmediately();
         }
         

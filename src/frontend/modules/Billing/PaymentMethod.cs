@@ -20,7 +20,9 @@ namespace TorriDor {
             Unknown = 7
         }
 
+        [DataMember]
         public string CardToken { get; set; }
+        [DataMember]
         public Types Type { get; set; }
 
         public string Header {
