@@ -9,6 +9,8 @@ using Android.App;
 using Android.Support.V4.View;
 using Android.Support.V4.Widget;
 using Android.Support.V7.Widget;
+using Android.Text;
+using Android.Text.Style;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -44,6 +46,17 @@ namespace Device
                     if (words.Length < 3) return "? type ID[#N] TEXT\n";
                     result = Do(() => Type(words[1], words[2]));
                     break;
+                case "page":
+                    // the open web view's page finished loading with this HTML
+                    if (words.Length < 2) return "? page HTML\n";
+                    result = Do(() =>
+                    {
+                        var web = Shown().OfType<WebView>().FirstOrDefault(w => w.Url != null);
+                        if (web == null) return "no open web page";
+                        web.PageFinished(line.Trim().Substring(4).Trim());
+                        return null;
+                    });
+                    break;
                 case "push":
                     // FIELD=VALUE ...: a value runs on to the next FIELD=
                     var fields = new List<KeyValuePair<string, string>>();
@@ -58,7 +71,7 @@ namespace Device
                     result = Do(() => Android.Gms.Location.LocationServices.GetGeofencingClient(Application)
                         .Transition(words[1], Android.Gms.Location.Geofence.GeofenceTransitionEnter) ? null : "no zone " + words[1] + " is registered");
                     break;
-                default: return "? commands: screen, tap ID [N], type ID[#N] TEXT, back, push FIELD=VALUE ..., geofence ZONE, wait MS, quit\n";
+                default: return "? commands: screen, tap ID [N], type ID[#N] TEXT, back, page HTML, push FIELD=VALUE ..., geofence ZONE, wait MS, quit\n";
             }
             if (result != null) return "? " + result + "\n";
             if (words[0] != "screen" && words[0] != "wait") ui.WaitIdle(300, 10000);
@@ -103,7 +116,7 @@ namespace Device
                 Print(s, d.Window.DecorView, 1);
                 if (d is AlertDialog b)
                     foreach (var (name, which) in Buttons)
-                        if (b.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) s.Append("  ").Append(name).Append(" Button \"").Append(button.Text).AppendLine("\"");
+                        if (b.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) s.Append("  ").Append(name).Append(" Button \"").Append(button.Text).AppendLine(button.Enabled ? "\"" : "\" (disabled)");
             }
             foreach (var t in Take(toasts)) s.Append("-- toast \"").Append(t).AppendLine("\"");
             foreach (var n in Take(notes)) s.Append("-- ").AppendLine(n);
@@ -141,7 +154,7 @@ namespace Device
             {
                 s.Append(' ', depth * 2).Append(id ?? "-").Append(' ').Append(v.GetType().Name);
                 if (text != null) s.Append(' ').Append(text);
-                if (v.HasOnClickListeners) s.Append(" [tap]");
+                if (v.HasOnClickListeners || Links(v).Any()) s.Append(" [tap]");
                 if (!v.Enabled) s.Append(" (disabled)");
                 s.AppendLine();
             }
@@ -252,13 +265,28 @@ namespace Device
             return found;
         }
 
+        // the clickable spans (links) in a text view's text, each with the text it covers
+        static IEnumerable<(ClickableSpan Span, string Text)> Links(View v) => v is TextView t && t.TextFormatted is ISpanned text
+            ? text.GetSpans(0, text.Length(), null).OfType<ClickableSpan>().Select(c => (c, text.ToString()[text.GetSpanStart(c)..text.GetSpanEnd(c)]))
+            : Enumerable.Empty<(ClickableSpan, string)>();
+        // the visible views that take input, in screen order
+        IEnumerable<View> Shown()
+        {
+            IEnumerable<View> Walk(View v) => v == null || v.Visibility != ViewStates.Visible ? Enumerable.Empty<View>() : Children(v).SelectMany(Walk).Prepend(v);
+            return Roots().SelectMany(Walk);
+        }
+        // the visible link that shows this text, and its text view
+        (ClickableSpan, View) Link(string name) => Shown().SelectMany(v => Links(v).Where(l => Q(l.Text) == name).Select(l => (l.Span, v))).FirstOrDefault();
+
         string Tap(string name, int n)
         {
             if (ShowingDialogs().LastOrDefault() is AlertDialog a && Buttons.FirstOrDefault(b => b.Item1 == name) is var (bn, which) && bn != null)
             {
-                if (a.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) { button.PerformClick(); return null; }
+                if (a.GetButton((int)which) is Button button && button.Visibility == ViewStates.Visible) return button.PerformClick() ? null : name + " is not enabled";
                 return "the dialog has no " + name + " button";
             }
+            // a clickable span (a link inside a text) by its text
+            if (name.StartsWith("\"") && Link(name) is var (span, widget) && span != null) { span.OnClick(widget); return null; }
             var views = Find(name);
             // an options menu item: its action view takes the tap, else the activity hears of the item
             if (views.Count == 0 && ShowingDialogs().Count == 0 && MenuItems().FirstOrDefault(i => i.ItemId == Resources.Value("Id", name)) is IMenuItem item)

@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Webkit: a WebView that keeps what it was asked to load (the device prints it).
+// Stand-in for Mono.Android's Android.Webkit: a WebView that keeps what it was asked to load (the device prints it) and hands a page's HTML to the app's script interface.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -92,6 +92,7 @@ namespace Android.Webkit
         public string Url { get; private set; }
         public string OriginalUrl => history.Count > 0 ? history[0] : null;
         public string Title { get; set; }
+        // the page's HTML: loaded as data, or the one the device says the page finished loading with
         public string Data { get; private set; }
         public int Progress { get; private set; }
         public IReadOnlyDictionary<string, Java.Lang.Object> JavascriptInterfaces => jsInterfaces;
@@ -102,8 +103,24 @@ namespace Android.Webkit
         public virtual void LoadUrl(string url) => LoadUrl(url, null);
         public virtual void LoadUrl(string url, IDictionary<string, string> additionalHttpHeaders)
         {
-            if (url != null && url.StartsWith("javascript:")) return;
+            if (url != null && url.StartsWith("javascript:")) { RunScript(url); return; }
             Navigate(url, null);
+        }
+        // the one script the app runs, window.NAME.METHOD(document...outerHTML): the page's HTML goes to that method of the added interface
+        void RunScript(string url)
+        {
+            var m = System.Text.RegularExpressions.Regex.Match(url, @"^javascript:\s*(?:window\.)?(\w+)\.(\w+)\(\s*document\.[\w.]*outerHTML\s*\)");
+            if (!m.Success || Data == null || !jsInterfaces.TryGetValue(m.Groups[1].Value, out var target)) return;
+            var method = Array.Find(target.GetType().GetMethods(), x => x.Name.Equals(m.Groups[2].Value, StringComparison.OrdinalIgnoreCase)
+                && x.GetParameters().Length == 1 && x.GetParameters()[0].ParameterType == typeof(string));
+            method?.Invoke(target, new object[] { Data });
+        }
+        // the open page finished loading with this HTML (the device calls this): its client hears of it
+        public void PageFinished(string html)
+        {
+            Data = html; Progress = 100;
+            WebChromeClient?.OnProgressChanged(this, 100);
+            WebViewClient?.OnPageFinished(this, Url);
         }
         public void PostUrl(string url, byte[] postData) => Navigate(url, null);
         public void LoadData(string data, string mimeType, string encoding) => Navigate("data:" + mimeType + "," + data, data);

@@ -58,8 +58,9 @@ namespace Android.Widget
             foreach (var w in watchers.ToArray()) w.AfterTextChanged(editable);
         }
         protected virtual void OnTextChanged(Java.Lang.ICharSequence text, int start, int lengthBefore, int lengthAfter) { }
-        public void Append(string value) => SetText(Text + value);
-        public void Append(Java.Lang.ICharSequence value) => SetText(Text + value);
+        public void Append(string value) => Append(new Java.Lang.String(value ?? ""));
+        // the text keeps its spans, and the appended text's
+        public void Append(Java.Lang.ICharSequence value) => SetText(new SpannableStringBuilder(text).Append(value), BufferType.Normal);
         public int Length() => text.Length();
         public void AddTextChangedListener(ITextWatcher watcher) => watchers.Add(watcher);
         public void RemoveTextChangedListener(ITextWatcher watcher) => watchers.Remove(watcher);

@@ -9,7 +9,7 @@ using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
-    /// <summary>Invite a friend, an open-url card with a personal token, the digital code of the bonus card's QR code, the settings (city, language, push), driven on the text device from the first start.</summary>
+    /// <summary>Invite a friend, an open-url card with a personal token, a trigger open-url card, an outlet's phone link on the map, the digital code of the bonus card's QR code, the settings (city, language, push), driven on the text device from the first start.</summary>
     [Collection("Device")]
     public class MiscJobTests
     {
@@ -50,6 +50,28 @@ namespace LorsaTra.Tests.Jobs
             var token = Assert.Single(TheClient(phone.Server).UrlTokens);
             Assert.Equal("client-account", token.Value);
             Assert.Contains("webv WebView url \"https://lorsatra.example/account?token=" + token.Key + "\"", s);
+        }
+
+        [Fact]
+        public void TriggerOpenUrlCard_DialogStaysOnAnotherPage_ClosesOnThePageWithTheTriggerText()
+        {
+            using var server = ServerWith(data => data.Element("cards").Add(XElement.Parse(
+                "<coupon type='open-url' card-id='38' version='1' section-id='2' image-url-part='survey38' open-in-full-browser='false'><priority value='6'/>" +
+                "<previewtext>Take our survey</previewtext><trigger><html-regex>Thank you for your answers</html-regex></trigger>" +
+                "<open-url-button priority='1'><text>Open the survey</text><url>https://survey.example/lorsatra</url></open-url-button></coupon>")));
+            using var phone = new Device.RemotePhone(server);
+            Assert.Contains("webv WebView url \"https://survey.example/lorsatra\"", phone.Run("tap main_screen_list " + Item(Begin(phone), "Take our survey")));
+            Assert.Contains("-- dialog", phone.Run("page <html><body><p>How was your coffee?</p></body></html>"));
+            Assert.DoesNotContain("-- dialog", phone.Run("page <html><body><p>Thank you for your answers!</p></body></html>"));
+        }
+
+        [Fact]
+        public void OutletsMap_AnOutletsPhoneLink_DialsItsNumber()
+        {
+            using var phone = new Device.RemotePhone();
+            phone.Run("tap main_screen_list " + Item(Begin(phone), "Our coffee houses"));
+            phone.Run("tap \"LorsaTra on Petrovka\"");
+            Assert.Contains("act=android.intent.action.DIAL dat=tel:+70000000004", phone.Run("tap \"+7 000 000-00-04\""));
         }
 
         [Fact]

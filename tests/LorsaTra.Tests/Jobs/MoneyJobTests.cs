@@ -78,7 +78,7 @@ namespace LorsaTra.Tests.Jobs
             phone.Start();
             string main = phone.Run("tap negative");
             string s = phone.Run("tap main_screen_list " + Item(main, "Support the animal shelter"));
-            Assert.Contains("\"Food\"", s);
+            Assert.Contains("positive Button \"Next\" (disabled)", s);
             phone.Run("tap " + View(s, "Food"));
             s = phone.Run("tap positive");
             Assert.Contains("number_input_line_edit TextView \"100\"", s);
