@@ -27,6 +27,9 @@ namespace LpServer
         public readonly List<int> GeofenceTriggers = new List<int>();
         public bool SubscriptionToPush = true;
         public bool ValidatedACard;
+        public int FirstUseClientCouponId; // the client coupon id of its first accepted card use, that the feedback message asks about
+        public bool GotDataMessages; // the data's messages, sent once after the first accepted card use
+        public bool ValidatedAPresent;
         public readonly Dictionary<int, string> Answers = new Dictionary<int, string>();
         public readonly HashSet<int> UsedPresents = new HashSet<int>();
         public readonly HashSet<string> UsedPromoCodes = new HashSet<string>();

@@ -27,6 +27,7 @@ namespace LpServer
             ReadFeedback();
             _client.SubscriptionToPush = (bool?)_request.Element("subscription-to-push")?.Attribute("value") ?? _client.SubscriptionToPush;
             XElement uses = ApplyPendings();
+            XElement messages = Messages();
             XElement data = _state.Data;
             var answer = new XElement("response",
                 new XAttribute("protocol-version", "9"),
@@ -37,6 +38,8 @@ namespace LpServer
                 new XElement("subscription-to-push", new XAttribute("value", _client.SubscriptionToPush ? "true" : "false"), _client.SubscriptionToPush ? "true" : "false"),
                 // the app asks to rate it in the store once the client has used a present or validated a card
                 new XElement("show-leave-comment-in-app-store-messagebox", new XAttribute("value", _client.ValidatedACard ? "true" : "false")),
+                // the "how to get a present" hint stops once the client has used a present
+                new XElement("user-validated-present", new XAttribute("value", _client.ValidatedAPresent ? "true" : "false")),
                 PromoCode(),
                 PersonalInfo(),
                 uses);
@@ -47,7 +50,7 @@ namespace LpServer
                 new XElement("image-servers", new XElement("image-server", new XAttribute("url", _state.Url + "/img"), new XAttribute("priority", 1))),
                 new XElement("payment-processing-server", new XAttribute("url", _state.Url + "/pp/"), new XAttribute("payment-gate-min-amount", "1.00")),
                 new XElement("time-zone-info", new XAttribute("offset", (string)data.Attribute("time-zone") ?? "UTC+03:00")),
-                Messages());
+                messages);
             // the DO processes are fetched again (processes request) while the client has not got their current version
             if (_client.ProcessesVersion != DoAnswers.ProcessesVersion(_state))
                 answer.Add(new XElement("update-digital-ordering-processes"));
@@ -105,6 +108,7 @@ namespace LpServer
                         else
                         {
                             _client.Points -= price;
+                            _client.ValidatedAPresent = true;
                             if ((string)present.Element("move-to-hidden-after-use")?.Attribute("value") != "false")
                                 _client.UsedPresents.Add(cardId);
                         }
@@ -121,6 +125,8 @@ namespace LpServer
                     default:
                         continue;
                 }
+                if (error == null && !_client.ValidatedACard)
+                    _client.FirstUseClientCouponId = (int?)pending.Attribute("client-coupon-id") ?? 0;
                 _client.ValidatedACard |= error == null;
                 uses.Add(new XElement("use", new XAttribute("type", type), new XAttribute("card-id", cardId),
                     new XAttribute("accepted", error == null ? "true" : "false"),
@@ -227,11 +233,11 @@ namespace LpServer
             return new XElement("coupons", hidden, shown);
         }
 
-        // the invite card's link, SMS text and wall texts carry the client's own invite code in place of {0}
+        // the invite card's links, SMS text and wall texts carry the client's own invite code in place of {0}
         private void InviteTexts(XElement card)
         {
             LpAnswers.NewInviteCodeIfExpired(_client);
-            foreach (XElement text in card.Descendants().Where(e => e.Name == "lplink" || e.Name == "sms-text" || e.Name == "walltext"))
+            foreach (XElement text in card.Descendants().Where(e => e.Name == "lplink" || e.Name == "qrcode-link" || e.Name == "sms-text" || e.Name == "walltext"))
                 text.ReplaceNodes(new XCData(string.Format(text.Value, _client.InviteCode)));
         }
 
@@ -254,6 +260,20 @@ namespace LpServer
         {
             var messages = new XElement("messages", _client.Messages.Select(m => new XElement("message", new XAttribute("type", "text-plain"), m)));
             _client.Messages.Clear();
+            // the data's messages go once to each client, after its first accepted card use; a points message brings its points,
+            // the feedback form asks about that use
+            if (_client.ValidatedACard && !_client.GotDataMessages)
+            {
+                foreach (XElement message in _state.Data.Element("messages")?.Elements("message") ?? Enumerable.Empty<XElement>())
+                {
+                    var toSend = new XElement(message);
+                    if ((string)message.Attribute("type") == "feedback-form")
+                        toSend.SetAttributeValue("client-coupon-id", _client.FirstUseClientCouponId);
+                    _client.Points += (int?)message.Attribute("points") ?? 0;
+                    messages.Add(toSend);
+                }
+                _client.GotDataMessages = true;
+            }
             return messages;
         }
     }

@@ -42,7 +42,8 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void BonusCard_ValidatedWithASum_ServerAddsFivePercentAsPoints()
         {
-            using var phone = new Device.RemotePhone();
+            using var server = ServerWith(data => data.Element("messages").Remove());
+            using var phone = new Device.RemotePhone(server);
             string main = Begin(phone);
             phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
             phone.Run("tap small_keyboard_number_2");
@@ -62,7 +63,8 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Presents_FreeCoffeeTakes100Points_CheesecakeIsRefused()
         {
-            using var phone = new Device.RemotePhone();
+            using var server = ServerWith(data => data.Element("messages").Remove());
+            using var phone = new Device.RemotePhone(server);
             string main = Begin(phone);
             phone.Run("tap main_screen_list " + Item(main, "Cheesecake"));
             string s = phone.Run("tap bottom_control_panel");
@@ -84,14 +86,31 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
-        public void PresentHint_ShowsOnAPresentTheClientCanAfford()
+        public void PresentHint_ShowsOnAPresentTheClientCanAfford_UntilAPresentIsUsed()
         {
-            using var server = ServerWith(data => data.Element("partner-info").Add(new XElement("hints", new XElement("hint", new XAttribute("type", 3),
-                new XElement("header", "How to get a present"), new XElement("text", "Show this screen at the counter")))));
+            using var server = ServerWith(data =>
+            {
+                data.Element("partner-info").Add(new XElement("hints", new XElement("hint", new XAttribute("type", 3),
+                    new XElement("header", "How to get a present"), new XElement("text", "Show this screen at the counter"))));
+                data.Element("points").SetAttributeValue("start", 500);
+                data.Element("messages").Remove();
+            });
             using var phone = new Device.RemotePhone(server);
-            string s = phone.Run("tap main_screen_list " + Item(Begin(phone), "Free coffee"));
+            string main = Begin(phone);
+            string s = phone.Run("tap main_screen_list " + Item(main, "Free coffee"));
             Assert.Contains("dialog AlertDialog \"How to get a present\"", s);
             Assert.Contains("Show this screen at the counter", s);
+            // the free coffee used, the cheesecake (300 of the 400 points left) comes without the hint
+            phone.Run("tap positive");
+            phone.Run("tap bottom_control_panel");
+            phone.Run("tap positive");
+            phone.Run("tap bottom_control_panel");
+            phone.Run("tap positive");
+            Assert.True(Until(server.State, () => server.State.Clients.Values.Single().ValidatedAPresent));
+            phone.Run("wait 500");
+            s = phone.Run("tap main_screen_list " + Item(main, "Cheesecake"));
+            Assert.Contains("A slice of cheesecake for 300 points.", s);
+            Assert.DoesNotContain("How to get a present", s);
         }
 
         [Fact]
@@ -134,7 +153,11 @@ namespace LorsaTra.Tests.Jobs
         public void RateTheApp_OnceACardIsValidated_AskedAfterAUsedPresent_AndOpensTheMarket()
         {
             // with this partner id the app skips its one-hour wait after the install; without a sum to enter the bonus card validates at once
-            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc"))));
+            using var server = ServerWith(data =>
+            {
+                data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc")));
+                data.Element("messages").Remove();
+            });
             using var phone = new Device.RemotePhone(server, new Dictionary<string, string> { ["LP_PARTNER_ID"] = "1579" });
             string main = Begin(phone);
             phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
@@ -147,6 +170,29 @@ namespace LorsaTra.Tests.Jobs
             string s = phone.Run("tap positive");
             Assert.Contains("Please leave comment in app store", s);
             Assert.Contains("dat=market://details?id=com.syvetor.partner.lorsatra", phone.Run("tap positive"));
+        }
+
+        [Fact]
+        public void ServerMessages_ComeAfterTheFirstCardUse_TheFeedbackFormReachesTheServerWithThatUse()
+        {
+            // without a sum to enter the bonus card validates at once
+            using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "no-sum-enter-on-bc"))));
+            using var phone = new Device.RemotePhone(server);
+            string main = Begin(phone);
+            Assert.DoesNotContain("-- dialog", main);
+            phone.Run("tap main_screen_list " + Item(main, "Bonus card: 5% of each purchase as points"));
+            phone.Run("tap button");
+            Client client = server.State.Clients.Values.Single();
+            Assert.True(Until(server.State, () => client.GotDataMessages));
+            string s = phone.Run("wait 500");
+            Assert.Contains("points_value TextView \"+20 \"", s);
+            Assert.Contains("A welcome gift for your first visit", s);
+            phone.Run("tap points_panel");
+            Assert.Contains("How was our service?", phone.Run("tap negative"));
+            phone.Run("tap ratingStar5text");
+            phone.Run("tap ok_button");
+            Assert.True(Until(server.State, () => client.Feedbacks.Any(f => f.Type == "service" && f.Grade == 5 && f.ClientCouponId > 0 && f.ClientCouponId == client.FirstUseClientCouponId)));
+            Assert.Equal(170, client.Points);
         }
     }
 }

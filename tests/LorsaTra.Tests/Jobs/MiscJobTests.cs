@@ -35,6 +35,7 @@ namespace LorsaTra.Tests.Jobs
             Client client = TheClient(phone.Server);
             Assert.True(client.InviteCode > 0 && client.InviteCodeExpiration > State.Now);
             Assert.Contains("yourPromoCode TextView \"" + client.InviteCode + "\"", s);
+            Assert.Contains("qrCodeImageView ImageView qr \"https://lorsatra.example/invite?code=" + client.InviteCode + "&from=qr\"", s);
             // shared to Odnoklassniki: the link and the wall text carry the client's code
             s = phone.Run("tap socialNetworkButton 3");
             Assert.Contains("invite%3Fcode%3D" + client.InviteCode + "&description=Join%20me%20at%20LorsaTra%20Coffee%20with%20my%20promo%20code%20" + client.InviteCode, s);
