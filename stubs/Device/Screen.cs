@@ -254,15 +254,8 @@ namespace Device
         List<View> Find(string name)
         {
             int? id = name.StartsWith("#") && int.TryParse(name.Substring(1), out int n) ? n : Resources.Value("Id", name);
-            var found = new List<View>();
-            void Walk(View v)
-            {
-                if (v == null || v.Visibility != ViewStates.Visible) return;
-                if (v.Id == id || (name.StartsWith("\"") && Text(v) == name)) found.Add(v);
-                foreach (var c in Children(v)) Walk(c);
-            }
-            if (id != null || name.StartsWith("\"")) foreach (var r in Roots()) Walk(r);
-            return found;
+            if (id == null && !name.StartsWith("\"")) return new List<View>();
+            return Shown().Where(v => v.Id == id || (name.StartsWith("\"") && Text(v) == name)).ToList();
         }
 
         // the clickable spans (links) in a text view's text, each with the text it covers
