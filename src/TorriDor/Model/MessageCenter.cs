@@ -97,17 +97,18 @@ namespace TorriDor
                 IsMessageShowing = false;
                 message.PreparedToBeShown = false;
                 Messages.RemoveAll(obj => obj.Id == message.Id || obj.WasShown); //remove if other instance of message was removed
-
-                if (message is ServerMessage)
+            }
+            if (message is ServerMessage) // after lock (Messages): a sync takes Model.Lock first, then Messages
+            {
+                lock (Model.Lock)
                 {
                     var serverMessage = Engine.Instance.Model.Messages.FirstOrDefault(_serverMessage => _serverMessage.Id == message.Id);
                     if (serverMessage == null) return;
-                    lock (Model.Lock)
-                        Engine.Instance.Model.Messages.Remove(serverMessage);
-                    Engine.ScheduleSaveModelImmediately();
+                    Engine.Instance.Model.Messages.Remove(serverMessage);
                 }
-                ShowNextMessage();
+                Engine.ScheduleSaveModelImmediately();
             }
+            ShowNextMessage();
         }
 
         public Message GetMessageById(long id)
