@@ -44,6 +44,7 @@ namespace LpServer
         public readonly Dictionary<string, string> DigitalCodes = new Dictionary<string, string>(); // qr string -> digital code
         public readonly Dictionary<int, long> KnownSections = new Dictionary<int, long>();
         public readonly Dictionary<int, string> BankCards = new Dictionary<int, string>(); // id -> mask
+        public readonly Dictionary<int, string> Likes = new Dictionary<int, string>(); // card id -> network (vk, fb, instagram, tripadvisor)
     }
 
     public class Feedback

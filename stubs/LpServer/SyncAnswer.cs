@@ -1,5 +1,5 @@
 // Stand-in LP server: the sync answer (points, pendings, sections and cards as deltas against what the
-// client knows, loyalty cards with fresh validation codes, personal info, messages).
+// client knows, loyalty cards with fresh validation codes, personal info, likes, messages).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -42,7 +42,8 @@ namespace LpServer
                 new XElement("user-validated-present", new XAttribute("value", _client.ValidatedAPresent ? "true" : "false")),
                 PromoCode(),
                 PersonalInfo(),
-                uses);
+                uses,
+                Likes());
             foreach (XElement card in data.Element("loyalty-cards")?.Elements() ?? Enumerable.Empty<XElement>())
                 answer.Add(LoyaltyCard(card));
             answer.Add(Sections(), Coupons(),
@@ -81,6 +82,18 @@ namespace LpServer
                     Timestamp = (long?)record.Attribute("timestamp") ?? 0, SalesOutletId = (int?)record.Attribute("sales-outlet-id") ?? -1,
                     ClientCouponId = (int?)record.Attribute("client-coupon-id") ?? 0, OrderId = (int?)record.Attribute("order-id") ?? 0,
                 });
+        }
+
+        // the client's likes are kept, and each one it sends is acknowledged, so that it does not send it again
+        private XElement Likes()
+        {
+            var likes = new XElement("social-networks-likes");
+            foreach (XElement like in _request.Element("social-networks-likes")?.Elements("like") ?? Enumerable.Empty<XElement>())
+            {
+                _client.Likes[State.Id(like, "card-id")] = (string)like.Attribute("network");
+                likes.Add(new XElement(like));
+            }
+            return likes;
         }
 
         private XElement ApplyPendings()

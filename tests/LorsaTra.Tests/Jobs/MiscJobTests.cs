@@ -9,7 +9,7 @@ using static LorsaTra.Tests.Jobs.JobScreens;
 
 namespace LorsaTra.Tests.Jobs
 {
-    /// <summary>Invite a friend, an open-url card with a personal token, a trigger open-url card, an outlet's phone link on the map, the digital code of the bonus card's QR code, the settings (city, language, push), driven on the text device from the first start.</summary>
+    /// <summary>Invite a friend, an open-url card with a personal token, a trigger open-url card, a Tripadvisor review's like, an outlet's phone link on the map, the digital code of the bonus card's QR code, the settings (city, language, push), driven on the text device from the first start.</summary>
     [Collection("Device")]
     public class MiscJobTests
     {
@@ -64,6 +64,20 @@ namespace LorsaTra.Tests.Jobs
             Assert.Contains("webv WebView url \"https://survey.example/lorsatra\"", phone.Run("tap main_screen_list " + Item(Begin(phone), "Take our survey")));
             Assert.Contains("-- dialog", phone.Run("page <html><body><p>How was your coffee?</p></body></html>"));
             Assert.DoesNotContain("-- dialog", phone.Run("page <html><body><p>Thank you for your answers!</p></body></html>"));
+        }
+
+        [Fact]
+        public void TripadvisorReviewCard_ReviewLeft_TheLikeReachesTheServer()
+        {
+            using var server = ServerWith(data => data.Element("cards").Add(XElement.Parse(
+                "<coupon type='tripadvisor-review' card-id='40' version='1' section-id='2' image-url-part='trip40'><priority value='7'/>" +
+                "<previewtext>Review us on Tripadvisor</previewtext><success-message>Thank you for your review!</success-message>" +
+                "<link>https://www.tripadvisor.ru/UserReview-lorsatra</link></coupon>")));
+            using var phone = new Device.RemotePhone(server);
+            phone.Run("tap main_screen_list " + Item(Begin(phone), "Review us on Tripadvisor"));
+            Assert.Contains("Thank you for your review!", phone.Run("page <html><body><div class=\"writeReviewSubmitted\">Thanks</div></body></html>"));
+            phone.Run("tap positive");
+            Assert.True(Until(server.State, () => TheClient(server).Likes.TryGetValue(40, out string network) && network == "tripadvisor"));
         }
 
         [Fact]

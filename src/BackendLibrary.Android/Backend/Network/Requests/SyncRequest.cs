@@ -4,12 +4,13 @@ using BackendLibrary.Backend.EngineFolder;
 using BackendLibrary.Backend.ModelFolder;
 using BackendLibrary.Backend.ModelFolder.Cards;
 using BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards;
+using BackendLibrary.SocialNetworks;
 
 namespace BackendLibrary.Backend.Network.Requests
 {
     /// <summary>
     /// sync: what the client knows (cards, sections, features) and what it has to tell (card uses, feedback, promo code,
-    /// push subscription, personal info, social accounts, open-url trigger). Generated under Model.Lock.
+    /// push subscription, personal info, social accounts, likes, open-url trigger). Generated under Model.Lock.
     /// </summary>
     public class SyncRequest : Request
     {
@@ -87,6 +88,24 @@ namespace BackendLibrary.Backend.Network.Requests
                     Writer.WriteSocialAccountInfo(account);
                 }
             }
+
+            Writer.WriteStartElement("social-networks-likes");
+            foreach (var account in new[] { model.VkontakteAccount, model.FacebookAccount })
+            {
+                foreach (var like in account?.Likes.Where(like => like.IsLiked) ?? Enumerable.Empty<Like>())
+                {
+                    Writer.WriteSocialLikeElement(account.NetworkType == SocialAccount.SocialNetworkType.Vkontakte ? "vk" : "fb", like.CardId);
+                }
+            }
+            foreach (var like in model.InstagramLikes)
+            {
+                Writer.WriteSocialLikeElement("instagram", like.CardId);
+            }
+            if (model.UserLikeTripadvisor != null)
+            {
+                Writer.WriteSocialLikeElement("tripadvisor", model.UserLikeTripadvisor.CardId);
+            }
+            Writer.WriteEndElement();
 
             if (model.OpenUrlTriggerCardId != 0)
             {
