@@ -39,6 +39,33 @@ namespace BackendLibrary.TextsFolder
     {
         public ResourcesTexts()
         {
+            // the first launch's failure messages and the buttons of the server messages rebuilt from the cache
+            Texts = new Dictionary<string, string>
+            {
+                { "FIRST_LAUNCH_NO_INTERNET", "First launch no internet" },
+                { "FIRST_LAUNCH_NO_INTERNET_PROXY", "First launch no internet proxy" },
+                { "TRY_USE_MOBILE_CONNECTION", "Try use mobile connection" },
+                { "TRY_USE_WIFI_CONNECTION", "Try use wifi connection" },
+                { "TRY_MOVE_TO_INTERNAL_MEMORY", "Try move to internal memory" },
+                { "SETTINGS", "Settings" },
+                { "TRY_AGAIN", "Try again" },
+                { "EXIT", "Exit" },
+                { "FAILED_FIRST_LAUNCH_SERVICE_UNVAILABLE", "Failed first launch service unvailable" },
+                { "FAILED_FIRST_LAUNCH_TRY_AGAIN1", "Failed first launch try again1" },
+                { "SEND_ERROR_LOGS", "Send error logs" },
+                { "CHECK_CAFE_INTERNET_ACCESS", "Check cafe internet access" },
+                { "CHECK_WIFI_CONNECTION", "Check wifi connection" },
+                { "CONTINUE", "Continue" },
+                { "FORCE_UPDATE", "Force update" },
+                { "UPDATE", "Update" },
+                { "OK", "OK" },
+                { "CANCEL", "Cancel" },
+                { "CALL", "Call" },
+                { "MORE_INFO", "More info" },
+                { "CLOSE", "Close" },
+                { "DONE", "Done" },
+                { "LATER", "Later" },
+            };
         }
 
         public ResourcesTexts(Dictionary<string, string> texts)
