@@ -150,19 +150,22 @@ namespace Device
             }
             var flags = intent.Flags;
             var mode = type.GetCustomAttribute<ActivityAttribute>()?.LaunchMode ?? LaunchMode.Multiple;
+            // the activities that the start clears (top first): as on Android, the old top is paused first and they are stopped and destroyed last
+            var cleared = new List<Record>();
             if (flags.HasFlag(ActivityFlags.ClearTask) && flags.HasFlag(ActivityFlags.NewTask))
-                foreach (var r in stack.ToArray().Reverse()) { stack.Remove(r); Destroy(r); }
+                cleared.AddRange(Enumerable.Reverse(stack));
             else if (flags.HasFlag(ActivityFlags.ClearTop) || mode == LaunchMode.SingleTask || mode == LaunchMode.SingleInstance)
             {
                 var existing = stack.FindLast(r => r.Activity.GetType() == type);
                 if (existing != null)
                 {
-                    foreach (var r in stack.Skip(stack.IndexOf(existing) + 1).Reverse().ToArray()) { stack.Remove(r); Destroy(r); }
-                    if (mode != LaunchMode.Multiple || flags.HasFlag(ActivityFlags.SingleTop)) { Bring(existing, intent); return; }
-                    stack.Remove(existing); Destroy(existing);
+                    cleared.AddRange(stack.Skip(stack.IndexOf(existing) + 1).Reverse());
+                    if (mode != LaunchMode.Multiple || flags.HasFlag(ActivityFlags.SingleTop)) { Clear(cleared); Bring(existing, intent); cleared.ForEach(Destroy); return; }
+                    cleared.Add(existing);
                 }
             }
             else if ((flags.HasFlag(ActivityFlags.SingleTop) || mode == LaunchMode.SingleTop) && Top?.Activity.GetType() == type) { Bring(Top, intent); return; }
+            Clear(cleared);
 
             var below = Top;
             if (below != null)
@@ -179,6 +182,14 @@ namespace Device
             activity.PerformCreate(null);
             if (!activity.IsFinishing) Resume(rec);
             if (below != null && below != Top) Stop(below);
+            cleared.ForEach(Destroy);
+        }
+
+        // the cleared activities leave the stack; the top one among them is paused (a finishing activity gets no user leave hint)
+        void Clear(List<Record> cleared)
+        {
+            if (cleared.Contains(Top)) Pause(Top);
+            stack.RemoveAll(cleared.Contains);
         }
 
         void Bring(Record r, Intent intent)

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Xml.Linq;
+using LpServer;
 using Xunit;
 
 namespace LorsaTra.Tests.Jobs
@@ -35,6 +38,27 @@ namespace LorsaTra.Tests.Jobs
             for (int i = 0; i < 5; i++) s = phone.Run("tap navigation_buttons");
             Assert.Contains("page 5 of 6", s);
             Assert.Contains("MainScreenActivity", phone.Run("tap navigation_buttons"));
+        }
+
+        [Fact]
+        public void FirstLaunchWithoutTheServer_ShowsTheBuiltInTexts_AndTryAgainGoesOnToTheMainScreenOnceTheServerIsUp()
+        {
+            string data = Path.Combine(AppContext.BaseDirectory, "lp-data.xml");
+            var gone = new Server(data);
+            gone.Dispose(); // its port: nothing listens there when the app starts
+            using var phone = new Device.RemotePhone(gone);
+            string s = phone.Start();
+            for (int i = 0; i < 40 && !s.Contains("-- dialog"); i++) s = phone.Run("wait 500");
+            Assert.Contains("AlertDialog: \"First launch no internet", s);
+            Assert.Contains("positive Button \"Settings\"", s);
+            Assert.Contains("negative Button \"Try again\"", s);
+
+            using var server = new Server(data, new Uri(gone.Url).Port);
+            s = phone.Run("tap negative");
+            for (int i = 0; i < 40 && !s.Contains("Do you have a promo code?"); i++) s = phone.Run("wait 500");
+            Assert.Contains("Do you have a promo code?", s);
+            Assert.Contains("MainScreenActivity", phone.Run("tap negative"));
+            Assert.Single(server.State.Clients);
         }
     }
 }
