@@ -49,7 +49,7 @@ namespace LorsaTra.Tests.Jobs
             using var phone = new Device.RemotePhone(gone);
             string s = phone.Start();
             for (int i = 0; i < 40 && !s.Contains("-- dialog"); i++) s = phone.Run("wait 500");
-            Assert.Contains("AlertDialog: \"First launch no internet", s);
+            Assert.Contains("AlertDialog: \"The app could not connect to the internet", s);
             Assert.Contains("positive Button \"Settings\"", s);
             Assert.Contains("negative Button \"Try again\"", s);
 
