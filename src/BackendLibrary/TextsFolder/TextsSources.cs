@@ -39,6 +39,33 @@ namespace BackendLibrary.TextsFolder
     {
         public ResourcesTexts()
         {
+            // the first launch's failure messages and the buttons of the server messages rebuilt from the cache
+            Texts = new Dictionary<string, string>
+            {
+                { "FIRST_LAUNCH_NO_INTERNET", "The app could not connect to the internet to load its data." },
+                { "FIRST_LAUNCH_NO_INTERNET_PROXY", "Your network connects through a proxy, which may block the app." },
+                { "TRY_USE_MOBILE_CONNECTION", "Try the mobile connection instead of Wi-Fi." },
+                { "TRY_USE_WIFI_CONNECTION", "Try a Wi-Fi connection." },
+                { "TRY_MOVE_TO_INTERNAL_MEMORY", "Try moving the app to the internal memory." },
+                { "SETTINGS", "Settings" },
+                { "TRY_AGAIN", "Try again" },
+                { "EXIT", "Exit" },
+                { "FAILED_FIRST_LAUNCH_SERVICE_UNVAILABLE", "The service is unavailable now. Please try again later." },
+                { "FAILED_FIRST_LAUNCH_TRY_AGAIN1", "The app could not load its data. Please try again." },
+                { "SEND_ERROR_LOGS", "Send error logs" },
+                { "CHECK_CAFE_INTERNET_ACCESS", "Check that you are signed in to the cafe's Wi-Fi." },
+                { "CHECK_WIFI_CONNECTION", "Check your Wi-Fi or mobile connection." },
+                { "CONTINUE", "Continue" },
+                { "FORCE_UPDATE", "This version of the app is out of date. Please update it." },
+                { "UPDATE", "Update" },
+                { "OK", "OK" },
+                { "CANCEL", "Cancel" },
+                { "CALL", "Call" },
+                { "MORE_INFO", "More info" },
+                { "CLOSE", "Close" },
+                { "DONE", "Done" },
+                { "LATER", "Later" },
+            };
         }
 
         public ResourcesTexts(Dictionary<string, string> texts)
