@@ -94,7 +94,7 @@ namespace BackendLibrary.Backend.Network.Requests
             {
                 foreach (var like in account?.Likes.Where(like => like.IsLiked) ?? Enumerable.Empty<Like>())
                 {
-                    Writer.WriteSocialLikeElement(account.NetworkType == SocialAccount.SocialNetworkType.Vkontakte ? "vk" : "fb", like.CardId);
+                    Writer.WriteSocialLikeElement(XmlWriterExtentions.GetNetworkType(account), like.CardId);
                 }
             }
             foreach (var like in model.InstagramLikes)

@@ -250,7 +250,7 @@ namespace BackendLibrary.Backend.Network.Requests
             }
         }
 
-        private static string GetNetworkType(SocialAccount account)
+        internal static string GetNetworkType(SocialAccount account)
         {
             switch (account.NetworkType)
             {
