@@ -77,6 +77,7 @@ namespace Modules.Billing
             {
                 _billsListAdapter = new BillsListAdapter(isAllBillsView);
                 _billsListAdapter.HasStableIds = true;
+                View?.FindViewById<RecyclerView>(Resource.Id.cards_view).SetAdapter(_billsListAdapter);
 
                 _billsListAdapter.Update();
             }
