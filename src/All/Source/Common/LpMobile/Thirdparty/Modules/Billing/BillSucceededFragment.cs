@@ -55,6 +55,7 @@ namespace Modules.Billing
                 TextView amountTv = _view.FindViewById<TextView>(Resource.Id.payment_amount_tv);
 
                 Button closeBtn = _view.FindViewById<Button>(Resource.Id.close_btn);
+                closeBtn.Click += (sender, e) => Dismiss();
 
                 textTv.Text = Arguments.GetString("MESSAGE_TEXT");
                 amountTv.Text = Arguments.GetString("MESSAGE_AMOUNT");
