@@ -44,7 +44,7 @@ namespace BackendLibrary.Backend.TasksFolder
             return false;
         }
 
-        private async void ApplyResponseToModel(AddDeliveryOrderResponse response)
+        private void ApplyResponseToModel(AddDeliveryOrderResponse response)
         {
             if (response.Accepted)
             {
