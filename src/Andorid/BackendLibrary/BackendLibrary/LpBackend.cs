@@ -423,6 +423,12 @@ namespace BackendLibrary
                 return;
             }
             InviteFriendCard card = GetCard(cardId) as InviteFriendCard;
+            if (card == null)
+            {
+                MessagesConstructor.CreateOkMessage(I18N.SORRY_FUNCTION_UNVAILABLE);
+                LpLogger.LOG_E("OnClickedSocialNetworkButtonOnInviteFriendScreen(): InviteFriendcard is null");
+                return;
+            }
             if (Frontend.IsNativeAppExist(type))
             {
                 LpLogger.LOG_I("InviteFriend, post with native app: " + type);
