@@ -30,7 +30,7 @@ namespace Frontend.Activities.Viewhelpers {
 
         public override void SetDescription(string description, string stub = null) {
             base.SetDescription(description, stub);
-            ShortDescription.Measure(-1, -2);
+            ShortDescription.Measure(View.MeasureSpec.MakeMeasureSpec(Activity.Resources.DisplayMetrics.WidthPixels, MeasureSpecMode.AtMost), View.MeasureSpec.MakeMeasureSpec(0, MeasureSpecMode.Unspecified));
             int measuredHeight = ShortDescription.MeasuredHeight;
 
             int collapsedHeight = Activity.Resources.GetDimensionPixelSize(Resource.Dimension.do_item_collapsed_short_description_height);
