@@ -468,7 +468,7 @@ namespace BackendLibrary.Utils.i18n
 		
         public static string TO_BE_CLOSED_AT(TimeSpan interval) 
         {
-            int minutes = interval.Minutes;
+            int minutes = (int)interval.TotalMinutes;
             return string.Format(_texts["TO_BE_CLOSED_AT"], minutes);
         }
 
