@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using BackendLibrary.Backend.EngineFolder;
@@ -60,13 +61,13 @@ namespace BackendLibrary.Backend.PaymentProcessing
                 if (knownCard)
                 {
                     /* For save card */
-                    body = string.Format("sector={0}&id={1}&action=pay&amount={2}&currency={3}&cvc={4}&token={5}&signature={6}&fee={7}",
+                    body = string.Format(CultureInfo.InvariantCulture, "sector={0}&id={1}&action=pay&amount={2}&currency={3}&cvc={4}&token={5}&signature={6}&fee={7}",
                         sector, orderId, amount, currency, cvc, token, signature, fee);
                 }
                 else
                 {
                     /* For not save card */
-                    body = string.Format("sector={0}&id={1}&get_token=1&action=pay&amount={2}&currency={3}&pan={4}&name={5}&cvc={6}&month={7}&year={8}&signature={9}&fee={10}",
+                    body = string.Format(CultureInfo.InvariantCulture, "sector={0}&id={1}&get_token=1&action=pay&amount={2}&currency={3}&pan={4}&name={5}&cvc={6}&month={7}&year={8}&signature={9}&fee={10}",
                         sector, orderId, amount, currency, pan, name, cvc, month, year, signature, fee);
                 }
 
