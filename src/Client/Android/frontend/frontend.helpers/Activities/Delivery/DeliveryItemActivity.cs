@@ -48,7 +48,10 @@ namespace Frontend.Activities.Delivery
             int screenItemId = Intent.GetIntExtra("DELIVERY_MENU_ITEM_ID", -1);
             _menuItem = LpBackend.Instance.GetMenuItem(screenItemId);
             if(_menuItem == null)
+            {
+                Finish();
                 return;
+            }
 
             _itemPrice = FindViewById<TextView>(Resource.Id.showMenu_itemsPrice);
             _itemsControlContainer = FindViewById<LinearLayout>(Resource.Id.items_control_container);
