@@ -34,8 +34,10 @@ namespace Frontend.Fragments
 		public override void PopulateDialogContentWithMessage(AlertDialog.Builder builder, TorriDor.Message message)
 		{
 			HintMessage hintMessage = message as HintMessage;
-			_type = hintMessage.Hint.Type;
 			var hint = hintMessage.Hint;
+			if (hint == null)
+				return;
+			_type = hint.Type;
 
 			ViewGroup view;
 			var inflater = Activity.LayoutInflater;
