@@ -35,7 +35,8 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.Coupons
 
     public bool IsIntervalAvailableOffer()
     {
-      return LpDateTime.DateTimeTotalMillis(LpDateTime.PartnerNow) <= BeginTimestamp;
+      long now = LpDateTime.DateTimeTotalMillis(LpDateTime.PartnerNow);
+      return now >= BeginTimestamp && now <= EndTimestamp;
     }
 
     public bool IsIntervalAvailablePresent()
