@@ -155,6 +155,7 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards
         presentsToValidate.Add(presentToValidateWithBonusCard);
       }
 
+      var pointsBeforeValidation = Engine.Instance.Model.GetPointsAmount();
       var simpleCardsToValidate = new List<Pending>();
       //add BC
       Pending bcPending = Pending.CreateBonusCardPending(Id, 0, Multiplier, validationInformation,
@@ -202,6 +203,11 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards
       string multicodeString = QRCodeGeneratorV5.GenerateQrCode(simpleCardsToValidate,Multiplier, bcPending.UseTimestamp);
       if (string.IsNullOrWhiteSpace(multicodeString))
       {
+        LpLogger.LOG_E("Multicode for BonusCard is empty");
+        Engine.Instance.Model.SetPointsAmount(pointsBeforeValidation);
+        AddValidationInfo(validationInformation);
+        Engine.ScheduleSaveModelImmediately();
+        Engine.IsOnValidationScreen = false;
         return;
       }
       Pending pending = Pending.CreateBonusCardPending(
