@@ -152,6 +152,15 @@ namespace LorsaTra.Tests
             Assert.True(TestApp.Frontend.Called("ShowPayWithPointsCardValidationScreen"));
         }
 
+        [Fact]
+        public void PayWithPointsAtARateOfPointSevenTakesTenPointsForSeven()
+        {
+            TestApp.Reset().SetPointsAmount(10);
+            var card = new PayWithPointsCard(40, 1, "Pay", null, 1, 1, 1, 1000000, 1, "Pay", "", "Sum", "Pay {0}", 0.7f, "w");
+            Assert.Equal(10, card.PointsToSpend(7));
+            Assert.Equal(7, card.AmountLimit);
+        }
+
         [Theory]
         [InlineData("period-over", false)]
         [InlineData("period-on", true)]

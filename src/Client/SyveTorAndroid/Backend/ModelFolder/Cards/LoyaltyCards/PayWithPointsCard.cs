@@ -72,7 +72,7 @@ namespace BackendLibrary.Backend.ModelFolder.Cards.LoyaltyCards
       Description = description;
       SumEnterText = sumEnterText;
       QRCodeScreenText = qrCodeScreenText;
-      PointsToAmountConversionRate = pointsToAmountConversionRate;
+      PointsToAmountConversionRate = (double)(decimal)pointsToAmountConversionRate;
 
       PreviewImage = LPImage.CreatePreviewImage(this, imageUrl);
     }
