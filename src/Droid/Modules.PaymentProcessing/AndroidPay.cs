@@ -158,7 +158,7 @@ namespace Modules.PaymentProcessing
 
         public async Task<bool> GetActivitiyResult(int requestCode, Android.App.Result resultCode, Android.Content.Intent data)
         {
-            var errotCode = data.GetIntExtra(WalletConstants.ExtraErrorCode, -1);
+            var errotCode = data?.GetIntExtra(WalletConstants.ExtraErrorCode, -1) ?? -1;
             LpLogger.LOG_I($"Masked Wallet callback. Result: {resultCode}, errorCode: {errotCode}, requestCode: {requestCode}");
             switch (requestCode)
             {
