@@ -179,7 +179,7 @@ namespace Frontend.Activities.DigitalOrdering
             {
                 _map.MyLocationEnabled = true;
             }
-            if (!AddMarkersToMap(googleMap))
+            if (!AddMarkersToMap(googleMap) || _process.Outlets.Count == 0)
             {
                 return;
             }
@@ -475,7 +475,7 @@ namespace Frontend.Activities.DigitalOrdering
                 viewHolder.ItemView.SetTag(Resource.Id.searchIdentifier, _foundPlaces[position].Id);
                 viewHolder.ItemView.SetOnClickListener(this);
 
-                string[] addresses = _foundPlaces[position].Address.Split(',');
+                string[] addresses = (_foundPlaces[position].Address ?? "").Split(',');
                 string firstLine = addresses.Length == 4 ? addresses[0] + addresses[1] : _foundPlaces[position].Address;
                 string secondLine = addresses.Length == 4 ? addresses[2] + addresses[3] : "";
 
