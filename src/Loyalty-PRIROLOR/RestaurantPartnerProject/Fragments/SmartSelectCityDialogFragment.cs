@@ -39,6 +39,7 @@ namespace Frontend.Fragments
 		private bool _fullViewIsShowing = false;
 
 		private string _selectedCity;
+		private int _startId;
 
 		public static SmartSelectCityDialogFragment NewInstance(int dialogId, long messageId)
 		{
@@ -101,13 +102,18 @@ namespace Frontend.Fragments
 		public override void OnStart()
 		{
 			base.OnStart();
+			int startId = ++_startId;
 
 			if (_message.IsFirstLaunchMessage)
 			{
 				(Activity as BaseActivity).Handler.PostDelayed(() => 
 				{
+					if (startId != _startId || Activity == null)
+						return;
 					LpBackend.Instance.Frontend.DoWithPermissionCheck(() => 
 					{
+						if (startId != _startId || Activity == null)
+							return;
 						_googleApiClient = new GoogleApiClient.Builder(Activity)
 							.AddConnectionCallbacks(this)
 							.AddOnConnectionFailedListener(this)
@@ -117,6 +123,8 @@ namespace Frontend.Fragments
 					},
 					() => 
 					{
+						if (startId != _startId || Activity == null)
+							return;
 						Activity.RunOnUiThread(() => {
 							ShowFullDistrictsList(I18N.CANNOT_AUTODETECT_CITY_SELECT_FROM_LIST);
 						});
@@ -128,6 +136,7 @@ namespace Frontend.Fragments
 		public override void OnStop()
 		{
 			base.OnStop();
+			_startId++;
 
 			if (_message.IsFirstLaunchMessage && _googleApiClient != null) 
 			{
