@@ -155,6 +155,21 @@ namespace LorsaTra.Tests
             Assert.Equal(2.5m, _do.CurrentOrder.GetSubtotal()); // the gift costs no money
         }
 
+        [Fact]
+        public void AsapAfterClosingIsTheNextWorkingDaysOpeningPlusTheExecutionTime()
+        {
+            Setup();
+            _outlet.DefaultExecutionTime = 15;
+            _outlet.WorkingDays = new List<WorkingDay>
+            {
+                new WorkingDay { DayStr = "MONDAY", Intervals = { new WorkingDayInterval { FromStr = "10:00", Duration = 120 } } },
+                new WorkingDay { DayStr = "THURSDAY", Intervals = { new WorkingDayInterval { FromStr = "14:00", Duration = 240 } } },
+            };
+            var mondayEvening = new DateTime(2026, 12, 7, 20, 0, 0);
+            Engine.Instance.Model.TimeDiffClientServer = (long)(mondayEvening - LpDateTime.PartnerNow).TotalMilliseconds;
+            Assert.Equal(new DateTime(2026, 12, 10, 14, 15, 0), _do.CurrentOrder.AsapTime);
+        }
+
         [Theory]
         [InlineData(0, "22:10", -1)]   // before the delay after opening
         [InlineData(0, "22:20", 190)]  // open: till 01:30 (02:00 less the stop before closing)

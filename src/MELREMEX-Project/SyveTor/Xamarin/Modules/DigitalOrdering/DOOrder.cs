@@ -365,7 +365,8 @@ namespace TorriDor.Modules.DigitalOrdering
                         else if (item.To(CurrentZone) < TimeSpan.FromMinutes(latestOderTime + 3) + now.TimeOfDay)
                         {
                             var tomorrow = GetNearestDayFromSelectedDay(today);
-                            _asapTime = tomorrow.AddHours(item.From(CurrentZone).Hours).AddMinutes(item.From(CurrentZone).Minutes + latestOderTime);
+                            var nextItem = CurrentZone.WorkingDays.FirstOrDefault(arg => arg.Day == tomorrow.DayOfWeek);
+                            _asapTime = tomorrow.AddHours(nextItem.From(CurrentZone).Hours).AddMinutes(nextItem.From(CurrentZone).Minutes + latestOderTime);
                             return _asapTime;
                         }
 
@@ -384,7 +385,7 @@ namespace TorriDor.Modules.DigitalOrdering
             int day = (int)selected.DayOfWeek;
             int nextDay = selected.Day;
 
-            for (int i = 0; i < CurrentZone.WorkingDays.Count; i++)
+            for (int i = 0; i < 7; i++)
             {
                 day = ++day % 7;
                 nextDay++;
