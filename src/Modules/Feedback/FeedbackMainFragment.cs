@@ -238,6 +238,10 @@ namespace Modules.Feedback
         public override void OnDismiss(IDialogInterface dialog)
         {
             base.OnDismiss(dialog);
+            if (_message == null)
+            {
+                return;
+            }
 
             if (_okButtonClicked)
             {
@@ -359,6 +363,10 @@ namespace Modules.Feedback
         public override void OnStart()
         {
             base.OnStart();
+            if (_message == null)
+            {
+                return;
+            }
             if (_isStartFromFullView)
             {
                 OpenFullScreenFragment();
