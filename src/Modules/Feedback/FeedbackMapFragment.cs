@@ -107,6 +107,10 @@ namespace Modules.Feedback
             _map = googleMap;
             _map.MyLocationEnabled = true;
             AddMarkersToMap(googleMap);
+            if (_outletsToMarkerAssociations.Count == 0)
+            {
+                return;
+            }
 
 
             LatLngBounds bounds = _latLngBounds.Build();
