@@ -75,7 +75,10 @@ namespace Modules.NativeForms
 
                 int selectedIndex = new List<int>(field.Answers.Select(item => item.Id)).IndexOf(selectedRestaurant);
 
-                Spinner.SetSelection(selectedIndex);
+                if (selectedIndex >= 0)
+                {
+                    Spinner.SetSelection(selectedIndex);
+                }
             }
         }
 
