@@ -118,6 +118,14 @@ namespace LorsaTra.Tests
         }
 
         [Fact]
+        public void SyncWithoutImageServersStillAppliesItsCards()
+        {
+            var model = TestApp.Reset();
+            Apply(new SyncResponse(First.Replace(Tail, "<current-personal-info last-edit-timestamp='5'/>")));
+            Assert.NotNull(model.GetCard(11));
+        }
+
+        [Fact]
         public void MissingRequiredElementStopsParsingSilently()
         {
             TestApp.Reset();

@@ -67,6 +67,8 @@ namespace BackendLibrary.Backend.TasksFolder
 				{
 					// ответ пришел так поздно, что поток уже освободился, Dispatcher создал новый
 					// и обработка данного таска перестала быть уникальной
+					Engine.IsSyncProcessing = false;
+					_continuationAction?.Invoke();
 					return;
 				}
 
@@ -151,9 +153,10 @@ namespace BackendLibrary.Backend.TasksFolder
 			LpLogger.MinLevelToServer = (int)response.LogLevel;
 			response.ImageServers?.Sort(ImageServer.PriorityComparator);
 			bool isCurrentImageServerChanged = Engine.CurrentImageServer == null
+				|| Engine.Instance.Model.ImageServers == null || response.ImageServers == null
 				|| !Engine.Instance.Model.ImageServers.SequenceEqual(response.ImageServers);
 			Engine.Instance.Model.ImageServers = response.ImageServers;
-			if(isCurrentImageServerChanged)
+			if(isCurrentImageServerChanged && response.ImageServers != null && response.ImageServers.Count > 0)
 			{
 				Engine.CurrentImageServer = Engine.Instance.Model.ImageServers[0];
 			}
@@ -431,7 +434,7 @@ namespace BackendLibrary.Backend.TasksFolder
 			return QuestionChangesTypes.None;
 		}
 
-		private static async void ApplyMessages(SyncResponse response, Model model)
+		private static void ApplyMessages(SyncResponse response, Model model)
 		{
 			var messagesToAdd = new List<ServerMessage>();
 			foreach(var message in response.Messages)
@@ -455,12 +458,12 @@ namespace BackendLibrary.Backend.TasksFolder
 						if(ImagesCache.ImageExists(card.PreviewImage))
 						{
 							LpLogger.LOG_I("[MSG_WITH_CARD] Load card image from cache");
-							await System.Threading.Tasks.Task.Run(() => new LoadImagesFromCacheTask(card.PreviewImage).DoTaskAndCatchExceptions());
+							System.Threading.Tasks.Task.Run(() => new LoadImagesFromCacheTask(card.PreviewImage).DoTaskAndCatchExceptions()).Wait();
 						}
 						else
 						{
 							LpLogger.LOG_I("[MSG_WITH_CARD] Load card image from imageserver");
-							await System.Threading.Tasks.Task.Run(() => new DownloadImageFromInetTask(card.PreviewImage, true).DoTaskAndCatchExceptions());
+							System.Threading.Tasks.Task.Run(() => new DownloadImageFromInetTask(card.PreviewImage, true).DoTaskAndCatchExceptions()).Wait();
 						}
 						LpLogger.LOG_I("[MSG_WITH_CARD] Image is loaded");
 					}
