@@ -64,7 +64,7 @@ namespace Modules.NativeForms
             if (field.EnteredAnswer != null && options.Any())
             {
                 int selectedRestaurant = -1;
-                if (field.EnteredAnswer?.Value is List<int>)
+                if ((field.EnteredAnswer?.Value as List<int>)?.Count > 0)
                 {
                     selectedRestaurant = (field.EnteredAnswer.Value as List<int>)[0];
                 }

@@ -74,6 +74,28 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
+        public void LpForm_DropdownWithAnEmptyEnteredAnswer_IsShown()
+        {
+            using var server = ServerWith(data =>
+            {
+                data.Element("cards").Add(XElement.Parse(
+                    "<coupon type='open-url' card-id='36' version='1' section-id='3' image-url-part='url36'><priority value='10'/>" +
+                    "<previewtext><![CDATA[Our survey]]></previewtext><open-url-button priority='1'><text><![CDATA[Fill in]]></text>" +
+                    "<url><![CDATA[lpform://form?id=2&version=1]]></url></open-url-button></coupon>"));
+                data.Element("forms").Add(XElement.Parse(
+                    "<form id='2' version='1'><header><![CDATA[Visit]]></header><submit-button><![CDATA[Send]]></submit-button>" +
+                    "<fields><field id='301' type='select' subtype='dropdown' priority='1'><title><![CDATA[Your coffee house]]></title>" +
+                    "<answer id='1' priority='1'>Tverskaya</answer><answer id='2' priority='2'>Arbat</answer><entered-answer></entered-answer></field></fields></form>"));
+            });
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            string s = phone.Run("tap negative");
+            s = phone.Run("tap main_screen_list " + Item(s, "Our survey"));
+            Assert.Contains("Your coffee house", s);
+            Assert.Contains("native_form_input_spinner Spinner selected 0", s);
+        }
+
+        [Fact]
         public void PersonalInfo_EnteredInTheProfile_ServerKeepsNameAndEmail()
         {
             using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "show-pis-on-info-screen"))));

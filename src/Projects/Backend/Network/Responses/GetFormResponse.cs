@@ -50,7 +50,7 @@ namespace BackendLibrary.Backend.Network.Responses
                     {
                         string entered = fieldElement.GetCData("entered-answer");
                         if (type == ControlType.Select)
-                            field.EnteredAnswer = new EnteredAnswer(field, entered.Split(',').Select(part => Convert.ToInt32(part.Trim())).ToList());
+                            field.EnteredAnswer = new EnteredAnswer(field, entered.Split(',').Where(part => !string.IsNullOrWhiteSpace(part)).Select(part => Convert.ToInt32(part.Trim())).ToList());
                         else if (subtype == ControlSubtype.Checkbox)
                             field.EnteredAnswer = new EnteredAnswer(field, Convert.ToBoolean(entered));
                         else
