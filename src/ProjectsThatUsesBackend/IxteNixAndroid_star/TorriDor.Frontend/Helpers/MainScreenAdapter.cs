@@ -196,12 +196,8 @@ namespace Frontend.Helpers
 
             var noThanksButton = viewHolder.FindViewById<TextView>(Resource.Id.noThanksButton);
             noThanksButton.Text = I18N.LEAVE_FEEDBACK_NOT_THIS_TIME.ToUpper();
-            noThanksButton.Click +=
-                (sender, args) =>
-                {
-                    LpBackend.Instance.OnClickedDismissButtonOnFeedbackMessageCard();
-                    NotifyItemRemoved(1);
-                };
+            noThanksButton.Click -= OnNoThanksButtonClick;
+            noThanksButton.Click += OnNoThanksButtonClick;
 
             var rating = viewHolder.FindViewById<CustomRatingLayout>(Resource.Id.feedbackmessage_ratingbar);
             if (!rating.isRatingChangeHandlerSet())
@@ -384,6 +380,12 @@ namespace Frontend.Helpers
         #endregion
 
         #region Private Methods
+
+        private void OnNoThanksButtonClick(object sender, EventArgs args)
+        {
+            LpBackend.Instance.OnClickedDismissButtonOnFeedbackMessageCard();
+            NotifyItemRemoved(1);
+        }
 
         private void SetOnClickListenerWithId(AdapterViewHolder viewHolder, View view, int id)
         {
