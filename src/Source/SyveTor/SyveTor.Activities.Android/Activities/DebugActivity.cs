@@ -155,9 +155,15 @@ namespace Frontend.Activities
 
         private void ApplyConfigChanges()
         {
+            int partnerId;
+            if (!int.TryParse(_partnerIdInput.Text, out partnerId))
+            {
+                Toast.MakeText(this, "Invalid partner id", ToastLength.Short).Show();
+                return;
+            }
             LpBackend.Instance.OnClickedChangePersistenceFieldsOnDebugScreen(
                 _serverUrlTextView.Text,
-                Convert.ToInt32(_partnerIdInput.Text));
+                partnerId);
         }
     }
 
