@@ -123,6 +123,7 @@ namespace Android.Support.V4.App
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
         public bool ExecutePendingTransactions() => false;
         public Fragment FindFragmentByTag(string tag) => tag == null ? null : added.FindLast(f => f.Tag == tag);
+        public Fragment FindFragmentById(int id) => added.FindLast(f => f.Id == id);
 
         FragmentActivity Host => parent != null ? parent.Activity : activity;
 

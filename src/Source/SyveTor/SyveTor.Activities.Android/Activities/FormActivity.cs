@@ -41,6 +41,7 @@ namespace Frontend.Activities
             SetContentView(Resource.Layout.activity_form);
             SupportActionBar.SetDisplayHomeAsUpEnabled(true);
             SupportActionBar.Title = "";
+            var restoredFragment = bundle == null ? null : SupportFragmentManager.FindFragmentById(Resource.Id.fragment_container) as NativeFormFragment;
 
             switch (IntentApplicaitonScreenType)
             {
@@ -49,13 +50,16 @@ namespace Frontend.Activities
                     var whenShow = (WhenShow)this.Intent.GetIntExtra(PersonalInfoScreenWhenShow, 0);
                     _canGoBack = this.Intent.GetBooleanExtra(ExitAppOnClosingActivity, true);
                     SupportActionBar.SetDisplayHomeAsUpEnabled(_canGoBack);
-                    _formFragment = NativeFormFragment.NewInstance(
+                    _formFragment = restoredFragment ?? NativeFormFragment.NewInstance(
                         NativeFormFragment.Type.PersonalInfo,
                         whenShow);
 
-                    SupportFragmentManager.BeginTransaction()
-                        .Add(Resource.Id.fragment_container, _formFragment)
-                        .Commit();
+                    if (restoredFragment == null)
+                    {
+                        SupportFragmentManager.BeginTransaction()
+                            .Add(Resource.Id.fragment_container, _formFragment)
+                            .Commit();
+                    }
 
                     _headerText = _canGoBack ? null : LpBackend.Instance.GetTextEnterPersonalInfo(whenShow);
                     _doneButtonText = _canGoBack ? I18N.SAVE : I18N.SUBMIT;
@@ -80,13 +84,16 @@ namespace Frontend.Activities
                         return;
                     }
 
-                    _formFragment = NativeFormFragment.NewInstance(
+                    _formFragment = restoredFragment ?? NativeFormFragment.NewInstance(
                         NativeFormFragment.Type.Questionnaire,
                         _formCard.Id);
 
-                    SupportFragmentManager.BeginTransaction()
-                        .Add(Resource.Id.fragment_container, _formFragment)
-                        .Commit();
+                    if (restoredFragment == null)
+                    {
+                        SupportFragmentManager.BeginTransaction()
+                            .Add(Resource.Id.fragment_container, _formFragment)
+                            .Commit();
+                    }
 
                     _headerText = _formCard.Header;
                     _doneButtonText = _formCard.SubmitButtonText;
@@ -105,15 +112,18 @@ namespace Frontend.Activities
                     var formVersion = this.Intent.GetLongExtra(FormVersion, -1);
                     var nonNativeForm = LpBackend.Instance.GetFormFromModel(formId, formVersion);
 
-                    var formFragment = NativeFormFragment.NewInstance(
+                    var formFragment = restoredFragment ?? NativeFormFragment.NewInstance(
                         NativeFormFragment.Type.FormCard,
                         formId,
                         formVersion
                     );
 
-                    this.SupportFragmentManager.BeginTransaction()
-                        .Add(Resource.Id.fragment_container, formFragment)
-                        .Commit();
+                    if (restoredFragment == null)
+                    {
+                        this.SupportFragmentManager.BeginTransaction()
+                            .Add(Resource.Id.fragment_container, formFragment)
+                            .Commit();
+                    }
 
                     var title = nonNativeForm.Header;
                     if (!string.IsNullOrEmpty(title))
