@@ -649,6 +649,10 @@ namespace TorriDor
 		{
 			text = text.Trim(' ');
 			var subsetList = new List<District>();
+			if (text.Length == 0)
+			{
+				return districts.OrderBy(district => district.Name).ToList();
+			}
 
 			var firstCharUp = Char.ToUpper(text[0]) + text.Substring(1).ToLower();
 
