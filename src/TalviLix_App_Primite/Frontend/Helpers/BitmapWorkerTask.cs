@@ -98,7 +98,8 @@ namespace Frontend.Helpers
 
         public void Cancel (bool cancel)
         {
-            _task.Dispose ();
+            if (_task != null && _task.IsCompleted)
+                _task.Dispose ();
             IsCancelled = cancel;
         }
     }
