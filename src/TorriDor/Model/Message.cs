@@ -255,6 +255,11 @@ namespace TorriDor
             {
                 FrontendMessage?.Show();
             }
+            else
+            {
+                PreparedToBeShown = false;
+                Engine.Instance.MessageCenter.IsMessageShowing = false;
+            }
         }
     }
 }
