@@ -1,12 +1,16 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
+using System.Collections.Generic;
 
 namespace Frontend.Utils.Screencontroller.Activitylifecyclecallbackscompat
 {
     public static class ActivityLifeCycleCompat
     {
         public static bool PreIcs = (int)Build.VERSION.SdkInt < (int)BuildVersionCodes.IceCreamSandwich;
+
+        private static readonly Dictionary<IActivityLifecycleCallbacksCompat, ActivityLifecycleCallbacksWrapper> Wrappers =
+            new Dictionary<IActivityLifecycleCallbacksCompat, ActivityLifecycleCallbacksWrapper>();
 
         public static void RegisterActivityLifecycleCallbacks(Application application,
             IActivityLifecycleCallbacksCompat callbacksCompat)
@@ -17,7 +21,9 @@ namespace Frontend.Utils.Screencontroller.Activitylifecyclecallbackscompat
             }
             else
 			{
-                application.RegisterActivityLifecycleCallbacks(new ActivityLifecycleCallbacksWrapper(callbacksCompat));
+                var wrapper = new ActivityLifecycleCallbacksWrapper(callbacksCompat);
+                Wrappers[callbacksCompat] = wrapper;
+                application.RegisterActivityLifecycleCallbacks(wrapper);
             }
         }
 
@@ -30,7 +36,12 @@ namespace Frontend.Utils.Screencontroller.Activitylifecyclecallbackscompat
             }
             else
             {
-                application.UnregisterActivityLifecycleCallbacks(new ActivityLifecycleCallbacksWrapper(callbacksCompat));
+                ActivityLifecycleCallbacksWrapper wrapper;
+                if (Wrappers.TryGetValue(callbacksCompat, out wrapper))
+                {
+                    Wrappers.Remove(callbacksCompat);
+                    application.UnregisterActivityLifecycleCallbacks(wrapper);
+                }
             }
         }
     }
