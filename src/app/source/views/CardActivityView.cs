@@ -19,6 +19,9 @@ namespace Frontend.Activities.Viewhelpers
         private readonly QrCodeAnimation _qrCodeAnimation;
         private int _limitScrollHeight;
         private int _distanceScroll;
+        private CoordinatorLayout.Behavior _previousScrollBehavior;
+        private int _previousOverlapHeight;
+        private bool _scrollLimited;
 
         public CardActivityView(BaseActivity activity) : base(activity)
         {
@@ -51,6 +54,12 @@ namespace Frontend.Activities.Viewhelpers
             
             if ((int)Build.VERSION.SdkInt >= 14) //Код анимации
             {
+                if (!_scrollLimited)
+                {
+                    _previousScrollBehavior = (NestedScrollVIew.LayoutParameters as CoordinatorLayout.LayoutParams)?.Behavior;
+                    _previousOverlapHeight = AppBarLayoutBehavior.OverlapHeight;
+                    _scrollLimited = true;
+                }
                 _qrCodeAnimation.Expand(height);
                 _distanceScroll = NestedScrollVIew.ScrollY - _limitScrollHeight;
                 NestedScrollVIew.SetBehavior(new LimitScrollingBehavior(_limitScrollHeight));
@@ -76,6 +85,14 @@ namespace Frontend.Activities.Viewhelpers
         public void HideQrCode()
         {
             QrCodeContainer.Visibility = ViewStates.Gone;
+            if (_scrollLimited)
+            {
+                NestedScrollVIew.SetBehavior(_previousScrollBehavior);
+                AppBarLayoutBehavior.OverlapHeight = _previousOverlapHeight;
+                _scrollLimited = false;
+                InvalidateDescriptionContainerPaddings();
+                NestedScrollVIew.RequestLayout();
+            }
             QrCodeShown = false;
         }
 
