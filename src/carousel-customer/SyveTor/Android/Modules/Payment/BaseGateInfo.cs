@@ -77,6 +77,7 @@ namespace TorriDor
                 catch (Exception ex)
                 {
                     BackendLibrary.LogFolder.LpLogger.LOG_E("Cannot add new card for Vantiv", ex, null);
+                    LpBackend.Instance.Frontend.HideLoadingIndicator();
                 }
             }
             return false;
