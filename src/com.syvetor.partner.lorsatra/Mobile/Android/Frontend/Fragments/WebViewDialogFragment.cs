@@ -175,6 +175,7 @@ namespace Frontend.Fragments
                     _webViewClient = new MyWebViewClient(_actionType, _message, _url, view, Dialog, _cardId);
                     break;
                 case ActionType.FollowInstagram:
+                case ActionType.ActionFinished:
                     _webViewClient = new MyWebViewClient(_actionType, _message, _url, view, Dialog, _cardId);
                     break;
             }
