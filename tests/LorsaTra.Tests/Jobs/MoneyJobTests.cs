@@ -98,6 +98,24 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
+        public void NewCard_ExpiryWithTheMonthErased_KeepsTheScreenWithSaveDisabled()
+        {
+            using var phone = new Device.RemotePhone();
+            phone.Start();
+            string main = phone.Run("tap negative");
+            string s = phone.Run("tap main_screen_list " + Item(main, "Support the animal shelter"));
+            phone.Run("tap " + View(s, "Food"));
+            phone.Run("tap positive");
+            phone.Run("tap small_keyboard_number_accept");
+            phone.Run("tap PaymentChoose");
+            phone.Run("tap cell_add_new_payment");
+            phone.Run("type input_card_number 4111 1111 1111 1111");
+            s = phone.Run("type input_card_data /30");
+            Assert.DoesNotContain("-- error", s);
+            Assert.Contains("Bottom_Button_Fragment BottomButton [tap] (disabled)", s);
+        }
+
+        [Fact]
         public void PaymentMethod_KeptAcrossARestart_TheCardIsPreselectedAndPaysAgain()
         {
             using var server = ServerWith(data => { });

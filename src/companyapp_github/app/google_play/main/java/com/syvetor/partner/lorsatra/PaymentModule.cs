@@ -440,6 +440,7 @@ namespace TorriDor
             if (id == 0)
             {
                 MessagesConstructor.CreateOkMessage(I18N.SORRY_FUNCTION_UNVAILABLE);
+                LpBackend.Instance.Frontend.HideLoadingIndicator();
                 return false;
             }
 
@@ -592,9 +593,10 @@ namespace TorriDor
 
             String month;
             String year;
+            int monthNumber;
             if (ParseDayMonth(date, out month, out year))
             {
-                if (Convert.ToInt32(month) > 12 || Convert.ToInt32(month) <= 0)
+                if (!int.TryParse(month, out monthNumber) || monthNumber > 12 || monthNumber <= 0)
                 {
                     if (showError)
                     {
