@@ -32,6 +32,8 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 
 		public DODistrict(DODistrict source) : base(source)
 		{
+			ZipCodes = source.ZipCodes != null ? new List<string>(source.ZipCodes) : null;
+			Points = source.Points != null ? new List<DOPolygonePoint>(source.Points) : null;
 			FeePercent = source.FeePercent;
 			FeeFix = source.FeeFix;
 			MinimalOrderSumForZeroFee = source.MinimalOrderSumForZeroFee;
