@@ -27,7 +27,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 			{
 				if (waitTimeSeconds > 0)
 				{
-					Thread.Sleep(waitTimeSeconds * 1000);
+					await Task.Delay(waitTimeSeconds * 1000);
 				}
 				try
 				{
@@ -141,7 +141,7 @@ namespace TorriDor.Modules.DigitalOrdering.Tasks
 									}
 
 									doEngine.Orders.Remove(paidOrder);
-									if (paidOrderId == -1)
+									if (paidOrderId != orderId)
 									{
 										continue;
 									}
