@@ -48,14 +48,14 @@ namespace Frontend.Fragments
             String priceText = _present.GetPriceTextToShow(out isBonus);
             root.FindViewById<TextView>(Resource.Id.item_points_text).Text = priceText;
 
-            if (hint.Text1 != null)
+            if (hint?.Text1 != null)
             {
                 hintView1.Visibility = ViewStates.Visible;
                 hintView1.Text = hint.Text1.Value;
             }
             else
                 hintView1.Visibility = ViewStates.Invisible;
-            if (hint.Text2 != null)
+            if (hint?.Text2 != null)
             {
                 hintView2.Visibility = ViewStates.Visible;
                 hintView2.Text = hint.Text2.Value;
