@@ -44,6 +44,7 @@ namespace Frontend.Fragments
 
         private void ItemClick(int adapterPosition)
         {
+            if (adapterPosition < 0 || adapterPosition >= _cards.Count) return;
             LpBackend.Instance.OnClickedCardOnMainScreen(_cards[adapterPosition].Id);
         }
 
