@@ -83,7 +83,7 @@ namespace Frontend.Helpers.TakePhoto
 				using (Stream inputStream = Context.ContentResolver.OpenInputStream(uri))
 					await BitmapFactory.DecodeStreamAsync(inputStream, null, decodeBoundsOptions);
 			}
-			catch (FileNotFoundException exception)
+			catch (Exception exception)
 			{
 				LpLogger.LOG_E("Can't first load photo", exception);
 				return;
@@ -99,7 +99,7 @@ namespace Frontend.Helpers.TakePhoto
 				using (Stream inputStream = Context.ContentResolver.OpenInputStream(uri))
 					bitmap = await BitmapFactory.DecodeStreamAsync(inputStream, null, bitmapOption);
 			}
-			catch (FileNotFoundException exception)
+			catch (Exception exception)
 			{
 				LpLogger.LOG_E("Can't second load photo", exception);
 				return;
