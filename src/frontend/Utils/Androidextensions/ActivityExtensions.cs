@@ -75,10 +75,11 @@ namespace Frontend.Utils.Androidextensions
 					return;
 				}
 
-				activity.CurrentFocus.ClearFocus();
+				var currentFocus = activity.CurrentFocus;
+				currentFocus.ClearFocus();
 
 				var inputMethodManager = (InputMethodManager)activity.GetSystemService(Context.InputMethodService);
-				inputMethodManager.HideSoftInputFromWindow(activity.CurrentFocus.WindowToken, 0);
+				inputMethodManager.HideSoftInputFromWindow(currentFocus.WindowToken, 0);
 			}
 			catch (Exception)
 			{
