@@ -37,7 +37,7 @@ namespace TorriDor {
                 case Types.CacheCourier:
                     return PaymentTexts.PAYMENT_CACHE_COURIER;
                 case Types.BankCardApp:
-                    return PaymentTexts.CARD_PAYMENT + " " + GetCard().GetMask();
+                    return PaymentTexts.CARD_PAYMENT + " " + GetCard()?.GetMask();
                 case Types.AddNewCardB2PYD:
                     return PaymentTexts.PAY_WITH_NEW_CARD_YD_B2P;
                 }
