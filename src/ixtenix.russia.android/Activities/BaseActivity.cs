@@ -246,6 +246,20 @@ namespace Frontend.Activities
 		{
 			_canShowDialog = true;
 
+			if (permissions == null || permissions.Length == 0)
+			{
+				foreach (var checker in _checkers.Values.ToList())
+				{
+					checker.OnRequestPermissionsResult(this, requestCode, permissions, grantResults);
+				}
+				return;
+			}
+
+			if (!_checkers.ContainsKey(permissions[0]))
+			{
+				return;
+			}
+
 			var permission							= permissions[0];
 			_checkers[permission].OnRequestPermissionsResult(this, requestCode, permissions, grantResults);
 		}
@@ -467,7 +481,14 @@ namespace Frontend.Activities
 			LpLogger.LOG_I("Will perform facebook like with native app. GID: " + _facegroupId);
 			LpBackend.Instance.FacebookAccount.AddLike(new Like(_facebookCardId, _facegroupId, false, true));
 			var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("fb://page/" + _facegroupId));
-			StartActivity(intent);
+			try
+			{
+				StartActivity(intent);
+			}
+			catch (ActivityNotFoundException e)
+			{
+				LpLogger.LOG_E("No activity found to open facebook page", e);
+			}
 		}
 
 		protected void PreventScreenShots()
