@@ -15,6 +15,7 @@ namespace Frontend
 		{
 			base.OnCreate(savedInstanceState);
 			var intent = new Intent(this, typeof(StartScreen));
+			intent.PutExtras(Intent);
 			intent.PutExtra(StartScreen.FlagStartActivity, (int)StartScreen.StartFlag.StartApplication);
 			StartActivity(intent);
 			Finish();
