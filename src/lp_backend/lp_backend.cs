@@ -275,14 +275,14 @@ namespace BackendLibrary
                 if (!TorriDor.PaymentModule.IsInitialized())
                     TorriDor.PaymentModule.Initialize();
                 Engine.Instance.Model.Menu.ApplyAnswersFromModelQuestions();
-                if ((Engine.Instance.Model.Menu.PickUpFormQuestions == null && Engine.Instance.Model.Menu.DeliveryQuestions == null ) || (Engine.Instance.Model.Menu.DeliveryQuestions.Count == 0 && Engine.Instance.Model.Menu.PickUpFormQuestions.Count == 0))
+                if ((Engine.Instance.Model.Menu.PickUpFormQuestions == null && Engine.Instance.Model.Menu.DeliveryQuestions == null ) || (Engine.Instance.Model.Menu.DeliveryQuestions != null && Engine.Instance.Model.Menu.PickUpFormQuestions != null && Engine.Instance.Model.Menu.DeliveryQuestions.Count == 0 && Engine.Instance.Model.Menu.PickUpFormQuestions.Count == 0))
                 { 
 
                     Engine.Instance.Model.Menu.Type = Menu.DeliveryType.Delivery;
                     TorriDor.DeliveryPaymentItem paymentItemDelivery = new TorriDor.DeliveryPaymentItem();
                     await TorriDor.PaymentModule.Instance.OnClickedCheckoutButton(paymentItemDelivery);
                 }
-                else if((Engine.Instance.Model.Menu.DeliveryQuestions != null && Engine.Instance.Model.Menu.PickUpFormQuestions == null) || (Engine.Instance.Model.Menu.DeliveryQuestions.Count != 0 && Engine.Instance.Model.Menu.PickUpFormQuestions.Count == 0))
+                else if((Engine.Instance.Model.Menu.DeliveryQuestions != null && Engine.Instance.Model.Menu.PickUpFormQuestions == null) || (Engine.Instance.Model.Menu.DeliveryQuestions != null && Engine.Instance.Model.Menu.PickUpFormQuestions != null && Engine.Instance.Model.Menu.DeliveryQuestions.Count != 0 && Engine.Instance.Model.Menu.PickUpFormQuestions.Count == 0))
                 {
                     Engine.Instance.Model.Menu.Type = Menu.DeliveryType.Delivery;
                     TorriDor.DeliveryPaymentItem paymentItemDelivery = new TorriDor.DeliveryPaymentItem();
