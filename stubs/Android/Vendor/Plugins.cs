@@ -9,11 +9,6 @@ namespace Plugin.Connectivity
     public static class CrossConnectivity { }
 }
 
-namespace CrossConnectivity
-{
-    public static class ConnectivityPlaceholder { }
-}
-
 namespace Com.Securepreferences
 {
     public class SecurePreferences : Java.Lang.Object { }

@@ -7,7 +7,6 @@ using Android.Support.V7.App;
 using Android.Widget;
 using Android.Text;
 using BackendLibrary;
-using CrossConnectivity;
 using Frontend.Helpers;
 using Frontend.Utils;
 using Plugin.Messaging;
