@@ -130,7 +130,7 @@ namespace Android.Animation
                 var v = h.ValueAt(fraction, null);
                 if (v == null || string.IsNullOrEmpty(h.PropertyName)) continue;
                 string name = char.ToUpperInvariant(h.PropertyName[0]) + h.PropertyName.Substring(1);
-                object arg = v is Java.Lang.Integer i ? i.IntValue() : v is JFloat f ? f.Value : (object)v;
+                object arg = v is Java.Lang.Integer i ? i.IntValue() : v is Java.Lang.Float f ? f.Value : (object)v;
                 var t = target.GetType();
                 var m = t.GetMethod("Set" + name, new[] { arg.GetType() });
                 if (m != null) { m.Invoke(target, new[] { arg }); continue; }
@@ -139,17 +139,6 @@ namespace Android.Animation
             }
         }
     }
-    // a float boxed as a Java object (java.lang.Float)
-    public sealed class JFloat : Java.Lang.Number
-    {
-        public JFloat(float value) { Value = value; }
-        public float Value { get; }
-        public override int IntValue() => (int)Value;
-        public override double DoubleValue() => Value;
-        public override string ToString() => Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
-        public static explicit operator float(JFloat f) => f.Value;
-    }
-
     public class PropertyValuesHolder : Java.Lang.Object
     {
         int[] ints; float[] floats; Java.Lang.Object[] objects; ITypeEvaluator evaluator;
@@ -165,7 +154,7 @@ namespace Android.Animation
                 if (eval != null) return ints.Length == 1 ? ints[0] : eval.Evaluate(fraction, ints[0], ints[ints.Length - 1]);
                 return fraction >= 1f ? ints[ints.Length - 1] : ints[0] + (int)((ints[ints.Length - 1] - ints[0]) * fraction);
             }
-            if (floats != null && floats.Length > 0) return new JFloat(fraction >= 1f ? floats[floats.Length - 1] : floats[0] + (floats[floats.Length - 1] - floats[0]) * fraction);
+            if (floats != null && floats.Length > 0) return new Java.Lang.Float(fraction >= 1f ? floats[floats.Length - 1] : floats[0] + (floats[floats.Length - 1] - floats[0]) * fraction);
             if (objects != null && objects.Length > 0) return objects.Length == 1 || eval == null ? objects[fraction >= 1f ? objects.Length - 1 : 0] : eval.Evaluate(fraction, objects[0], objects[objects.Length - 1]);
             return null;
         }

@@ -118,6 +118,15 @@ namespace Java.Lang
         public override bool Equals(object obj) => obj is Double d && d.value.Equals(value);
         public override int GetHashCode() => value.GetHashCode();
     }
+    public sealed class Float : Number
+    {
+        public Float(float value) { Value = value; }
+        public float Value { get; }
+        public override int IntValue() => (int)Value;
+        public override double DoubleValue() => Value;
+        public override string ToString() => Value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+        public static explicit operator float(Float f) => f.Value;
+    }
     public sealed class Boolean : Object
     {
         public static readonly Boolean True = new Boolean(true), False = new Boolean(false);
