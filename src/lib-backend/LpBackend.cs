@@ -132,7 +132,7 @@ namespace BackendLibrary
                 }
                 else
                 {
-                    if ((int)Build.VERSION.SdkInt < 16)
+                    if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBean)
                     {
                         LpLogger.LOG_W("This android device doesn't support digital ordering.");
                         MessagesConstructor.CreateOkMessage(I18N.DO_NOT_AVAILABLE_ANDROID);

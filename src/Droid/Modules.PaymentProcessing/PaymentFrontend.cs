@@ -120,7 +120,7 @@ namespace Modules.PaymentProcessing
 
         public bool IsAndroidPayAvailable()
         {
-            return (int)Build.VERSION.SdkInt >= 10;
+            return Build.VERSION.SdkInt >= BuildVersionCodes.GingerbreadMr1;
         }
 
         public bool IsApplePayAvailable()

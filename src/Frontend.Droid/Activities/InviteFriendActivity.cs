@@ -120,7 +120,7 @@ namespace Frontend.Activities
 				networkContainer.AddView(socialNetworkButtonContainer);
 			}
 
-			if ((int)Build.VERSION.SdkInt > 10)
+			if (Build.VERSION.SdkInt > BuildVersionCodes.GingerbreadMr1)
 			{
 				FacebookSdk.SdkInitialize(Application.Context);
 				_callbackManager = CallbackManagerFactory.Create();
@@ -170,7 +170,7 @@ namespace Frontend.Activities
 				switch (value)
 				{
 					case SocialNetworkType.Facebook:
-						if ((int)Build.VERSION.SdkInt >= 11)
+						if (Build.VERSION.SdkInt >= BuildVersionCodes.Honeycomb)
 						{
 							_availableNetworks.Add(new SocialNetworkRepresentation(Resource.Drawable.fb_icon_green, (sender, args) =>
 								 {

@@ -52,7 +52,7 @@ namespace Frontend.Activities.Viewhelpers
             var height = QrCodeContainer.MeasuredHeight;
             _limitScrollHeight = GetLimitOnTopScroll(height);
             
-            if ((int)Build.VERSION.SdkInt >= 14) //Код анимации
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich) //Код анимации
             {
                 if (!_scrollLimited)
                 {
@@ -102,7 +102,7 @@ namespace Frontend.Activities.Viewhelpers
             var descriptionContainerHeight = DescriptionContainer.GetMeasureViewHeight(descriptionContainerScreenWidth) - DescriptionContainer.PaddingTop;
             var longDescriptionHeight = LongDescription.Visibility == ViewStates.Visible ? LongDescription.GetMeasureViewHeight(descriptionContainerScreenWidth) : 0;
 
-            var screenHeight = (int)Build.VERSION.SdkInt >= 19 ? Activity.GetScreenHeightPx() : Activity.GetUsableScreenHeightPx();
+            var screenHeight = Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat ? Activity.GetScreenHeightPx() : Activity.GetUsableScreenHeightPx();
             var panelHeight = BottomControlPanel.Visibility == ViewStates.Visible ? Activity.Resources.GetDimensionPixelSize(Resource.Dimension.buy_panel_height) : 0;
             var hideLimit = Activity.Resources.GetDimensionPixelSize(Resource.Dimension.header_image_descrption_hide_limit);
 

@@ -72,7 +72,7 @@ namespace BackendLibrary.Backend.Network.Requests
             writer.WriteAttributeString("android-fingerprint", LpBackend.Instance.PlatformConfiguration.AndroidFingerprint);
             writer.WriteAttributeString("android-manufacturer", LpBackend.Instance.PlatformConfiguration.AndroidManufacturer);
             writer.WriteAttributeString("android-operator", LpBackend.Instance.PlatformConfiguration.AndroidOperator);
-            if ((int)Android.OS.Build.VERSION.SdkInt < 23)
+            if (Android.OS.Build.VERSION.SdkInt < Android.OS.BuildVersionCodes.M)
             {
                 writer.WriteAttributeString("android-sim-id", LpBackend.Instance.PlatformConfiguration.AndroidSimId);
             }

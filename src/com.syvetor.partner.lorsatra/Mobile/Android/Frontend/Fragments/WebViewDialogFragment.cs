@@ -114,7 +114,7 @@ namespace Frontend.Fragments
         public override void OnResume()
         {
             base.OnResume();
-            if ((int)Build.VERSION.SdkInt > 10 && _webView != null)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.GingerbreadMr1 && _webView != null)
             {
                 _webView.OnResume();
             }
@@ -123,7 +123,7 @@ namespace Frontend.Fragments
         public override void OnPause()
         {
             base.OnPause();
-            if ((int)Build.VERSION.SdkInt > 10 && _webView != null)
+            if (Build.VERSION.SdkInt > BuildVersionCodes.GingerbreadMr1 && _webView != null)
             {
                 _webView.OnPause();
             }
@@ -243,7 +243,7 @@ namespace Frontend.Fragments
                     }
                     _webView.LoadUrl(_url);
                     _webView.Settings.BuiltInZoomControls = true;
-                    if ((int)Build.VERSION.SdkInt >= 11)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.Honeycomb)
                         _webView.Settings.DisplayZoomControls = false;
                     _webView.Settings.JavaScriptEnabled = true;
                     _webView.Settings.DomStorageEnabled = true;
@@ -615,7 +615,7 @@ namespace Frontend.Fragments
             {
                 var okButton = dialog.GetButton((int)DialogButtonType.Positive);
                 var cancelButton = dialog.GetButton((int)DialogButtonType.Negative);
-                if ((int)Build.VERSION.SdkInt < 23)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 {
                     timePicker.CurrentHour = new Java.Lang.Integer(initialHour);
                     
@@ -624,7 +624,7 @@ namespace Frontend.Fragments
                 {
                     timePicker.Hour = initialHour;
                 }
-                if ((int)Build.VERSION.SdkInt < 23)
+                if (Build.VERSION.SdkInt < BuildVersionCodes.M)
                 {
                     timePicker.CurrentMinute = new Java.Lang.Integer(initialMinutes);
                 }
@@ -635,7 +635,7 @@ namespace Frontend.Fragments
 
                 okButton.Click += (o, eventArgs) =>
                 {
-                    TimeSpan chosenTimeSpan = (int)Build.VERSION.SdkInt < 23
+                    TimeSpan chosenTimeSpan = Build.VERSION.SdkInt < BuildVersionCodes.M
                         ? new TimeSpan(((Java.Lang.Number)timePicker.CurrentHour).IntValue(), ((Java.Lang.Number)timePicker.CurrentMinute).IntValue(), 0)
                         : new TimeSpan(timePicker.Hour, timePicker.Minute, 0);
                     ValueSet.Invoke(this, new ValueSetEventArgs() { TimeSpanSet = chosenTimeSpan });

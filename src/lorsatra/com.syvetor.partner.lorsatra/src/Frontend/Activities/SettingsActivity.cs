@@ -148,7 +148,7 @@ namespace Frontend.Activities
 			var subscribeGeofencingContainer = FindViewById<LinearLayout>(Resource.Id.subscribe_geofencing_container);
 			var subscribeGeofencingText = FindViewById<TextView>(Resource.Id.subscribe_geofencing_text);
 			var subscribeGeofencingCheckbox = FindViewById<CheckBox>(Resource.Id.subscribe_geofencing_checkbox);
-			if (LpBackend.Instance.IsGeofencingEnabled() && (int)Build.VERSION.SdkInt >= 23)
+			if (LpBackend.Instance.IsGeofencingEnabled() && Build.VERSION.SdkInt >= BuildVersionCodes.M)
 			{
 				subscribeGeofencingContainer.Visibility = ViewStates.Visible;
 
