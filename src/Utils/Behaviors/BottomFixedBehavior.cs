@@ -18,7 +18,7 @@ namespace Frontend.Utils.Behaviors
 			{
 				var fixedBottomView = child as View;
 
-				if ((int)Build.VERSION.SdkInt < (int)BuildVersionCodes.IceCreamSandwich) 
+				if (Build.VERSION.SdkInt < BuildVersionCodes.IceCreamSandwich) 
 					(fixedBottomView.LayoutParameters as ViewGroup.MarginLayoutParams).TopMargin = parent.Bottom - fixedBottomView.Height;
 				else
 					fixedBottomView.SetY(parent.Bottom - fixedBottomView.Height);

@@ -7,7 +7,7 @@ namespace Frontend.Utils.Screencontroller.Activitylifecyclecallbackscompat
 {
     public static class ActivityLifeCycleCompat
     {
-        public static bool PreIcs = (int)Build.VERSION.SdkInt < (int)BuildVersionCodes.IceCreamSandwich;
+        public static bool PreIcs = Build.VERSION.SdkInt < BuildVersionCodes.IceCreamSandwich;
 
         private static readonly Dictionary<IActivityLifecycleCallbacksCompat, ActivityLifecycleCallbacksWrapper> Wrappers =
             new Dictionary<IActivityLifecycleCallbacksCompat, ActivityLifecycleCallbacksWrapper>();

@@ -65,7 +65,7 @@ namespace Frontend.Activities {
                 SetupMethodText(radioButton, method);
 
                 if (radioButton.GetCompoundDrawables()[0] == null) {
-                    if ((int)Android.OS.Build.VERSION.SdkInt < (int)BuildVersionCodes.JellyBeanMr1) {
+                    if (Android.OS.Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr1) {
                         radioButton.SetPadding(Context.Resources.GetDimensionPixelSize(Resource.Dimension.do_group_modifier_horizontal_padding), 0, 0, 0);
                     }
                 }
