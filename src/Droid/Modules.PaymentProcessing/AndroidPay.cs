@@ -163,7 +163,7 @@ namespace Modules.PaymentProcessing
             switch (requestCode)
             {
                 case LoadMaskedWalletReqCode:
-                    if ((int)resultCode == (int)Android.App.Result.Ok)
+                    if (resultCode == Android.App.Result.Ok)
                     {
                         _maskedWallet = data.GetParcelableExtra(WalletConstants.ExtraMaskedWallet).JavaCast<MaskedWallet>();
                         LoadFullWallet();
@@ -171,7 +171,7 @@ namespace Modules.PaymentProcessing
                     }
                     break;
                 case LoadFullWalletReqCode:
-                    if ((int)resultCode == (int)Android.App.Result.Ok)
+                    if (resultCode == Android.App.Result.Ok)
                     {
                         var fullWallet = data.GetParcelableExtra(WalletConstants.ExtraFullWallet).JavaCast<FullWallet>();
                         var tokenJson = fullWallet.PaymentMethodToken.Token;

@@ -112,7 +112,7 @@ namespace Modules.PaymentProcessing
 
         protected override async void OnActivityResult(int requestCode, [GeneratedEnum] global::Android.App.Result resultCode, Intent data)
         {
-            if (requestCode == 100 && (int)resultCode == (int)Result.Ok)
+            if (requestCode == 100 && resultCode == Result.Ok)
             {
                 _checkoutFields.UpdateGiftCertificate();
             }
