@@ -65,9 +65,9 @@ namespace Frontend.Activities
 				var height = Activity.GetScreenHeightPx();
 				var statusBarHeight = Activity.GetStatusBarSize();
 				var infoHeightMeausure = root.GetMeasureViewHeight(width);
-				float tophalf = (float)width / 2.05f;
+				float tophalf = width / 2.05f;
 				int keyboardHeight = background.LayoutParameters.Height;
-				float infoHeightNeed = (float)height - tophalf - keyboardHeight - statusBarHeight;
+				float infoHeightNeed = height - tophalf - keyboardHeight - statusBarHeight;
 				if (infoHeightNeed > infoHeightMeausure)
 				{
 					root.LayoutParameters.Height = (int)infoHeightNeed;

@@ -35,7 +35,7 @@ namespace Frontend.Helpers
                 int position = parent.GetChildAdapterPosition(view);
                 var gridLayoutManager = parent.GetLayoutManager() as GridLayoutManager;
 
-                int spanSize = gridLayoutManager.GetSpanSizeLookup().GetSpanIndex(position, (int)gridLayoutManager.SpanCount);
+                int spanSize = gridLayoutManager.GetSpanSizeLookup().GetSpanIndex(position, gridLayoutManager.SpanCount);
 
                 if (spanSize == 0)
                 {
