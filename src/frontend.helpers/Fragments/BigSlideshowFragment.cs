@@ -39,8 +39,7 @@ namespace Frontend.Fragments
 			var resourceformat = (float)resourceHeight / resourceWidth;
 			var widthScreen = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx();
 			var heightScreen = resourceformat * widthScreen;
-			var slideSize = new System.Collections.Generic.KeyValuePair<int, int>(widthScreen, (int)heightScreen);
-			return slideSize;
+			return new System.Collections.Generic.KeyValuePair<int, int>(widthScreen, (int)heightScreen);
 		}
 	}
 }

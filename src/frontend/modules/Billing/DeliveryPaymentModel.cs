@@ -33,8 +33,7 @@ namespace TorriDor
         public async System.Threading.Tasks.Task<bool> ExecuteTasksBeforePayment() {
             LpBackend.Instance.Frontend.ShowLoadingIndicator(I18N.PLEASE_WAIT);
 
-            var isOrderSendSuccess = await new SendDeliveryOrderTask().ExecuteTask();
-            return isOrderSendSuccess;
+            return await new SendDeliveryOrderTask().ExecuteTask();
         }
 
         public async System.Threading.Tasks.Task<bool> ExecuteTasksAfterPayment() {

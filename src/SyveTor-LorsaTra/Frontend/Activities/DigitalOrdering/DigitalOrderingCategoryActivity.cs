@@ -44,8 +44,7 @@ namespace Frontend.Activities.DigitalOrdering
 			protected override IList<AdapterItem> GetAdapterItemList ()
 			{
 				var list = _category?.GetPositionsViews ();
-				var elements = ConvertToAdapterItems (list);
-				return elements;
+				return ConvertToAdapterItems (list);
 			}
 
 			public override ApplicationScreenType GetScreenType ()

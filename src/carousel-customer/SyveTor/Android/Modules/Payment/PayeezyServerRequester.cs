@@ -77,10 +77,9 @@ namespace TorriDor
         {
             HttpStatusCode status;
             string content;
-            var method2 = method;
             var restRequest = new RestRequest
             {
-                Method = method2
+                Method = method
             };
             restRequest.Parameters.Clear();
             var restClient = new RestClient

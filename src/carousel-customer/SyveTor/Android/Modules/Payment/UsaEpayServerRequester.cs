@@ -82,10 +82,9 @@ namespace TorriDor
         {
             HttpStatusCode status;
             string content;
-            var method2 = Method.POST;
             var restRequest = new RestRequest
             {
-                Method = method2
+                Method = Method.POST
             };
             restRequest.Parameters.Clear();
             var restClient = new RestClient
@@ -107,8 +106,7 @@ namespace TorriDor
             var pin = gateInfo.Pin;
             var sourceKey = gateInfo.SourceKey;
             var pinHash = GenerateHash(sourceKey + _seed + pin);
-            var token = String.Format(@"<Token xsi:type=""ns1:ueSecurityToken""><ClientIP xsi:type=""xsd:string""></ClientIP><PinHash xsi:type=""ns1:ueHash""><HashValue xsi:type=""xsd:string"">{0}</HashValue><Seed xsi:type=""xsd:string"">{1}</Seed><Type xsi:type=""xsd:string"">md5</Type></PinHash><SourceKey xsi:type=""xsd:string"">{2}</SourceKey></Token>", pinHash, _seed, sourceKey);
-            return token;
+            return String.Format(@"<Token xsi:type=""ns1:ueSecurityToken""><ClientIP xsi:type=""xsd:string""></ClientIP><PinHash xsi:type=""ns1:ueHash""><HashValue xsi:type=""xsd:string"">{0}</HashValue><Seed xsi:type=""xsd:string"">{1}</Seed><Type xsi:type=""xsd:string"">md5</Type></PinHash><SourceKey xsi:type=""xsd:string"">{2}</SourceKey></Token>", pinHash, _seed, sourceKey);
         }
 
         private static string AddCustomerRequest()

@@ -404,8 +404,7 @@ namespace TorriDor
 				return false;
 			}
 
-            var needUpdateMenu = await PaymentModule.Instance.OnClickedCheckoutButton(CurrentOrder);
-            return needUpdateMenu;
+            return await PaymentModule.Instance.OnClickedCheckoutButton(CurrentOrder);
         }
 	}
 }
