@@ -118,9 +118,9 @@ namespace Modules.Feedback
             otherOutlets.AddRange(listWithoutFilter.Where(outlet => outlet.Address.Contains(lowerCaseFirstChar)));
 
             var all = new List<Outlet>();
-            all.AddRange(startIndexOutlets.OrderBy(district => district.Name));
-            all.AddRange(containOutlets.OrderBy(district => district.Name));
-            all.AddRange(otherOutlets.OrderBy(district => district.Name));
+            all.AddRange(startIndexOutlets.OrderBy(outlet => outlet.Name));
+            all.AddRange(containOutlets.OrderBy(outlet => outlet.Name));
+            all.AddRange(otherOutlets.OrderBy(outlet => outlet.Name));
 
             return all;
         }

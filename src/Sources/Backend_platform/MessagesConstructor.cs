@@ -505,12 +505,12 @@ namespace TorriDor
 		/// </summary>
 		public static void CreateSelectLanguageMessage(string text, List<Language> languages, string positiveButtonText, string negativeButtonText, Action negativeButtonClick)
 		{
-			var wheelItems = languages.Select(city => city.Name).ToList();
-			var defaultValueCity = languages.FirstOrDefault(city => city.Id == Engine.Instance.Model.SelectedLanguageId);
+			var wheelItems = languages.Select(language => language.Name).ToList();
+			var defaultLanguage = languages.FirstOrDefault(language => language.Id == Engine.Instance.Model.SelectedLanguageId);
 			var selectedIndex = 0;
-			if (defaultValueCity != null)
+			if (defaultLanguage != null)
 			{
-				selectedIndex = wheelItems.IndexOf(defaultValueCity.Name);
+				selectedIndex = wheelItems.IndexOf(defaultLanguage.Name);
 			}
 
 			var plainSelectorMessage = new PlainSelectorMessage(
@@ -629,17 +629,17 @@ namespace TorriDor
 		/// </summary>
 		public static List<District> GetSortedDistricts(List<District> districts)
 		{
-			var list1 = new List<District>();
-			list1.AddRange(districts.Where(district => !district.IsFeaturedDistrict()));
-			list1 = list1.OrderBy(district => district.Name).ToList();
+			var regularDistricts = new List<District>();
+			regularDistricts.AddRange(districts.Where(district => !district.IsFeaturedDistrict()));
+			regularDistricts = regularDistricts.OrderBy(district => district.Name).ToList();
 
-			var list2 = new List<District>();
-			list2.AddRange(districts.Where(district => district.IsFeaturedDistrict()));
-			list2.Sort(District.PriorityComparator);
+			var featuredDistricts = new List<District>();
+			featuredDistricts.AddRange(districts.Where(district => district.IsFeaturedDistrict()));
+			featuredDistricts.Sort(District.PriorityComparator);
 
 			var result = new List<District>();
-			result.AddRange(list2);
-			result.AddRange(list1);
+			result.AddRange(featuredDistricts);
+			result.AddRange(regularDistricts);
 			return result;
 		}
 		/// <summary>

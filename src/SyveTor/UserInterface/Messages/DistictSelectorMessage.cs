@@ -25,9 +25,9 @@ namespace TorriDor
                 LpLogger.LOG_I("Selected district is: " + answer);
                 var distrId = -1;
 
-                foreach (var city in districts.Where(city => city.Name == answer))
+                foreach (var district in districts.Where(district => district.Name == answer))
                 {
-                    distrId = city.Id;
+                    distrId = district.Id;
                     break;
                 }
 
@@ -43,16 +43,16 @@ namespace TorriDor
 
         public List<District> GetSortedDistricts()
         {
-            List<District> list = new List<District>();
-            list.AddRange(Districts.Where(district => !district.IsFeaturedDistrict()));
-            list = list.OrderBy(district => district.Name).ToList();
-            List<District> list2 = new List<District>();
-            list2.AddRange(Districts.Where(district => district.IsFeaturedDistrict()));
-            list2.Sort(District.PriorityComparator);
-            List<District> list3 = new List<District>();
-            list3.AddRange(list2);
-            list3.AddRange(list);
-            return list3;
+            List<District> regularDistricts = new List<District>();
+            regularDistricts.AddRange(Districts.Where(district => !district.IsFeaturedDistrict()));
+            regularDistricts = regularDistricts.OrderBy(district => district.Name).ToList();
+            List<District> featuredDistricts = new List<District>();
+            featuredDistricts.AddRange(Districts.Where(district => district.IsFeaturedDistrict()));
+            featuredDistricts.Sort(District.PriorityComparator);
+            List<District> sortedDistricts = new List<District>();
+            sortedDistricts.AddRange(featuredDistricts);
+            sortedDistricts.AddRange(regularDistricts);
+            return sortedDistricts;
         }
 
         public override IMessage InitFrontendMessage()
