@@ -31,14 +31,13 @@ namespace Modules.GiftCertificates
             arg.PutBoolean(LpKeyboardInputButton, showInputButton);
             arg.PutBoolean(LpKeyboardVariableTextSize, false);
 
-            var fragment = new AddGiftCertificateFragment {Arguments = arg, ShowsDialog = false};
-            return fragment;
+            return new AddGiftCertificateFragment {Arguments = arg, ShowsDialog = false};
         }
 
         public override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            MaxLength = 14;
+            MaxLength = GiftCertificatesModule.Pattern.Length;
             DefaultValueNum = "";
             _code = "";
         }
@@ -84,14 +83,14 @@ namespace Modules.GiftCertificates
         private void UpdateCodeInTextView()
         {
             int digitCount = _code.Length;
-            int zeroCount = "XXXX-XXXX-XXXX".Length - _code.Length;
-            var formattedPrice = "XXXX-XXXX-XXXX".Substring(digitCount, zeroCount);
+            int placeholderCount = GiftCertificatesModule.Pattern.Length - _code.Length;
+            var placeholder = GiftCertificatesModule.Pattern.Substring(digitCount, placeholderCount);
 
-            var result = new SpannableStringBuilder(_code + formattedPrice);
-            var darkGreenColor = new Android.Graphics.Color(ContextCompat.GetColor(Context, Resource.Color.LPInputDarkGrayColor));
+            var result = new SpannableStringBuilder(_code + placeholder);
+            var darkGrayColor = new Android.Graphics.Color(ContextCompat.GetColor(Context, Resource.Color.LPInputDarkGrayColor));
 
-            result.SetSpan(new ForegroundColorSpan(darkGreenColor),
-                digitCount, digitCount + zeroCount, SpanTypes.ExclusiveExclusive);
+            result.SetSpan(new ForegroundColorSpan(darkGrayColor),
+                digitCount, digitCount + placeholderCount, SpanTypes.ExclusiveExclusive);
 
             InputView.SetText(result, TextView.BufferType.Normal);
 
