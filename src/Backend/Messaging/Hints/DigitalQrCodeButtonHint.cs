@@ -14,9 +14,9 @@ namespace TorriDor
 
         public override void SetupConditions()
         {
-            Func<Tuple<bool, string>> c0 = () => new Tuple<bool, string>(!Engine.Instance.Model.WasDigitalCodeHintShown, "Hint was already shown");
-            Func<Tuple<bool, string>> c1 = CreateScreenCondition(ApplicationScreenType.BonusCardValidationScreen);
-            SetExtraConditionsToCheckIfMessageCanBeShown(new[] { c0, c1 });
+            Func<Tuple<bool, string>> notShownYet = () => new Tuple<bool, string>(!Engine.Instance.Model.WasDigitalCodeHintShown, "Hint was already shown");
+            Func<Tuple<bool, string>> onBonusCardValidationScreen = CreateScreenCondition(ApplicationScreenType.BonusCardValidationScreen);
+            SetExtraConditionsToCheckIfMessageCanBeShown(new[] { notShownYet, onBonusCardValidationScreen });
         }
     }
 }

@@ -9,7 +9,7 @@ namespace TorriDor
 {
     public class ValidateBonusCardHint : HintMessage
     {
-        public ValidateBonusCardHint() : base(Engine.Instance.Model.PartnerInfo.Hints.FirstOrDefault(hint1 => hint1.Type == HintType.SumScreenHowToUseBonusCard))
+        public ValidateBonusCardHint() : base(Engine.Instance.Model.PartnerInfo.Hints.FirstOrDefault(hint => hint.Type == HintType.SumScreenHowToUseBonusCard))
         {
         }
 
@@ -18,17 +18,17 @@ namespace TorriDor
             long millisLeftBeforeAgainPossibleToShow = LpDateTime.DateTimeTotalMillis(LpDateTime.Now) -
                 Engine.Instance.Model.HintUseBonusCardComixShownTimestamp;
             bool isHintWasShownInLast30Min = millisLeftBeforeAgainPossibleToShow < 30 * 60 * 1000;
-            Func<Tuple<bool, string>> c0 = () => new Tuple<bool, string>(!isHintWasShownInLast30Min, "Hint was already shown");
+            Func<Tuple<bool, string>> notShownInLast30Min = () => new Tuple<bool, string>(!isHintWasShownInLast30Min, "Hint was already shown");
 
 
-            Func<Tuple<bool, string>> c1 = () =>
+            Func<Tuple<bool, string>> bonusCardNotValidated = () =>
                 new Tuple<bool, string>(!Engine.Instance.Model.UserValidatedBonusCard, "User has already validated bonuscard");
 
-            Func<Tuple<bool, string>> c2 =
+            Func<Tuple<bool, string>> remoteValidationInactive =
                 () => new Tuple<bool, string>(!Engine.Instance.Model.IsFeatureActive("remote-validation"), "Remote validation is active");
-            Func<Tuple<bool, string>> c3 =
+            Func<Tuple<bool, string>> onSumInputScreen =
                 CreateScreenCondition(ApplicationScreenType.SumInputScreen);
-            SetExtraConditionsToCheckIfMessageCanBeShown(new[] { c0, c1, c2, c3 });
+            SetExtraConditionsToCheckIfMessageCanBeShown(new[] { notShownInLast30Min, bonusCardNotValidated, remoteValidationInactive, onSumInputScreen });
         }
 
     }
