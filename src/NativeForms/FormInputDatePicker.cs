@@ -122,9 +122,9 @@ namespace Modules.NativeForms
                     maxDate.Day, 1930, false);
             }
 
-            fragment.ValueSet += (sender1, dateTime1) =>
+            fragment.ValueSet += (picker, pickedDate) =>
             {
-                DateTimeToEditText(dateTime1);
+                DateTimeToEditText(pickedDate);
 
                 View nextView = this.FocusSearch(FocusSearchDirection.Down);
                 nextView?.RequestFocus();

@@ -84,9 +84,9 @@ namespace Modules.NativeForms
             }
 
             var fragment = AdvancedTimePickerFragment.NewInstance(initHour, initMinute, _isAmPm, 0, 0, 23, 59);
-            fragment.ValueSet += (sender1, args1) =>
+            fragment.ValueSet += (picker, valueSetArgs) =>
             {
-                SetTimeSpan(args1.TimeSpanSet);
+                SetTimeSpan(valueSetArgs.TimeSpanSet);
 
                 View nextView = this.FocusSearch(FocusSearchDirection.Down);
                 if (nextView != null)

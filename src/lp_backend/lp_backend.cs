@@ -215,7 +215,7 @@ namespace BackendLibrary
             if (count > item.OrderCount)
                 Engine.Instance.Analytics.CUSTOM_EVENT("POSITION_WAS_ADDED", new AnalyticsOption("", ""), new AnalyticsOption("id", item.Id));
             item.OrderCount = count;
-            AbstractCard cardFromMenu = GetMenuCategory(item.SectionId).Cards.FirstOrDefault(item2 => item2.Id == menuItemId);
+            AbstractCard cardFromMenu = GetMenuCategory(item.SectionId).Cards.FirstOrDefault(card => card.Id == menuItemId);
             if (cardFromMenu != null)
               (cardFromMenu as MenuCard).OrderCount = count;
             ShowDeliveryCartIfNeeded();
@@ -234,7 +234,7 @@ namespace BackendLibrary
 
             MenuCard item = GetMenuItem(menuItemId);
             item.OrderCount = 0;
-            AbstractCard cardFromMenu = GetMenuCategory(item.SectionId).Cards.FirstOrDefault(item2 => item2.Id == menuItemId);
+            AbstractCard cardFromMenu = GetMenuCategory(item.SectionId).Cards.FirstOrDefault(card => card.Id == menuItemId);
             if (cardFromMenu != null)
                 (cardFromMenu as MenuCard).OrderCount = 0;
             Frontend.UpdateCartListOnDeliveryCartScreen();

@@ -89,11 +89,11 @@ namespace Modules.Feedback
 
             var notThisTimeButton = view.FindViewById<TextView>(Resource.Id.not_this_time_button);
             notThisTimeButton.Text = I18N.LEAVE_FEEDBACK_NOT_THIS_TIME.ToUpper();
-            notThisTimeButton.Click += (sender, args1) => { CloseFragment(); };
+            notThisTimeButton.Click += (sender, args) => { CloseFragment(); };
 
             var hintText = view.FindViewById<TextView>(Resource.Id.hint_text);
             var userRating = view.FindViewById<CustomRatingLayout>(Resource.Id.user_rating_layout);
-            userRating.RatingBarChange += (sender, args1) =>
+            userRating.RatingBarChange += (sender, args) =>
             {
                 if (userRating.Rating == 0)
                 {
@@ -122,7 +122,7 @@ namespace Modules.Feedback
             var iconFont = FontsLoader.LoadTypeface(_mapButton.Context, "icon_fonts.ttf");
             _mapButton.SetTypeface(iconFont, TypefaceStyle.Normal);
             _mapButton.Text = "!";
-            _mapButton.Click += (sender, args1) =>
+            _mapButton.Click += (sender, args) =>
             {
                 if (string.IsNullOrWhiteSpace(_feedbackOutletText.Text))
                 {
@@ -137,7 +137,7 @@ namespace Modules.Feedback
                 }
             };
 
-            _feedbackOutletText.Click += (sender, args1) => { ShowOutletsListView(); };
+            _feedbackOutletText.Click += (sender, args) => { ShowOutletsListView(); };
 
             var feedbackOutletLayoutBottomLine = view.FindViewById<View>(Resource.Id.feedback_outlet_text_layout_bottom_line);
             var outlets = LpBackend.Instance.Outlets;

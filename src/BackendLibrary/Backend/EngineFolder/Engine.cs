@@ -787,7 +787,7 @@ namespace BackendLibrary.Backend.EngineFolder
         {
             lock (Model.Lock)
             {
-                ScheduleHighPriorityLoadLpImages(Instance.Model.ShownCards.Where(arg1 => arg1 is Present).Select(card => card.PreviewImage).ToList());
+                ScheduleHighPriorityLoadLpImages(Instance.Model.ShownCards.Where(card => card is Present).Select(card => card.PreviewImage).ToList());
             }
         }
 

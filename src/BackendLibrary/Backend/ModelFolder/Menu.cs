@@ -490,12 +490,12 @@ namespace BackendLibrary.Backend.ModelFolder
                 DeliveryQuestions = questions;
             }
             else if (questions.Select(question =>
-                    currentQuestions.FirstOrDefault(question1 =>
-                        question1.Id == question.Id &&
-                        question1.Required == question.Required &&
-                        question1.Type == question.Type &&
-                        question1.Title == question.Title &&
-                        question1.Priority == question.Priority))
+                    currentQuestions.FirstOrDefault(currentQuestion =>
+                        currentQuestion.Id == question.Id &&
+                        currentQuestion.Required == question.Required &&
+                        currentQuestion.Type == question.Type &&
+                        currentQuestion.Title == question.Title &&
+                        currentQuestion.Priority == question.Priority))
                 .Any(currentQuestion => currentQuestion == null))
             {
                 DeliveryQuestions = questions;
@@ -510,12 +510,12 @@ namespace BackendLibrary.Backend.ModelFolder
                 PickUpFormQuestions = questions;
             }
             else if (questions.Select(question =>
-                    currentQuestions.FirstOrDefault(question1 =>
-                        question1.Id == question.Id &&
-                        question1.Required == question.Required &&
-                        question1.Type == question.Type &&
-                        question1.Title == question.Title &&
-                        question1.Priority == question.Priority))
+                    currentQuestions.FirstOrDefault(currentQuestion =>
+                        currentQuestion.Id == question.Id &&
+                        currentQuestion.Required == question.Required &&
+                        currentQuestion.Type == question.Type &&
+                        currentQuestion.Title == question.Title &&
+                        currentQuestion.Priority == question.Priority))
                 .Any(currentQuestion => currentQuestion == null))
             {
                 PickUpFormQuestions = questions;

@@ -74,7 +74,7 @@ namespace Frontend.Fragments
 
 			if(!_message.IsFirstLaunchMessage) 
 			{
-				District district = _message.Districts.FirstOrDefault(district2 => (district2.Id == Engine.Instance.Model.SelectedCityId));
+				District district = _message.Districts.FirstOrDefault(candidate => (candidate.Id == Engine.Instance.Model.SelectedCityId));
 				if (district != null) 
 				{
 					UpdateAutoDetectionCityText(district.Name);

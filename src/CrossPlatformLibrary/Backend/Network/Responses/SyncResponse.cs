@@ -387,7 +387,7 @@ namespace BackendLibrary.Backend.Network.Responses
                     }
                     if (networkString == "instagram")
                     {
-                        Engine.Instance.Model.InstagramLikes.RemoveAll(like1 => like1.CardId == cardId);
+                        Engine.Instance.Model.InstagramLikes.RemoveAll(like => like.CardId == cardId);
                     }
                     if (networkString == "tripadvisor")
                     {

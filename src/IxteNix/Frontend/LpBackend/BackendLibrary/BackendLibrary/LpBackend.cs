@@ -518,7 +518,7 @@ namespace BackendLibrary
 					var enteredAnswer = proxy.GetAnswer();
 					proxy.GetField().EnteredAnswer = enteredAnswer;
 				}
-				Engine.Instance.Model.Forms.RemoveAll(form1 => form1.Id == form.Id);
+				Engine.Instance.Model.Forms.RemoveAll(cachedForm => cachedForm.Id == form.Id);
 				Engine.Instance.Model.Forms.Add(form);
 				Engine.ScheduleSaveModelImmediately();
 

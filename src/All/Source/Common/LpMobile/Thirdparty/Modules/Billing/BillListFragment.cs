@@ -166,7 +166,7 @@ namespace Modules.Billing
             {
                 var tab = sender as View;
                 var id = Convert.ToInt32(tab.GetTag(Resource.Id.bill_id));
-                var bill = LpBackend.Instance.Billing.Bills.FirstOrDefault(bill1 => bill1.Id == id);
+                var bill = LpBackend.Instance.Billing.Bills.FirstOrDefault(candidate => candidate.Id == id);
 
                 LpBackend.Instance.OnClickedPayButtonOnBillScreen(bill);
             }

@@ -96,7 +96,7 @@ namespace BackendLibrary.Backend.ModelFolder
                 {
                     return MainScreenElementType.BillCardElement;
                 }
-                var section = new List<Section>(Engine.Instance.Model.Sections).FirstOrDefault(section1 => section1.Id == SectionId);
+                var section = new List<Section>(Engine.Instance.Model.Sections).FirstOrDefault(candidate => candidate.Id == SectionId);
                 if (section == null) return MainScreenElementType.Default;
                 if (section.Cards.Count == 1)
                 {
