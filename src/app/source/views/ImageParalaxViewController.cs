@@ -121,8 +121,8 @@ namespace Frontend.Activities.Viewhelpers
             var arrayDrawable = new LayerDrawable(new Drawable[] { paintDrawable, transparentColorDrawable });
             //Библиотека android v22.1.0 имеет баг. В случае если в XML указан background, то при переопределении background через setter результат сетьера игнорируется.
             Toolbar.SetBackground(arrayDrawable);
-            var transparentColorDrawable2 = new ColorDrawable(transparent);
-            StubStatusBar.SetBackground(transparentColorDrawable2);
+            var statusBarColorDrawable = new ColorDrawable(transparent);
+            StubStatusBar.SetBackground(statusBarColorDrawable);
 
             if ((int)Build.VERSION.SdkInt >= 14)
             {
@@ -132,7 +132,7 @@ namespace Frontend.Activities.Viewhelpers
                 var animatorList = new System.Collections.Generic.List<ValueAnimator>()
                 {
                     new DrawableAlphaAnimator(transparentColorDrawable),
-                    new DrawableAlphaAnimator(transparentColorDrawable2),
+                    new DrawableAlphaAnimator(statusBarColorDrawable),
                 };
 
                 if (startTextColor != endTextColor)

@@ -135,8 +135,8 @@ namespace BackendLibrary.Backend.TasksFolder
                     LpBackend.Instance.Frontend.UpdatePreviewImage(card);
                     break;
                 case LPImageType.CardImage:
-                    var c = Engine.Instance.Model.GetCard(image.ObjectId);
-                    LpBackend.Instance.Frontend.OnCouponImageLoaded(c);
+                    var couponCard = Engine.Instance.Model.GetCard(image.ObjectId);
+                    LpBackend.Instance.Frontend.OnCouponImageLoaded(couponCard);
                     break;
                 case LPImageType.ParentSection:
                     LpBackend.Instance.Frontend.UpdateMainScreen();
@@ -158,20 +158,20 @@ namespace BackendLibrary.Backend.TasksFolder
                     LpBackend.Instance.Frontend.UpdateDOPositionPreviewImage(doPosition as DOMenuPosition);
                     break;
                 case LPImageType.MenuItemImagePreview:
-                    var cardItem = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
-                    LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(cardItem);
+                    var menuItemForPreview = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
+                    LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(menuItemForPreview);
                     break;
                 case LPImageType.MenuItemImageBig:
-                    var cardItem3 = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
-                    LpBackend.Instance.Frontend.UpdateMenuItemBigImage(cardItem3);
+                    var menuItemForBigImage = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
+                    LpBackend.Instance.Frontend.UpdateMenuItemBigImage(menuItemForBigImage);
                     break;
                 case LPImageType.MenuCardPreview:
-                    var cardItem2 = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
-                    LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(cardItem2);
+                    var menuCardForPreview = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
+                    LpBackend.Instance.Frontend.UpdateMenuItemPreviewImage(menuCardForPreview);
                     break;
                 case LPImageType.MenuCardBig:
-                    var cardItem4 = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
-                    LpBackend.Instance.Frontend.UpdateMenuItemBigImage(cardItem4);
+                    var menuCardForBigImage = Engine.Instance.Model.Menu.FindMenuItemById(image.ObjectId);
+                    LpBackend.Instance.Frontend.UpdateMenuItemBigImage(menuCardForBigImage);
                     break;
                 case LPImageType.GiftCertificateImage:
                     var giftCertificate = Engine.Instance.Model.GiftCertificateImages.FirstOrDefault(certificateImage => certificateImage.Id == image.ObjectId);

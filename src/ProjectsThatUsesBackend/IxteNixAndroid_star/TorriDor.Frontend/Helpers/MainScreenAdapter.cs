@@ -120,8 +120,8 @@ namespace Frontend.Helpers
                     ViewCompat.SetNestedScrollingEnabled(recyclerView, false);
 
                     // Set LayoutManager and Adapter
-                    var adapter2 = new SmallSlideShowMainScreenAdapter(BitmapCache);
-                    recyclerView.SetAdapter(adapter2);
+                    var smallSlideShowAdapter = new SmallSlideShowMainScreenAdapter(BitmapCache);
+                    recyclerView.SetAdapter(smallSlideShowAdapter);
                     recyclerView.SetLayoutManager(new LinearLayoutManager(recyclerView.Context, LinearLayoutManager.Horizontal, false));
 
                     // Set Page Indicator
@@ -137,10 +137,10 @@ namespace Frontend.Helpers
 
                     // Resize slider height
                     var displayWidth = LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx();
-                    var height1 = (int)(0.6666667f * displayWidth);
-                    var layoutParams2 = recyclerView.LayoutParameters;
-                    layoutParams2.Height = height1;
-                    layoutParams2.Width = displayWidth;
+                    var sliderHeight = (int)(0.6666667f * displayWidth);
+                    var sliderLayoutParams = recyclerView.LayoutParameters;
+                    sliderLayoutParams.Height = sliderHeight;
+                    sliderLayoutParams.Width = displayWidth;
                     
                     break;
             }

@@ -222,23 +222,23 @@ namespace TorriDor
                         List<DOModifier> modifiersForComparisonAndSorting = modifierList.Value;
                         modifiersForComparisonAndSorting.Sort((x, y) => DOModifier.PriorityComparatorPrice(groupModifier, x, y));
 
-                        var t1 = decimal.Zero;
+                        var modifiersPrice = decimal.Zero;
                         DOGroupModifierSetting.FreeTypes freeType = groupModifier.FreeType(Position);
                         for (int i = 0; i < modifiersForComparisonAndSorting.Count; i++)
                         {
                             DOModifier modifier = modifiersForComparisonAndSorting[i];
                             if (freeType == DOGroupModifierSetting.FreeTypes.Quantity && i <= groupModifier.FreeQuantity(Position) - 1)
                                 continue;
-                            t1 += modifier.Price;
+                            modifiersPrice += modifier.Price;
                         }
 
                         if (freeType == DOGroupModifierSetting.FreeTypes.Price)
                         {
-                            t1 = t1 - groupModifier.FreePrice(Position);
-                            if (t1 < decimal.Zero)
-                                t1 = decimal.Zero;
+                            modifiersPrice = modifiersPrice - groupModifier.FreePrice(Position);
+                            if (modifiersPrice < decimal.Zero)
+                                modifiersPrice = decimal.Zero;
                         }
-                        basePrice += t1;
+                        basePrice += modifiersPrice;
                     }
                 }
                 return basePrice * Count ;

@@ -92,8 +92,8 @@ namespace Frontend.Fragments
 							bonus.Visibility = isBonus ? ViewStates.Visible : ViewStates.Gone;
 						}
 
-						var background1 = new Color(ContextCompat.GetColor(Context, Resource.Color.backgroundAdditional));
-						view.FindViewById(Resource.Id.divider_top).SetBackgroundColor(background1);
+						var dividerColor = new Color(ContextCompat.GetColor(Context, Resource.Color.backgroundAdditional));
+						view.FindViewById(Resource.Id.divider_top).SetBackgroundColor(dividerColor);
 						globalContainer.AddView(view);
 						LinearLayout.LayoutParams layoutParams =
 							(LinearLayout.LayoutParams)view.LayoutParameters;
