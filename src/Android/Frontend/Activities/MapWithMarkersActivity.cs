@@ -193,7 +193,7 @@ namespace Frontend.Activities
 
             int delta = (int)(_mapFragment.View.Height * 1f / 3f);
             int _top = _clickedMarkerPoint.Y - delta;
-            CameraUpdate movement = CameraUpdateFactory.ScrollBy(_clickedMarkerPoint.X - _mapFragment.View.Width/2, (float)_top);
+            CameraUpdate movement = CameraUpdateFactory.ScrollBy(_clickedMarkerPoint.X - _mapFragment.View.Width/2, _top);
             _map.AnimateCamera(movement);
 
             _navigationButtons.SetButtons(I18N.CLOSE, (sender, args) =>
@@ -201,8 +201,8 @@ namespace Frontend.Activities
                 FindViewById<View>(Resource.Id.MarkerPopup).Visibility = ViewStates.Gone;
                 _navigationButtons.Visibility = ViewStates.Gone;
 
-                CameraUpdate movement2 = CameraUpdateFactory.ScrollBy(0.0f, (float)(-1*delta));
-                _map.AnimateCamera(movement2);
+                CameraUpdate returnMovement = CameraUpdateFactory.ScrollBy(0.0f, (float)(-1*delta));
+                _map.AnimateCamera(returnMovement);
             }, I18N.GET_DIRECTIONS, DoNavigate);
 
 
