@@ -5,7 +5,6 @@ using Android.Widget;
 using BackendLibrary.LogFolder;
 using TorriDor;
 using Java.Lang;
-using Jlr = Java.Lang.Runtime;
 using Math = System.Math;
 using Android.Util;
 using Android.Graphics;
@@ -61,7 +60,7 @@ namespace Frontend.Helpers
             ItemViewTypes = itemViewTypes;
             ElementsPackId = elementsPackId;
 
-            var maxMemory = (int) (Jlr.GetRuntime().MaxMemory() / 1024);
+            var maxMemory = (int) (Java.Lang.Runtime.GetRuntime().MaxMemory() / 1024);
             var cacheSize = maxMemory / 5;
             BitmapCache = new FastBitmapCache(cacheSize);
 
