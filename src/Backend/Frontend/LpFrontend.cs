@@ -517,9 +517,9 @@ namespace Frontend
         public void ShowSlideshowScreen()
         {
             var slidesCount = 0;
-            int[] ys = {2130837764, 2130837765, 2130837766, 2130837767, 2130837768, 2130837769};
-            foreach (var y in ys)
-                if (ContextCompat.GetDrawable(Android.App.Application.Context, y) is BitmapDrawable drawable &&
+            int[] slideIds = {Resource.Drawable.slide_1, Resource.Drawable.slide_2, Resource.Drawable.slide_3, Resource.Drawable.slide_4, Resource.Drawable.slide_5, Resource.Drawable.slide_6};
+            foreach (var slideId in slideIds)
+                if (ContextCompat.GetDrawable(Android.App.Application.Context, slideId) is BitmapDrawable drawable &&
                     drawable.Bitmap.Height > 2)
                     slidesCount++;
             

@@ -14,7 +14,7 @@ namespace Frontend.Fragments
     /// </summary>
     public class SlideshowFragment : Fragment
     {
-        private static readonly int[] SlideDrawables = { 2130837764, 2130837765, 2130837766, 2130837767, 2130837768, 2130837769 };
+        private static readonly int[] SlideDrawables = { Resource.Drawable.slide_1, Resource.Drawable.slide_2, Resource.Drawable.slide_3, Resource.Drawable.slide_4, Resource.Drawable.slide_5, Resource.Drawable.slide_6 };
 
         public SlideshowFragment()
         {
