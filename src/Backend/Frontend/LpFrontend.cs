@@ -829,7 +829,7 @@ namespace Frontend
         {
             GcmRegistrationIntentService.DeleteToken(Context);
             SharedPreference.GetInstance(Context).ClearAll();
-            if ((int)Build.VERSION.SdkInt >= 15)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwichMr1)
             {
                 LoginManager.Instance.LogOut();
             }
@@ -1436,7 +1436,7 @@ namespace Frontend
             bool geofencePermissionShowed = SharedPreference.GetInstance(Context).ShowedGeofenceRequest;
             bool isGrantedLocationPermission = (ContextCompat.CheckSelfPermission(Context, Manifest.Permission.AccessFineLocation) == Permission.Granted);
             bool isGeofenceEnable = LpBackend.Instance.IsGeofencingEnabled();
-            bool isAndroidM = (int) Build.VERSION.SdkInt >= 23;
+            bool isAndroidM = Build.VERSION.SdkInt >= BuildVersionCodes.M;
         }
 
         public void CheckDeviceAutoStartSettings()

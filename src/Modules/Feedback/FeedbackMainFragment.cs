@@ -255,7 +255,7 @@ namespace Modules.Feedback
 
         private void SwitchFromHalfViewToFull()
         {
-            if ((int) Build.VERSION.SdkInt >= 14)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
             {
                 var animation = ValueAnimator.OfInt(_animatingView.Height, _usableScreenHeight - Activity.GetActionBarHeightPx())
                     .SetDuration(250);
@@ -285,7 +285,7 @@ namespace Modules.Feedback
 
         private void CloseFragment()
         {
-            if ((int) Build.VERSION.SdkInt >= 16)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.JellyBean)
             {
                 _animatingView.Animate()
                     .Y(_usableScreenHeight)
@@ -328,7 +328,7 @@ namespace Modules.Feedback
         private void OpenFullScreenFragment()
         {
             SetUpFullScreenLayoutParams();
-            if ((int) Build.VERSION.SdkInt >= 14)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
             {
                 _animatingView.SetY(_usableScreenHeight);
                 _animatingView.Invalidate();
@@ -347,7 +347,7 @@ namespace Modules.Feedback
                 ViewGroup.LayoutParams.WrapContent);
             animatingViewParams.AddRule(LayoutRules.AlignParentBottom);
             _animatingView.LayoutParameters = animatingViewParams;
-            if ((int) Build.VERSION.SdkInt >= 14)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
             {
                 var measureSpec = View.MeasureSpec.MakeMeasureSpec(LpBackend.Instance.PlatformConfiguration.GetScreenWidthPx(),
                     MeasureSpecMode.Exactly);

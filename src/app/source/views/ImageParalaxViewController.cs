@@ -124,7 +124,7 @@ namespace Frontend.Activities.Viewhelpers
             var statusBarColorDrawable = new ColorDrawable(transparent);
             StubStatusBar.SetBackground(statusBarColorDrawable);
 
-            if ((int)Build.VERSION.SdkInt >= 14)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.IceCreamSandwich)
             {
                 var startTextColor = ContextCompat.GetColor(Activity, Android.Resource.Color.White);
                 var endTextColor = ContextCompat.GetColor(Activity, Resource.Color.primary_text);
@@ -146,13 +146,13 @@ namespace Frontend.Activities.Viewhelpers
 
         public void SetupTransparentToolBar()
         {
-            if ((int)Build.VERSION.SdkInt >= 19)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
             {
                 var size = Activity.GetStatusBarSize();
                 StubStatusBar.LayoutParameters.Height = size;
                 StubStatusBar.Visibility = ViewStates.Visible;
                 ColoredStatusBar();
-                if ((int)Build.VERSION.SdkInt == 19)
+                if (Build.VERSION.SdkInt == BuildVersionCodes.Kitkat)
                 {
                     // app bar layout с выставленным android:fitsSystemWindows="false" должен иметь дополнительный отступ (высота status bar)
                     ((Toolbar.LayoutParameters) as ViewGroup.MarginLayoutParams).TopMargin = size;
@@ -182,7 +182,7 @@ namespace Frontend.Activities.Viewhelpers
         {
             var hiddenPart = AppBarLayoutBehavior.OverlapHeight;
             var toolbarHeight = Toolbar.LayoutParameters.Height;
-            int statusBarHeight = (int)Build.VERSION.SdkInt >= 21 ? Activity.GetStatusBarSize() : 0;
+            int statusBarHeight = Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop ? Activity.GetStatusBarSize() : 0;
             DescriptionContainer.SetPadding(DescriptionContainer.PaddingLeft, AppBarLayout.LayoutParameters.Height - statusBarHeight - toolbarHeight - hiddenPart, DescriptionContainer.PaddingRight, DescriptionContainer.PaddingBottom);
         }
 
