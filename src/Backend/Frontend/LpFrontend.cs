@@ -81,7 +81,7 @@ namespace Frontend
         
         public void UpdateMainScreen(bool forceUpdate = false)
         {
-            var message = new Message() {Arg1 = 102};
+            var message = new Message() {Arg1 = Consts.UpdateScreen};
 
             ((BaseActivity)Context).Handler.SendMessage(message);
         }
@@ -92,7 +92,7 @@ namespace Frontend
 
             var message = new Message()
             {
-                Arg1 = 103,
+                Arg1 = Consts.UpdatePreviewImage,
                 Arg2 = card.Id
             };
 
@@ -104,7 +104,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 107,
+                Arg1 = Consts.UpdateCategoryPreviewImage,
                 Arg2 = menuCategory.Id
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -114,7 +114,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 108,
+                Arg1 = Consts.UpdateItemPreviewImage,
                 Arg2 = menuItem.Id
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -124,7 +124,7 @@ namespace Frontend
         {
             var message = new Message
             {
-                Arg1 = 110,
+                Arg1 = Consts.UpdateItemImage,
                 Arg2 = menuItem.Id
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -134,7 +134,7 @@ namespace Frontend
         {
             Message message = new Message()
             {
-                Arg1 = 111
+                Arg1 = Consts.UpdateDeliveryCartScreen
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
         }
@@ -143,7 +143,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 100,
+                Arg1 = Consts.UpdateProgressBar,
                 Arg2 = percent
             };
             if (Context is BaseActivity)
@@ -154,7 +154,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 104,
+                Arg1 = Consts.UpdateCouponScreen,
                 Arg2 = card.Id
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -456,7 +456,7 @@ namespace Frontend
                     {
                         var message = new Message()
                         {
-                            Arg1 = 114,
+                            Arg1 = Consts.GooglePlayUserRecoverableError,
                             Arg2 = isAvailable
                         };
                         ((BaseActivity) Context).Handler.SendMessage(message);
@@ -790,8 +790,8 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 116,
-                Arg2 = 1,
+                Arg1 = Consts.SwitchValidationScreenType,
+                Arg2 = Consts.TypeDigitalCode,
                 Obj = new Java.Lang.String(code)
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -801,8 +801,8 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 116,
-                Arg2 = 2
+                Arg1 = Consts.SwitchValidationScreenType,
+                Arg2 = Consts.TypeQrCode
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
         }
@@ -997,7 +997,7 @@ namespace Frontend
             Message message = new Message();
             bundle.PutString("PROGRESS_DIALOG_TEXT", text);
             bundle.PutInt("PROGRESS_DIALOG_SCREEN_TYPE", (int)screenType);
-            message.Arg1 = 112;
+            message.Arg1 = Consts.ShowProgressCircle;
             message.Data = bundle;
             (Context as BaseActivity)?.Handler.SendMessage(message);
         }
@@ -1006,7 +1006,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 113
+                Arg1 = Consts.RemoveProgressCircle
             };
             if (Context is BaseActivity && ((BaseActivity)Context).Handler != null)
             {
@@ -1096,7 +1096,7 @@ namespace Frontend
         {
             var message = new Message()
             {
-                Arg1 = 109,
+                Arg1 = Consts.UpdateSubsectionPreviewImage,
                 Arg2 = section.Id
             };
             ((BaseActivity)Context).Handler.SendMessage(message);
@@ -1214,7 +1214,7 @@ namespace Frontend
             var bundle = new Bundle();
             var message = new Message()
             {
-                Arg1 = 117,
+                Arg1 = Consts.EditTextErrorHighlight,
             };
             bundle.PutString("ERROR_HIGHLIGHT_TEXT", error);
             bundle.PutInt("ERROR_HIGHLIGHT_TYPE", (int) type);
@@ -1509,7 +1509,7 @@ namespace Frontend
 
             var message = new Message()
             {
-                Arg1 = 118,
+                Arg1 = Consts.UpdateDOCategoryPreviewImage,
                 Arg2 = category.Id
             };
 
@@ -1523,7 +1523,7 @@ namespace Frontend
 
             var message = new Message()
             {
-                Arg1 = 119,
+                Arg1 = Consts.UpdateDOPositionPreviewImage,
                 Arg2 = position.Id
             };
 

@@ -226,7 +226,7 @@ namespace Frontend.Activities
                 updateType = bundle.GetInt("UPDATE_TYPE");
             }
 
-            if ((updateType != 102) && (updateType != 103))
+            if ((updateType != Consts.UpdateScreen) && (updateType != Consts.UpdatePreviewImage))
             {
                 return;
             }

@@ -264,13 +264,13 @@ namespace Frontend.Activities
 
                 if (cardId == _card.Id)
                 {
-                    if (updateType == 104 &&
+                    if (updateType == Consts.UpdateCouponScreen &&
                         _card.BigImage.IsLoaded())
                     {
                         _card = LpBackend.Instance.GetCard(_card.Id);
                         _views.SetImage(_card.BigImage);
                     }
-                    else if (updateType == 103 &&
+                    else if (updateType == Consts.UpdatePreviewImage &&
                              _card.PreviewImage.IsLoaded() &&
                              _intentPreviewImageUrl != _card.PreviewImage.ImageUrl)
                     {
