@@ -39,7 +39,7 @@ namespace Frontend.Activities.DigitalOrdering
         public Animator AnimatieBackground(View view)
         {
             Animator animator;
-            if ((int)Build.VERSION.SdkInt >= 21)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.Lollipop)
             {
                 animator = ViewAnimationUtils.CreateCircularReveal(view, _centrCircleX,
                     _centrCircleY, 0, _backgroundMaxHeight);
