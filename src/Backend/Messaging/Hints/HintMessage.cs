@@ -67,7 +67,7 @@ namespace TorriDor
                 case HintType.DigitalQrCodeButtonHint:
                     Hint oldHint =
                         Engine.Instance.Model.PartnerInfo.Hints.FirstOrDefault(
-                            hint1 => hint1.Type == HintType.DigitalQrCodeButtonHint);
+                            hint => hint.Type == HintType.DigitalQrCodeButtonHint);
                     if (oldHint != null)
                         Engine.Instance.Model.PartnerInfo.Hints.Remove(oldHint);
                     Engine.Instance.Model.PartnerInfo.Hints.Add(Hint);
