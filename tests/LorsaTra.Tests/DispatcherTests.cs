@@ -89,6 +89,21 @@ namespace LorsaTra.Tests
             finally { dispatcher.Stop(); }
         }
 
+        [Fact]
+        public void WorkerStoppedWhilePausedEnds()
+        {
+            TestApp.Reset();
+            var log = new List<string>();
+            var worker = new Worker(Worker.LpTaskType.Images);
+            worker.Start();
+            worker.Pause();
+            worker.AddTask(new Probe("last", log)); // run, then the worker waits on its pause
+            WaitFor(log, 1);
+            Thread.Sleep(100);
+            worker.Stop();
+            Assert.True(worker.Thread.Join(5000));
+        }
+
         // runs the task the way a started worker does (a stopping worker ignores failures)
         static List<string> RunFailing(string name, bool necessary, Exception failure)
         {
