@@ -163,6 +163,15 @@ namespace LorsaTra.Tests.Jobs
         }
 
         [Fact]
+        public void PersonalInfoAfterValidation_IsNotAskedAtFirstLaunch()
+        {
+            using var server = ServerWith(data => data.Descendants("question").First(q => (string)q.Attribute("meta") == "email").SetAttributeValue("when-show", "after-validation"));
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            Assert.Contains("MainScreenActivity", phone.Run("tap negative"));
+        }
+
+        [Fact]
         public void PersonalInfoAtFirstLaunch_WrongEmailIsRefused_RightOneIsSent()
         {
             using var server = ServerWith(data => data.Element("features").Add(new XElement("feature", new XAttribute("name", "enter-personal-info-at-first-launch"))));

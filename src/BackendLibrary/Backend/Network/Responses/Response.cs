@@ -77,10 +77,10 @@ namespace BackendLibrary.Backend.Network.Responses
                                 whenShow = WhenShow.FirstLaunch;
                                 break;
                             case "second-launch":
-                                whenShow = WhenShow.FirstLaunch;
+                                whenShow = WhenShow.SecondLaunch;
                                 break;
                             case "after-validation":
-                                whenShow = WhenShow.FirstLaunch;
+                                whenShow = WhenShow.AfterValidation;
                                 break;
                             default:
                                 whenShow = WhenShow.Default;
