@@ -333,7 +333,7 @@ namespace BackendLibrary
 								int enteredCode;
 								try
 								{
-									enteredCode = Convert.ToInt32(questions[questionIndex].EnteredAnswer);
+									enteredCode = Convert.ToInt32(questions[questionIndex].EnteredAnswer.Value);
 								}
 								catch
 								{

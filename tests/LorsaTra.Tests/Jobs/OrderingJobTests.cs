@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
+using System.Xml.Linq;
 using LpServer;
 using Xunit;
 using static LorsaTra.Tests.Jobs.JobScreens;
@@ -98,6 +99,34 @@ namespace LorsaTra.Tests.Jobs
             Assert.Equal("DELIVERY", order.ProcessType);
             Assert.Equal(180 + 50, order.Total);
             Assert.Equal("CACHE_COURIER", order.PaymentType); // the only method offered, shown on the checkout
+        }
+
+        [Fact]
+        public void Delivery_ZipCodeOfTheDeliveryArea_IsTakenOnTheNextOrder()
+        {
+            using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
+            server.State.Card(30).Element("digital-ordering-module").Remove();
+            var menu = server.State.Data.Element("menu");
+            menu.Element("delivery-questions").Add(XElement.Parse("<question id='302' type='edit-text' priority='2' meta='zip'><value-to-show>Zip</value-to-show></question>"));
+            menu.Add(XElement.Parse("<zip-codes><zip-code value='101000'/></zip-codes>"));
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            string main = phone.Run("tap negative");
+            for (int order = 0; order < 2; order++)
+            {
+                string s = phone.Run("tap main_screen_list " + Item(main, "Order ahead"));
+                phone.Run("tap sectionRecyclerView " + Item(s, "Muffin"));
+                phone.Run("tap items_add_to_cart_container");
+                phone.Run("back");
+                phone.Run("tap cart_bar");
+                phone.Run("tap bottomPanel");
+                phone.Run("type formEditText Tverskaya 5"); // the second time the saved answers are filled in
+                phone.Run("type formEditText#1 101000");
+                Assert.Contains("Order for 230 RUB?", phone.Run("tap BottomButton"));
+                phone.Run("tap positive");
+                phone.Run("tap \"Done\"");
+            }
+            Assert.Equal(2, server.State.Orders.Count);
         }
     }
 }
