@@ -170,6 +170,19 @@ namespace LorsaTra.Tests
             Assert.Equal(new DateTime(2026, 12, 10, 14, 15, 0), _do.CurrentOrder.AsapTime);
         }
 
+        [Fact]
+        public void LocalTimeKeepsTheDaylightSavingOffset()
+        {
+            var zone = new[] { "Europe/Berlin", "Australia/Sydney" }.Select(TimeZoneInfo.FindSystemTimeZoneById).First(z => z.IsDaylightSavingTime(DateTime.UtcNow));
+            var deviceZone = Java.Util.TimeZone.Default;
+            Java.Util.TimeZone.Default = Java.Util.TimeZone.GetTimeZone(zone.Id);
+            try
+            {
+                Assert.InRange((LpDateTime.Now - TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zone)).TotalMinutes, -1, 1);
+            }
+            finally { Java.Util.TimeZone.Default = deviceZone; }
+        }
+
         [Theory]
         [InlineData(0, "22:10", -1)]   // before the delay after opening
         [InlineData(0, "22:20", 190)]  // open: till 01:30 (02:00 less the stop before closing)

@@ -20,7 +20,7 @@ namespace BackendLibrary.Backend.EngineFolder
                 {
                     var nowMilliseconds = Java.Lang.JavaSystem.CurrentTimeMillis();
                     var timeZone = Java.Util.TimeZone.Default;
-                    nowMilliseconds += timeZone.RawOffset;
+                    nowMilliseconds += timeZone.GetOffset(nowMilliseconds);
                     var jan1970 = DateTime.SpecifyKind(new DateTime(1970, 1, 1), DateTimeKind.Utc);
                     return jan1970.AddMilliseconds(nowMilliseconds);
                 }
