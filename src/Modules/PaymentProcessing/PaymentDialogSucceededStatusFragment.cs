@@ -13,10 +13,13 @@ namespace Modules.PaymentProcessing
 {
     public class PaymentDialogSucceededStatusFragment : SafeDialogFragment
     {
-        public static PaymentDialogSucceededStatusFragment NewInstance(string message, bool success)
+        private System.Action _action;
+
+        public static PaymentDialogSucceededStatusFragment NewInstance(string message, bool success, System.Action action)
         {
 
             var fragment = new PaymentDialogSucceededStatusFragment();
+            fragment._action = action;
             var args = new Bundle();
 
             args.PutString("MESSAGE_TEXT", message);
@@ -59,7 +62,11 @@ namespace Modules.PaymentProcessing
 
             actionButtonsView.SetOneLongAccentButton(I18N.DONE, (sender, args) =>
                 {
-                    if (Arguments.GetBoolean("IS_SUCCEEDED", true))
+                    if (_action != null)
+                    {
+                        _action();
+                    }
+                    else if (Arguments.GetBoolean("IS_SUCCEEDED", true))
                     {
                         LpBackend.Instance.Frontend.ShowMainScreen();
                     }

@@ -103,7 +103,7 @@ namespace Modules.PaymentProcessing
                 return;
             }
 
-            PaymentDialogSucceededStatusFragment.NewInstance(message, success).ShowFragment();
+            PaymentDialogSucceededStatusFragment.NewInstance(message, success, action).ShowFragment();
         }
 
         public void ShowPaymentMethods(PaymentMethod lastMethod)
