@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Gms.Common;
@@ -26,7 +27,7 @@ namespace Modules.Feedback
     public class FeedbackMapFragment : Utils.SafeDialogFragment, GoogleApiClient.IConnectionCallbacks, GoogleApiClient.IOnConnectionFailedListener,
         IOnMapReadyCallback
     {
-        private readonly FeedbackMainFragment _parent;
+        private FeedbackMainFragment _parent;
         private GoogleApiClient _googleApiClient;
         private GoogleMap _map;
         private SupportMapFragment _mapFragment;
@@ -50,8 +51,13 @@ namespace Modules.Feedback
             _parent = parent;
         }
 
+        public FeedbackMapFragment()
+        {
+        }
+
         public override void OnCreate(Bundle savedInstanceState)
         {
+            _parent = _parent ?? FragmentManager.Fragments.OfType<FeedbackMainFragment>().LastOrDefault();
             SetStyle((int) DialogFragmentStyle.NoTitle, Resource.Style.DialogWindowTheme);
             base.OnCreate(savedInstanceState);
         }
