@@ -75,24 +75,35 @@ namespace LorsaTra.Tests.Jobs
             Assert.Contains("TotalValue TextView \"280.00 RUB\"", s);
         }
 
-        [Fact]
-        public void Delivery_MenuCardWithoutTheModule_SendsTheCartAsADeliveryOrder()
+        // the same menu card without the digital-ordering module opens the delivery menu (sync-menu)
+        static Server DeliveryServer()
         {
-            // the same menu card without the digital-ordering module opens the delivery menu (sync-menu)
-            using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
+            var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
             server.State.Card(30).Element("digital-ordering-module").Remove();
-            using var phone = new Device.RemotePhone(server);
-            phone.Start();
-            string s = phone.Run("tap negative");
-            s = phone.Run("tap main_screen_list " + Item(s, "Order ahead"));
+            return server;
+        }
+
+        // main screen -> the delivery menu -> a muffin in the cart -> the delivery checkout
+        static void MuffinToDeliveryCheckout(Device.RemotePhone phone, string main)
+        {
+            string s = phone.Run("tap main_screen_list " + Item(main, "Order ahead"));
             Assert.Contains("Delivery.CategoryActivity", s);
             phone.Run("tap sectionRecyclerView " + Item(s, "Muffin"));
             phone.Run("tap items_add_to_cart_container");
             phone.Run("back");
             phone.Run("tap cart_bar");
             phone.Run("tap bottomPanel");
+        }
+
+        [Fact]
+        public void Delivery_MenuCardWithoutTheModule_SendsTheCartAsADeliveryOrder()
+        {
+            using var server = DeliveryServer();
+            using var phone = new Device.RemotePhone(server);
+            phone.Start();
+            MuffinToDeliveryCheckout(phone, phone.Run("tap negative"));
             phone.Run("type formEditText Tverskaya 5");
-            s = phone.Run("tap BottomButton");
+            string s = phone.Run("tap BottomButton");
             Assert.Contains("Delivery 50 RUB. Order for 230 RUB?", s);
             phone.Run("tap positive");
             Order order = server.State.Orders.Values.Single();
@@ -104,8 +115,7 @@ namespace LorsaTra.Tests.Jobs
         [Fact]
         public void Delivery_ZipCodeOfTheDeliveryArea_IsTakenOnTheNextOrder()
         {
-            using var server = new Server(Path.Combine(AppContext.BaseDirectory, "lp-data.xml"));
-            server.State.Card(30).Element("digital-ordering-module").Remove();
+            using var server = DeliveryServer();
             var menu = server.State.Data.Element("menu");
             menu.Element("delivery-questions").Add(XElement.Parse("<question id='302' type='edit-text' priority='2' meta='zip'><value-to-show>Zip</value-to-show></question>"));
             menu.Add(XElement.Parse("<zip-codes><zip-code value='101000'/></zip-codes>"));
@@ -114,12 +124,7 @@ namespace LorsaTra.Tests.Jobs
             string main = phone.Run("tap negative");
             for (int order = 0; order < 2; order++)
             {
-                string s = phone.Run("tap main_screen_list " + Item(main, "Order ahead"));
-                phone.Run("tap sectionRecyclerView " + Item(s, "Muffin"));
-                phone.Run("tap items_add_to_cart_container");
-                phone.Run("back");
-                phone.Run("tap cart_bar");
-                phone.Run("tap bottomPanel");
+                MuffinToDeliveryCheckout(phone, main);
                 phone.Run("type formEditText Tverskaya 5"); // the second time the saved answers are filled in
                 phone.Run("type formEditText#1 101000");
                 Assert.Contains("Order for 230 RUB?", phone.Run("tap BottomButton"));
